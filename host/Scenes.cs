@@ -1,0 +1,11 @@
+// The scenes of the built game: each builder creates a scene's objects from the game's components.
+using UnityEngine;
+
+public static class Scenes
+{
+	public const string First = "Title";
+
+	public static void Register()
+	{
+	}
+}
