@@ -30,6 +30,9 @@ namespace UnityEngine
 		/// <summary>The last keyboard opened by TouchScreenKeyboard.Open, or null; the host sets its text and done.</summary>
 		public static TouchScreenKeyboard Keyboard { get; set; }
 
+		/// <summary>Makes a built object (with its children) a prefab asset: kept across scene loads, given no messages, not found by Find; Instantiate copies it into the scene.</summary>
+		public static GameObject Asset(GameObject go) { throw new NotImplementedException(); }
+
 		/// <summary>Where Debug.Log lines go (default Console.WriteLine).</summary>
 		public static Action<string> Output { get; set; }
 	}
