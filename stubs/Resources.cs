@@ -1,0 +1,71 @@
+// Stand-in for the Unity engine: Resources.Load reads ScriptableObjects from the JSON files shipped in Resources/.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Reflection;
+using System.Text.Json;
+
+namespace UnityEngine
+{
+	public class ScriptableObject : Object { }
+
+	public static partial class Resources
+	{
+		internal static readonly Dictionary<(string, Type), Object> cache = new Dictionary<(string, Type), Object>();
+
+		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
+
+		/// <summary>The asset at Resources/&lt;path&gt;.json, loaded once; null when there is none (no art is shipped).</summary>
+		public static Object Load(string path, Type systemTypeInstance)
+		{
+			Object found;
+			if (cache.TryGetValue((path, systemTypeInstance), out found)) return found;
+			string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".json");
+			if (typeof(ScriptableObject).IsAssignableFrom(systemTypeInstance) && File.Exists(file))
+			{
+				using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file)))
+					found = (Object)Read(doc.RootElement, systemTypeInstance);
+				found.name = Path.GetFileName(path);
+			}
+			else LoadOther(path, systemTypeInstance, ref found);
+			cache[(path, systemTypeInstance)] = found;
+			return found;
+		}
+
+		/// <summary>Other stand-ins load their own asset types here (Animators: RuntimeAnimatorController).</summary>
+		static partial void LoadOther(string path, Type type, ref Object found);
+
+		static object Read(JsonElement e, Type type)
+		{
+			if (e.ValueKind == JsonValueKind.Null) return null;
+			if (type == typeof(string)) return e.GetString();
+			if (type == typeof(bool)) return e.GetBoolean();
+			if (type.IsEnum) return e.ValueKind == JsonValueKind.String ? Enum.Parse(type, e.GetString()) : Enum.ToObject(type, e.GetInt64());
+			if (type.IsPrimitive) return Convert.ChangeType(e.GetDouble(), type, CultureInfo.InvariantCulture);
+			if (type.IsArray)
+			{
+				Array a = Array.CreateInstance(type.GetElementType(), e.GetArrayLength());
+				int i = 0;
+				foreach (JsonElement item in e.EnumerateArray()) a.SetValue(Read(item, type.GetElementType()), i++);
+				return a;
+			}
+			if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+			{
+				IList list = (IList)Activator.CreateInstance(type);
+				foreach (JsonElement item in e.EnumerateArray()) list.Add(Read(item, type.GetGenericArguments()[0]));
+				return list;
+			}
+			if (typeof(Object).IsAssignableFrom(type) && !typeof(ScriptableObject).IsAssignableFrom(type)) return null;
+			object o = Activator.CreateInstance(type, true);
+			for (Type t = type; t != null && t != typeof(ScriptableObject); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					JsonElement value;
+					if ((Object.Serialized(f) || type.IsValueType) && e.TryGetProperty(f.Name, out value)) f.SetValue(o, Read(value, f.FieldType));
+				}
+			return o;
+		}
+	}
+}
