@@ -96,14 +96,14 @@ public class EvaluationGUI : MonoBehaviour {
         evaluationSprite.gameObject.SetActive(true);
 
         // The sprite name is the prefix plus a suffix picked from the colour state; RED gives
-        // "evaluation_good", YELLOW "evaluation_great", BLUE "evaluation_bad".
+        // "evaluation_good", GREEN "evaluation_great", BLUE "evaluation_bad".
         string sprite_name = "evaluation_";
 
         switch (state) {
             case SubControllerGUI.COLOR_STATE.RED:
                 sprite_name += "good";
                 break;
-            case SubControllerGUI.COLOR_STATE.YELLOW:
+            case SubControllerGUI.COLOR_STATE.GREEN:
                 sprite_name += "great";
                 break;
             case SubControllerGUI.COLOR_STATE.BLUE:

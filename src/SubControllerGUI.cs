@@ -32,6 +32,11 @@ public class SubControllerGUI : MonoBehaviour
 		ON_DISABLE = 0x01,
 	}
 
+	public enum eCONTROL_BUTTON
+	{
+		BLOCL,
+	}
+
 	public enum COLOR_STATE
 	{
 		GREEN = 0x00,
