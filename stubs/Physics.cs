@@ -1,0 +1,230 @@
+// Stand-in for the Unity engine: plain physics (no physics engine): bodies fall with gravity, boxes and
+// spheres overlap, trigger and collision messages, solid contacts push the moving body out, raycasts.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public struct RaycastHit
+	{
+		public Collider collider { get; internal set; }
+		public Vector3 point { get; set; }
+		public Vector3 normal { get; set; }
+		public float distance { get; set; }
+		public Transform transform => collider != null ? collider.transform : null;
+	}
+
+	public class Collision
+	{
+		internal Collider other;
+		public Collider collider => other;
+		public GameObject gameObject => other.gameObject;
+		public Transform transform => other.transform;
+	}
+
+	public class ControllerColliderHit
+	{
+		public CharacterController controller { get; internal set; }
+		public Collider collider { get; internal set; }
+		public GameObject gameObject => collider.gameObject;
+		public Transform transform => collider.transform;
+		public Vector3 point { get; internal set; }
+		public Vector3 normal { get; internal set; }
+		public Vector3 moveDirection { get; internal set; }
+		public float moveLength { get; internal set; }
+	}
+
+	public static class Physics
+	{
+		public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
+
+		// Pairs touching at the end of the last step: trigger pairs and solid pairs.
+		static HashSet<(Collider, Collider)> triggers = new HashSet<(Collider, Collider)>(), contacts = new HashSet<(Collider, Collider)>();
+
+		const float Touch = 0.001f;
+
+		internal static List<Collider> LiveColliders()
+		{
+			return Engine.Live<Collider>().FindAll(c => c.enabled);
+		}
+
+		/// <summary>Whether a touches b; n is the way out of b for a, depth how far a is inside (negative: a gap).</summary>
+		internal static bool Contact(Collider a, Collider b, out Vector3 n, out float depth)
+		{
+			float ra = a.SphereRadius, rb = b.SphereRadius;
+			Vector3 ca = a.WorldCenter, cb = b.WorldCenter;
+			if (ra >= 0f && rb >= 0f)
+			{
+				Vector3 d = ca - cb;
+				float dist = d.magnitude;
+				n = dist > 1e-6f ? d / dist : Vector3.up;
+				depth = ra + rb - dist;
+			}
+			else if (ra >= 0f || rb >= 0f)
+			{
+				bool sphereIsA = ra >= 0f;
+				Vector3 c = sphereIsA ? ca : cb, bc = sphereIsA ? cb : ca;
+				Vector3 h = sphereIsA ? b.WorldHalfSize : a.WorldHalfSize;
+				float r = sphereIsA ? ra : rb;
+				Vector3 lo = bc - h, hi = bc + h;
+				Vector3 p = new Vector3(Mathf.Clamp(c.x, lo.x, hi.x), Mathf.Clamp(c.y, lo.y, hi.y), Mathf.Clamp(c.z, lo.z, hi.z));
+				Vector3 d = c - p;
+				float dist = d.magnitude;
+				if (dist > 1e-6f) { n = d / dist; depth = r - dist; }
+				else { BoxOverlap(c, Vector3.zero, bc, h, out n, out depth); depth += r; }
+				if (!sphereIsA) n = -n;
+			}
+			else BoxOverlap(ca, a.WorldHalfSize, cb, b.WorldHalfSize, out n, out depth);
+			return depth > -Touch;
+		}
+
+		// Overlap of two boxes along the axis where it is smallest; n points from b's centre to a's side.
+		static void BoxOverlap(Vector3 ca, Vector3 ha, Vector3 cb, Vector3 hb, out Vector3 n, out float depth)
+		{
+			Vector3 d = ca - cb;
+			float ox = ha.x + hb.x - Mathf.Abs(d.x), oy = ha.y + hb.y - Mathf.Abs(d.y), oz = ha.z + hb.z - Mathf.Abs(d.z);
+			if (oy <= ox && oy <= oz) { depth = oy; n = new Vector3(0f, d.y < 0f ? -1f : 1f, 0f); }
+			else if (ox <= oz) { depth = ox; n = new Vector3(d.x < 0f ? -1f : 1f, 0f, 0f); }
+			else { depth = oz; n = new Vector3(0f, 0f, d.z < 0f ? -1f : 1f); }
+		}
+
+		static bool Dynamic(Rigidbody rb) => rb != null && !rb.isKinematic;
+
+		/// <summary>One fixed step: moves the bodies (in sub-steps short enough not to pass through thin colliders), then sends the trigger and collision messages.</summary>
+		internal static void Step(float dt)
+		{
+			List<Rigidbody> bodies = Engine.Live<Rigidbody>().FindAll(rb => !rb.isKinematic);
+			List<Collider> colliders = LiveColliders();
+
+			float fastest = 0f;
+			foreach (Rigidbody rb in bodies) fastest = Mathf.Max(fastest, (rb.velocity + gravity * dt).magnitude * dt);
+			int steps = Mathf.Min(10, Mathf.Max(1, Mathf.CeilToInt(fastest / 0.05f)));
+			float h = dt / steps;
+
+			var nowTriggers = new HashSet<(Collider, Collider)>();
+			var nowContacts = new HashSet<(Collider, Collider)>();
+			for (int s = 0; s < steps; s++)
+			{
+				foreach (Rigidbody rb in bodies)
+				{
+					if (rb.useGravity) rb.velocity += gravity * h;
+					rb.transform.position += rb.velocity * h;
+				}
+				for (int i = 0; i < colliders.Count; i++)
+					for (int j = i + 1; j < colliders.Count; j++)
+						Pair(colliders[i], colliders[j], nowTriggers, nowContacts);
+			}
+
+			Send(triggers, nowTriggers, "OnTriggerEnter", "OnTriggerStay", "OnTriggerExit", false);
+			Send(contacts, nowContacts, "OnCollisionEnter", "OnCollisionStay", "OnCollisionExit", true);
+			triggers = nowTriggers;
+			contacts = nowContacts;
+		}
+
+		static void Pair(Collider a, Collider b, HashSet<(Collider, Collider)> nowTriggers, HashSet<(Collider, Collider)> nowContacts)
+		{
+			if (a.gameObject == b.gameObject) return;
+			Rigidbody ba = a.Body, bb = b.Body;
+			if (ba != null && ba == bb) return;
+			if (a.isTrigger || b.isTrigger)
+			{
+				if (ba == null && bb == null && !(a is CharacterController) && !(b is CharacterController)) return;
+				if (Contact(a, b, out _, out float d) && d >= 0f) nowTriggers.Add((a, b));
+				return;
+			}
+			bool da = Dynamic(ba), db = Dynamic(bb);
+			if (!da && !db) return;
+			if (!Contact(a, b, out Vector3 n, out float depth)) return;
+			nowContacts.Add((a, b));
+			if (depth <= 0f) return;
+			float share = da && db ? 0.5f : 1f;
+			if (da) PushOut(ba, n, depth * share);
+			if (db) PushOut(bb, -n, depth * share);
+		}
+
+		// Moves the body out along n and takes away its speed into the other collider (no bounce, as Unity's default material).
+		static void PushOut(Rigidbody rb, Vector3 n, float depth)
+		{
+			rb.transform.position += n * depth;
+			float vn = Vector3.Dot(rb.velocity, n);
+			if (vn < 0f) rb.velocity -= n * vn;
+		}
+
+		static void Send(HashSet<(Collider, Collider)> before, HashSet<(Collider, Collider)> now, string enter, string stay, string exit, bool collision)
+		{
+			foreach (var p in now) Both(p, before.Contains(p) ? stay : enter, collision);
+			foreach (var p in before)
+				if (!now.Contains(p) && p.Item1.Live && p.Item2.Live) Both(p, exit, collision);
+		}
+
+		static void Both((Collider a, Collider b) p, string message, bool collision)
+		{
+			if (!p.a.Live || !p.b.Live) return;
+			p.a.gameObject.Send(message, collision ? new Collision { other = p.b } : (object)p.b);
+			if (!p.a.Live || !p.b.Live) return;
+			p.b.gameObject.Send(message, collision ? new Collision { other = p.a } : (object)p.a);
+		}
+
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
+		{
+			return Raycast(origin, direction, out hitInfo, maxDistance, layerMask, QueryTriggerInteraction.UseGlobal);
+		}
+
+		/// <summary>The nearest collider in the layers of layerMask that the ray enters (a collider holding the origin is not hit); triggers too unless Ignore.</summary>
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask, QueryTriggerInteraction queryTriggerInteraction)
+		{
+			hitInfo = new RaycastHit();
+			Vector3 dir = direction.normalized;
+			if (dir == Vector3.zero) return false;
+			float best = maxDistance;
+			bool found = false;
+			foreach (Collider c in LiveColliders())
+			{
+				if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
+				if (c.isTrigger && queryTriggerInteraction == QueryTriggerInteraction.Ignore) continue;
+				if (!RayHits(c, origin, dir, out float t, out Vector3 n) || t > best) continue;
+				best = t;
+				found = true;
+				hitInfo = new RaycastHit { collider = c, distance = t, point = origin + dir * t, normal = n };
+			}
+			return found;
+		}
+
+		static bool RayHits(Collider c, Vector3 o, Vector3 d, out float t, out Vector3 n)
+		{
+			Vector3 center = c.WorldCenter;
+			float r = c.SphereRadius;
+			t = 0f;
+			n = Vector3.zero;
+			if (r >= 0f)
+			{
+				Vector3 m = o - center;
+				float b = Vector3.Dot(m, d), cc = m.sqrMagnitude - r * r;
+				if (cc <= 0f) return false;
+				float disc = b * b - cc;
+				if (b > 0f || disc < 0f) return false;
+				t = -b - Mathf.Sqrt(disc);
+				n = (o + d * t - center).normalized;
+				return true;
+			}
+			Vector3 h = c.WorldHalfSize, lo = center - h, hi = center + h;
+			float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
+			for (int i = 0; i < 3; i++)
+			{
+				float oi = i == 0 ? o.x : i == 1 ? o.y : o.z, di = i == 0 ? d.x : i == 1 ? d.y : d.z;
+				float li = i == 0 ? lo.x : i == 1 ? lo.y : lo.z, hiI = i == 0 ? hi.x : i == 1 ? hi.y : hi.z;
+				if (Mathf.Abs(di) < 1e-9f) { if (oi < li || oi > hiI) return false; continue; }
+				float t1 = (li - oi) / di, t2 = (hiI - oi) / di;
+				float near = Mathf.Min(t1, t2), far = Mathf.Max(t1, t2);
+				if (near > tmin)
+				{
+					tmin = near;
+					n = new Vector3(i == 0 ? -Mathf.Sign(di) : 0f, i == 1 ? -Mathf.Sign(di) : 0f, i == 2 ? -Mathf.Sign(di) : 0f);
+				}
+				tmax = Mathf.Min(tmax, far);
+			}
+			if (tmin > tmax || tmin <= 0f) return false;
+			t = tmin;
+			return true;
+		}
+	}
+}
