@@ -72,8 +72,6 @@ namespace UnityEngine
 		// ---- inside the stand-in ----
 
 		internal const float FixedStep = 1f / 60f;
-		/// <summary>Set by the physics stand-in: one fixed step of physics, run after FixedUpdate.</summary>
-		internal static Action PhysicsStep;
 
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static readonly List<Component> pendingAwake = new List<Component>();
@@ -109,7 +107,7 @@ namespace UnityEngine
 				fixedTime += FixedStep;
 				inFixed = true;
 				Broadcast("FixedUpdate");
-				PhysicsStep?.Invoke();
+				Physics.Step(FixedStep);
 				inFixed = false;
 			}
 			RunStarts();

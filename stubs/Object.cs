@@ -115,7 +115,7 @@ namespace UnityEngine
 
 		internal static bool Serialized(FieldInfo f)
 		{
-			return !f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), true));
+			return !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)) && (f.IsPublic || f.IsDefined(typeof(SerializeField), true));
 		}
 
 		static object CopyValue(object v, Dictionary<object, object> map, bool all)
@@ -135,7 +135,7 @@ namespace UnityEngine
 				foreach (object e in (IList)v) n.Add(CopyValue(e, map, all));
 				return n;
 			}
-			if (type.IsClass && type.IsSerializable && type.Assembly != typeof(string).Assembly && !(v is Delegate))
+			if (type.IsClass && type.IsDefined(typeof(SerializableAttribute), false) && type.Assembly != typeof(string).Assembly && !(v is Delegate))
 			{
 				object n = Activator.CreateInstance(type, true);
 				CopyFields(v, n, map, all);
