@@ -94,6 +94,8 @@ namespace UnityEngine
 		{
 			List<Rigidbody> bodies = Engine.Live<Rigidbody>().FindAll(rb => !rb.isKinematic);
 			List<Collider> colliders = LiveColliders();
+			var body = new Rigidbody[colliders.Count];
+			for (int i = 0; i < colliders.Count; i++) body[i] = colliders[i].Body;
 
 			float fastest = 0f;
 			foreach (Rigidbody rb in bodies) fastest = Mathf.Max(fastest, (rb.velocity + gravity * dt).magnitude * dt);
@@ -111,7 +113,7 @@ namespace UnityEngine
 				}
 				for (int i = 0; i < colliders.Count; i++)
 					for (int j = i + 1; j < colliders.Count; j++)
-						Pair(colliders[i], colliders[j], nowTriggers, nowContacts);
+						Pair(colliders[i], colliders[j], body[i], body[j], nowTriggers, nowContacts);
 			}
 
 			Send(triggers, nowTriggers, "OnTriggerEnter", "OnTriggerStay", "OnTriggerExit", false);
@@ -120,14 +122,13 @@ namespace UnityEngine
 			contacts = nowContacts;
 		}
 
-		static void Pair(Collider a, Collider b, HashSet<(Collider, Collider)> nowTriggers, HashSet<(Collider, Collider)> nowContacts)
+		// Trigger pairs need a body or a character controller on one side; solid pairs a moving body.
+		static void Pair(Collider a, Collider b, Rigidbody ba, Rigidbody bb, HashSet<(Collider, Collider)> nowTriggers, HashSet<(Collider, Collider)> nowContacts)
 		{
-			if (a.gameObject == b.gameObject) return;
-			Rigidbody ba = a.Body, bb = b.Body;
-			if (ba != null && ba == bb) return;
+			if (ba == null && bb == null && !(a is CharacterController) && !(b is CharacterController)) return;
+			if (a.gameObject == b.gameObject || ba != null && ba == bb) return;
 			if (a.isTrigger || b.isTrigger)
 			{
-				if (ba == null && bb == null && !(a is CharacterController) && !(b is CharacterController)) return;
 				if (Contact(a, b, out _, out float d) && d >= 0f) nowTriggers.Add((a, b));
 				return;
 			}
