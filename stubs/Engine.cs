@@ -118,12 +118,7 @@ namespace UnityEngine
 			}
 			coroutines.RemoveAll(co => co.done);
 			Broadcast("LateUpdate");
-			while (pendingDestroys.Count > 0)
-			{
-				Object[] list = pendingDestroys.ToArray();
-				pendingDestroys.Clear();
-				foreach (Object o in list) DestroyNow(o);
-			}
+			FlushDestroys();
 			inFrame = false;
 			if (pendingScene != null) { string s = pendingScene; pendingScene = null; LoadScene(s); }
 			Input.touchList.RemoveAll(t => t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled);
@@ -132,6 +127,16 @@ namespace UnityEngine
 				Touch t = Input.touchList[i];
 				t.phase = TouchPhase.Stationary;
 				Input.touchList[i] = t;
+			}
+		}
+
+		static void FlushDestroys()
+		{
+			while (pendingDestroys.Count > 0)
+			{
+				Object[] list = pendingDestroys.ToArray();
+				pendingDestroys.Clear();
+				foreach (Object o in list) DestroyNow(o);
 			}
 		}
 
@@ -229,6 +234,7 @@ namespace UnityEngine
 			try { build(); }
 			finally { hold--; }
 			Awaken(null);
+			FlushDestroys(); // the load's frame ends: what Awake destroyed goes before any Start
 		}
 
 		/// <summary>The message method on the runtime type (private and inherited ones too, the most derived winning), or null.</summary>
