@@ -1,0 +1,167 @@
+// Stand-in for the Unity engine: a plain Animator (named states with a length, parameters and
+// transitions read from a controller description in Resources/Animators/<Name>.json) and Animation.
+// No bones are moved: only the state, its time and the parameters are kept.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text.Json;
+
+namespace UnityEngine
+{
+	public enum AnimatorControllerParameterType { Float = 1, Int = 3, Bool = 4, Trigger = 9 }
+
+	public struct AnimatorStateInfo
+	{
+		internal string name;
+		internal float time;
+
+		public bool IsName(string name) { return this.name != null && this.name == name; }
+		public float normalizedTime { get { return time; } }
+	}
+
+	public struct AnimatorTransitionInfo { }
+
+	/// <summary>A controller description: states with a clip length, parameters with defaults, transitions.</summary>
+	public class RuntimeAnimatorController : Object
+	{
+		internal class State { public string name; public float length = 1f; }
+		internal class Parameter { public string name; public AnimatorControllerParameterType type; public float value; }
+		internal class Condition { public string param; public string mode = "If"; public float value; }
+		/// <summary>from: a state name or "Any"; exitTime: the normalized time the source must reach (none: -1).</summary>
+		internal class Transition { public string from; public string to; public float exitTime = -1f; public Condition[] conditions = new Condition[0]; }
+		internal class Data
+		{
+			public string defaultState;
+			public State[] states = new State[0];
+			public Parameter[] parameters = new Parameter[0];
+			public Transition[] transitions = new Transition[0];
+		}
+
+		internal Data data;
+
+		/// <summary>Reads Resources/&lt;path&gt;.json beside the game; null if there is none.</summary>
+		internal static RuntimeAnimatorController Load(string path)
+		{
+			string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".json");
+			if (!File.Exists(file)) return null;
+			var options = new JsonSerializerOptions { IncludeFields = true, PropertyNameCaseInsensitive = true };
+			options.Converters.Add(new System.Text.Json.Serialization.JsonStringEnumConverter());
+			return new RuntimeAnimatorController { name = Path.GetFileName(path), data = JsonSerializer.Deserialize<Data>(File.ReadAllText(file), options) };
+		}
+
+		internal State Find(string stateName) { return Array.Find(data.states, s => s.name == stateName); }
+	}
+
+	public class Animator : Behaviour
+	{
+		RuntimeAnimatorController controller;
+		RuntimeAnimatorController.State state;
+		float time;
+		readonly Dictionary<string, float> values = new Dictionary<string, float>();
+
+		public float speed { get; set; } = 1f;
+
+		public RuntimeAnimatorController runtimeAnimatorController
+		{
+			get { return controller; }
+			set
+			{
+				controller = value;
+				values.Clear();
+				state = null;
+				time = 0f;
+				if (value == null) return;
+				foreach (var p in value.data.parameters) values[p.name] = p.value;
+				state = value.Find(value.data.defaultState) ?? (value.data.states.Length > 0 ? value.data.states[0] : null);
+			}
+		}
+
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+		{
+			return new AnimatorStateInfo { name = state?.name, time = state == null ? 0f : time / Math.Max(state.length, 1e-4f) };
+		}
+
+		public AnimatorTransitionInfo GetAnimatorTransitionInfo(int layerIndex) { return new AnimatorTransitionInfo(); }
+
+		public void Play(string stateName) { Play(stateName, 0, 0f); }
+
+		public void Play(string stateName, int layer, float normalizedTime)
+		{
+			var s = controller?.Find(stateName);
+			if (s == null) { Debug.LogWarning("Animator.GotoState: State could not be found: " + stateName); return; }
+			state = s;
+			time = normalizedTime * s.length;
+		}
+
+		/// <summary>The stand-in switches at once; the blend itself is not modelled.</summary>
+		public void CrossFade(string stateName, float normalizedTransitionDuration) { Play(stateName, 0, 0f); }
+
+		public void SetTrigger(string name) { values[name] = 1f; }
+		public void ResetTrigger(string name) { values[name] = 0f; }
+		public void SetBool(string name, bool value) { values[name] = value ? 1f : 0f; }
+		public void SetInteger(string name, int value) { values[name] = value; }
+		public int GetInteger(string name) { float v; return values.TryGetValue(name, out v) ? (int)v : 0; }
+
+		void Update()
+		{
+			if (state == null) return;
+			time += Time.deltaTime * speed;
+			float normalized = time / Math.Max(state.length, 1e-4f);
+			foreach (var t in controller.data.transitions)
+			{
+				if (t.from != "Any" && t.from != state.name) continue;
+				if (t.from == "Any" && t.to == state.name) continue;
+				if (t.exitTime >= 0f && normalized < t.exitTime) continue;
+				if (!Array.TrueForAll(t.conditions, Holds)) continue;
+				foreach (var c in t.conditions)
+					if (IsTrigger(c.param)) values[c.param] = 0f;
+				Play(t.to, 0, 0f);
+				return;
+			}
+		}
+
+		bool IsTrigger(string name)
+		{
+			return Array.Exists(controller.data.parameters, p => p.name == name && p.type == AnimatorControllerParameterType.Trigger);
+		}
+
+		bool Holds(RuntimeAnimatorController.Condition c)
+		{
+			float v;
+			values.TryGetValue(c.param, out v);
+			switch (c.mode)
+			{
+			case "If": return v != 0f;
+			case "IfNot": return v == 0f;
+			case "Equals": return v == c.value;
+			case "NotEqual": return v != c.value;
+			case "Greater": return v > c.value;
+			case "Less": return v < c.value;
+			default: return false;
+			}
+		}
+	}
+
+	/// <summary>Legacy Animation: plays its clip (length in seconds) when enabled; isPlaying ends after it.</summary>
+	public sealed class Animation : Behaviour
+	{
+		[SerializeField] float clipLength = 1f;
+		float played;
+
+		public bool isPlaying { get { return played < clipLength; } }
+
+		void OnEnable() { played = 0f; }
+		void Update() { played += Time.deltaTime; }
+	}
+}
+
+namespace UnityEngine
+{
+	public static partial class Resources
+	{
+		static partial void LoadOther(string path, System.Type type, ref Object found)
+		{
+			if (type == typeof(RuntimeAnimatorController)) found = RuntimeAnimatorController.Load(path);
+		}
+	}
+}

@@ -1,0 +1,70 @@
+// Stand-in for the Unity engine: Camera with real screen/world conversions and no rendering.
+// An orthographic camera (a tk2dCamera beside it makes it one) maps one world unit to one pixel of the
+// tk2dCamera's native resolution (of the screen without one), the origin at the screen centre.
+// Any other camera is a perspective one (vertical field of view 60 degrees).
+using System;
+
+namespace UnityEngine
+{
+	public class Camera : Behaviour
+	{
+		const float FieldOfView = 60f;
+		public float nearClipPlane { get; set; } = 0.3f;
+		public bool orthographic { get; set; }
+
+		/// <summary>The enabled camera tagged MainCamera, else the first enabled one.</summary>
+		public static Camera main
+		{
+			get
+			{
+				Camera first = null;
+				foreach (Camera c in Engine.Live<Camera>())
+				{
+					if (!c.enabled) continue;
+					if (c.gameObject.tag == "MainCamera") return c;
+					if (first == null) first = c;
+				}
+				return first;
+			}
+		}
+
+		/// <summary>World units per screen pixel of an orthographic camera (native / screen size), or 0 for a perspective one.</summary>
+		Vector2 PixelScale()
+		{
+			tk2dCamera gui = GetComponent<tk2dCamera>();
+			if (gui == null && !orthographic) return Vector2.zero;
+			Vector2 native = gui != null ? gui.NativeResolution : new Vector2(Screen.width, Screen.height);
+			return new Vector2(native.x / Screen.width, native.y / Screen.height);
+		}
+
+		public Vector3 WorldToScreenPoint(Vector3 position)
+		{
+			Vector3 d = position - transform.position;
+			Quaternion r = transform.rotation;
+			Vector3 local = new Vector3(Vector3.Dot(d, r * Vector3.right), Vector3.Dot(d, r * Vector3.up), Vector3.Dot(d, r * Vector3.forward));
+			Vector2 scale = PixelScale();
+			if (scale != Vector2.zero)
+				return new Vector3(Screen.width / 2f + local.x / scale.x, Screen.height / 2f + local.y / scale.y, local.z);
+			float half = local.z * (float)Math.Tan(FieldOfView * Math.PI / 360.0);
+			return new Vector3(Screen.width / 2f * (1f + local.x / (half * Screen.width / Screen.height)),
+				Screen.height / 2f * (1f + local.y / half), local.z);
+		}
+
+		/// <summary>The screen point's z is the distance in front of the camera.</summary>
+		public Vector3 ScreenToWorldPoint(Vector3 position)
+		{
+			Vector2 scale = PixelScale();
+			Vector3 local;
+			if (scale != Vector2.zero)
+				local = new Vector3((position.x - Screen.width / 2f) * scale.x, (position.y - Screen.height / 2f) * scale.y, position.z);
+			else
+			{
+				float half = position.z * (float)Math.Tan(FieldOfView * Math.PI / 360.0);
+				local = new Vector3((position.x / (Screen.width / 2f) - 1f) * half * Screen.width / Screen.height,
+					(position.y / (Screen.height / 2f) - 1f) * half, position.z);
+			}
+			Quaternion r = transform.rotation;
+			return transform.position + r * Vector3.right * local.x + r * Vector3.up * local.y + r * Vector3.forward * local.z;
+		}
+	}
+}
