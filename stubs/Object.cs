@@ -137,7 +137,7 @@ namespace UnityEngine
 			}
 			if (type.IsClass && type.IsDefined(typeof(SerializableAttribute), false) && type.Assembly != typeof(string).Assembly && !(v is Delegate))
 			{
-				object n = Activator.CreateInstance(type, true);
+				object n = Resources.New(type);
 				CopyFields(v, n, map, all);
 				return n;
 			}

@@ -11,6 +11,11 @@ namespace UnityEngine
 {
 	public class ScriptableObject : Object { }
 
+	public class TextAsset : Object
+	{
+		public string text { get; internal set; }
+	}
+
 	public static partial class Resources
 	{
 		internal static readonly Dictionary<(string, Type), Object> cache = new Dictionary<(string, Type), Object>();
@@ -23,7 +28,9 @@ namespace UnityEngine
 			Object found;
 			if (cache.TryGetValue((path, systemTypeInstance), out found)) return found;
 			string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".json");
-			if (typeof(ScriptableObject).IsAssignableFrom(systemTypeInstance) && File.Exists(file))
+			if (systemTypeInstance == typeof(TextAsset) && File.Exists(Path.ChangeExtension(file, ".txt")))
+				found = new TextAsset { text = File.ReadAllText(Path.ChangeExtension(file, ".txt")), name = Path.GetFileName(path) };
+			else if (typeof(ScriptableObject).IsAssignableFrom(systemTypeInstance) && File.Exists(file))
 			{
 				using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file)))
 					found = (Object)Read(doc.RootElement, systemTypeInstance);
@@ -36,6 +43,13 @@ namespace UnityEngine
 
 		/// <summary>Other stand-ins load their own asset types here (Animators: RuntimeAnimatorController).</summary>
 		static partial void LoadOther(string path, Type type, ref Object found);
+
+		/// <summary>A new instance as Unity's deserializer makes it: the parameterless constructor if there is one, else no constructor run.</summary>
+		internal static object New(Type type)
+		{
+			bool ctor = type.IsValueType || type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null;
+			return ctor ? Activator.CreateInstance(type, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+		}
 
 		static object Read(JsonElement e, Type type)
 		{
@@ -58,7 +72,7 @@ namespace UnityEngine
 				return list;
 			}
 			if (typeof(Object).IsAssignableFrom(type) && !typeof(ScriptableObject).IsAssignableFrom(type)) return null;
-			object o = Activator.CreateInstance(type, true);
+			object o = New(type);
 			for (Type t = type; t != null && t != typeof(ScriptableObject); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
