@@ -2092,7 +2092,7 @@ public class BallManager : Singleton<BallManager>
 				{
 					// A hit on the Character layer without a CharacterBase counts as a block
 					// without a touch. The player side gets its controller back.
-					if ((int)Singleton<StageManager>.Instance.mNowTurn == (int)StageManager.Turn.PLAYER)
+					if ((int)Singleton<StageManager>.Instance.NowTurn == (int)StageManager.Turn.Player)
 					{
 						CharacterSingleton<PlayerManager>.Instance.ChangeServeController(true);
 					}
@@ -2113,7 +2113,7 @@ public class BallManager : Singleton<BallManager>
 				// (squared distance 2) of the fall point.
 				if ( character.NowState != CharacterBase.State.Block || (character.transform.position - Singleton<BallManager>.Instance.FallPoint.position).sqrMagnitude >= 2f)
 				{
-					if ((int)Singleton<StageManager>.Instance.mNowTurn == (int)StageManager.Turn.PLAYER)
+					if ((int)Singleton<StageManager>.Instance.NowTurn == (int)StageManager.Turn.Player)
 					{
 						CharacterSingleton<PlayerManager>.Instance.ChangeServeController(true);
 					}
@@ -2162,7 +2162,7 @@ public class BallManager : Singleton<BallManager>
         }
         //通常のキャラクターいない
         isBlockedWarning = true;
-		if ((int)Singleton<StageManager>.Instance.mNowTurn == (int)StageManager.Turn.PLAYER)
+		if ((int)Singleton<StageManager>.Instance.NowTurn == (int)StageManager.Turn.Player)
 		{
 			CharacterSingleton<PlayerManager>.Instance.ChangeServeController(true);
 		}

@@ -6,6 +6,9 @@ using UnityEngine;
 /// </summary>
 public class CharacterSingletonBase : MonoBehaviour {
 
+	//ボールタッチカウント (レシーブ、トス、その次がアタック)
+	public enum TouchCount { Receive = 0, Toss = 1 }
+
 	//コートの参照
 	[SerializeField]
 	protected CharacterBase[] characterObj;

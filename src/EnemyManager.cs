@@ -1,5 +1,5 @@
 using UnityEngine;
-using CharacterInfoExcelData;
+using CharacterInfo = CharacterInfoExcelData.CharacterInfo;
 
 public class EnemyManager : CharacterSingleton<EnemyManager>
 {

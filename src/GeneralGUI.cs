@@ -105,7 +105,7 @@ public class GeneralGUI : MonoBehaviour
 		// The name is built as prefix + two-digit model number + language suffix, e.g. model 3
 		// player gives "field_name_ply_03" plus the language string.
 		string characterName;
-		if (character.myType == TeamBase.CHARACTER_TYPE.PLAYER)
+		if (character.myType == StageManager.Turn.Player)
 		{
 			// 名前をセット
 			characterName = mPlayerSpriteName;
@@ -134,7 +134,7 @@ public class GeneralGUI : MonoBehaviour
 		// camera, so the tag sits over the character on the GUI layer.
 		var pos = Singleton<StageCameraManager>.Instance.CurrentCamera.GetComponent<Camera>().WorldToScreenPoint(character.namePoint.position);
 		pos = GUICamera.ScreenToWorldPoint(pos);
-		if (character.myType == TeamBase.CHARACTER_TYPE.PLAYER)
+		if (character.myType == StageManager.Turn.Player)
 		{
 			// Different z for players and enemies keeps player tags drawn in front of enemy tags
 			// when they overlap.

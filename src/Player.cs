@@ -119,7 +119,7 @@ public class Player : CharacterBase {
         if (MyManager.BallTouchCount == 2) {
             //何もしない
         } else if (CharacterSingleton<PlayerManager>.Instance.ChaseCharactor != this
-                    && (MyManager.GetOtherCharacter(this).NowState & CharacterBase.SERVE_STATE) == 0) {
+                    && ((int)MyManager.GetOtherCharacter(this).NowState & CharacterBase.SERVE_STATE) == 0) {
         }
 
         if (MyManager.BallTouchCount == 0
@@ -675,7 +675,7 @@ public class Player : CharacterBase {
                     IsControlplayerFlg2 = true;
                     isShotActive = false;
                 } else if (CharacterSingleton<PlayerManager>.Instance.ChaseCharactor != this) {
-                    if ((MyManager.GetOtherCharacter(this).NowState & CharacterBase.SERVE_STATE) == 0) {
+                    if (((int)MyManager.GetOtherCharacter(this).NowState & CharacterBase.SERVE_STATE) == 0) {
                         ControllerGUI.DispAnalogKey();
                         IsControlplayerFlg = true;
                         IsControlplayerFlg2 = true;

@@ -397,7 +397,7 @@ public class PlayerManager : CharacterSingleton<PlayerManager > {
 
         // 練習モードの時.
         // とりあえずはサーブ位置に持ってくる
-    if( GameManager.Instance.TrainingNum != GameManager.TrainingNumber.CountNumber ) {
+    if( GameManager.Instance.TrainingNum != TrainingNumType.TrainingOff ) {
 
         // 右端がサーブ待ちの場合、絶対左ではない
         nowPosL = court.position.x;

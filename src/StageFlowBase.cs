@@ -89,9 +89,9 @@ public class StageFlowBase : MonoBehaviour {
 			if(Singleton<StageManager>.Instance.GameClearFlg)
 			{
 				Debug.Log ("END Clear");
-				// After clearing a training stage other than BASIC with TrainingPlayer set, the
-				// first two IsUseCharaNum entries trade places.
-				if(Singleton<GameManager>.Instance.TrainingNum != Character.Name.BASIC && Singleton<GameManager>.Instance.TrainingPlayer == true)
+				// After clearing a training stage with TrainingPlayer set, the first two
+				// IsUseCharaNum entries trade places.
+				if(Singleton<GameManager>.Instance.TrainingNum != TrainingNumType.TrainingOff && Singleton<GameManager>.Instance.TrainingPlayer == true)
 				{
 					int tmp = Singleton<GameManager>.Instance.IsUseCharaNum[0];
 					Singleton<GameManager>.Instance.IsUseCharaNum[0] = Singleton<GameManager>.Instance.IsUseCharaNum[1];
