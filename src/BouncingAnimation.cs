@@ -18,12 +18,14 @@ public class BouncingAnimation : MonoBehaviour
 	private float mTime;
 	private bool mPlaying;
 
-	// アニメーションを最初から始める.
+	/// <summary>
+	/// Starts from the beginning; the first change shows on the next Update, so a Start of the
+	/// same frame still sees the object as it was.
+	/// </summary>
 	protected void Play()
 	{
 		mTime = 0f;
 		mPlaying = true;
-		Apply(0f);
 	}
 
 	void Update()

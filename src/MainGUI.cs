@@ -72,10 +72,14 @@ public class MainGUI : GUIBase
 		get { return timingGaugeGUI; }
 	}
 
-	// サーブするキャラクターのサーブボタンを出す.
+	/// <summary>
+	/// The serve UI of the player's server: its serve button, and the swipe pad readied so the toss
+	/// arms the timing gauge.
+	/// </summary>
 	public void ServeStart(int characterNo)
 	{
 		controller[characterNo].DispServeButton();
+		subController.SetActive(true);
 	}
 
 	// サーブボタンを消す.
