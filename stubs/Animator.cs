@@ -1,6 +1,12 @@
 // Stand-in for the Unity engine: a plain Animator (named states with a length, parameters and
 // transitions read from a controller description in Resources/Animators/<Name>.json) and Animation.
 // No bones are moved: only the state, its time and the parameters are kept.
+// Controller file: {"defaultState": name, "states": [{"name", "length" (s)}],
+//   "parameters": [{"name", "type": Float|Int|Bool|Trigger, "value" (default)}],
+//   "transitions": [{"from": state or "Any", "to", "exitTime" (normalized, optional),
+//     "conditions": [{"param", "mode": If|IfNot|Equals|NotEqual|Greater|Less, "value"}]}]}.
+// Each Update the state's time runs by deltaTime * speed; then the first transition whose source,
+// exit time and conditions all hold is taken (its triggers are used up); Play and CrossFade switch at once.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -24,6 +30,7 @@ namespace UnityEngine
 	/// <summary>A controller description: states with a clip length, parameters with defaults, transitions.</summary>
 	public class RuntimeAnimatorController : Object
 	{
+#pragma warning disable CS0649 // filled from the JSON file
 		internal class State { public string name; public float length = 1f; }
 		internal class Parameter { public string name; public AnimatorControllerParameterType type; public float value; }
 		internal class Condition { public string param; public string mode = "If"; public float value; }
@@ -36,6 +43,8 @@ namespace UnityEngine
 			public Parameter[] parameters = new Parameter[0];
 			public Transition[] transitions = new Transition[0];
 		}
+
+#pragma warning restore CS0649
 
 		internal Data data;
 

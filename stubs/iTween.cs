@@ -15,7 +15,7 @@ public class iTween : MonoBehaviour
 	float time = 1f, delay, running;
 	EaseType ease = EaseType.easeOutExpo;
 	LoopType loop = LoopType.none;
-	bool local, realTime, started, reverse, paused;
+	bool local, realTime, begun, reverse, paused;
 	Vector3 start, end;
 	float from, to;
 
@@ -49,7 +49,7 @@ public class iTween : MonoBehaviour
 	/// <summary>Start and end values are taken when the delay is over.</summary>
 	void Begin()
 	{
-		started = true;
+		begun = true;
 		if (type == "value") { from = Convert.ToSingle(args["from"]); to = Convert.ToSingle(args["to"]); return; }
 		start = type == "scale" ? transform.localScale : local ? transform.localPosition : transform.position;
 		end = start;
@@ -65,7 +65,7 @@ public class iTween : MonoBehaviour
 	{
 		if (paused) return;
 		running += realTime ? Time.unscaledDeltaTime : Time.deltaTime;
-		if (!started)
+		if (!begun)
 		{
 			if (running < delay) return;
 			running -= delay;
