@@ -42,6 +42,11 @@ namespace UnityEngine
 
 		const float Touch = 0.001f;
 
+		// The project's layer collision matrix: the GUI layer (the 2D GUI, laid out in pixels around the
+		// origin) meets only itself, so the ball and the characters pass the GUI's button colliders by.
+		internal static bool Ignored(Collider a, Collider b) => (a.gameObject.layer == GuiLayer) != (b.gameObject.layer == GuiLayer);
+		static readonly int GuiLayer = LayerMask.NameToLayer("GUI");
+
 		internal static List<Collider> LiveColliders()
 		{
 			return Engine.Live<Collider>().FindAll(c => c.enabled);
@@ -126,7 +131,7 @@ namespace UnityEngine
 		static void Pair(Collider a, Collider b, Rigidbody ba, Rigidbody bb, HashSet<(Collider, Collider)> nowTriggers, HashSet<(Collider, Collider)> nowContacts)
 		{
 			if (ba == null && bb == null && !(a is CharacterController) && !(b is CharacterController)) return;
-			if (a.gameObject == b.gameObject || ba != null && ba == bb) return;
+			if (a.gameObject == b.gameObject || ba != null && ba == bb || Ignored(a, b)) return;
 			if (a.isTrigger || b.isTrigger)
 			{
 				if (Contact(a, b, out _, out float d) && d >= 0f) nowTriggers.Add((a, b));
