@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: Camera with real screen/world conversions and no rendering.
-// An orthographic camera (a tk2dCamera beside it makes it one) maps one world unit to one pixel of the
-// tk2dCamera's native resolution (of the screen without one), the origin at the screen centre.
+// An orthographic camera (a tk2dCamera beside it makes it one, as tk2d does) is pixel-perfect, as a
+// tk2dCamera without a resolution override is: one world unit is one screen pixel, the origin at the
+// screen centre (the game's AutoScale scripts scale the GUI by screen / native size themselves).
 // Any other camera is a perspective one (vertical field of view 60 degrees).
 using System;
 
@@ -9,6 +10,7 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		const float FieldOfView = 60f;
+
 		public float nearClipPlane { get; set; } = 0.3f;
 		public bool orthographic { get; set; }
 
@@ -28,23 +30,14 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>World units per screen pixel of an orthographic camera (native / screen size), or 0 for a perspective one.</summary>
-		Vector2 PixelScale()
-		{
-			tk2dCamera gui = GetComponent<tk2dCamera>();
-			if (gui == null && !orthographic) return Vector2.zero;
-			Vector2 native = gui != null ? gui.NativeResolution : new Vector2(Screen.width, Screen.height);
-			return new Vector2(native.x / Screen.width, native.y / Screen.height);
-		}
+		bool Pixels() { return orthographic || GetComponent<tk2dCamera>() != null; }
 
 		public Vector3 WorldToScreenPoint(Vector3 position)
 		{
 			Vector3 d = position - transform.position;
 			Quaternion r = transform.rotation;
 			Vector3 local = new Vector3(Vector3.Dot(d, r * Vector3.right), Vector3.Dot(d, r * Vector3.up), Vector3.Dot(d, r * Vector3.forward));
-			Vector2 scale = PixelScale();
-			if (scale != Vector2.zero)
-				return new Vector3(Screen.width / 2f + local.x / scale.x, Screen.height / 2f + local.y / scale.y, local.z);
+			if (Pixels()) return new Vector3(Screen.width / 2f + local.x, Screen.height / 2f + local.y, local.z);
 			float half = local.z * (float)Math.Tan(FieldOfView * Math.PI / 360.0);
 			return new Vector3(Screen.width / 2f * (1f + local.x / (half * Screen.width / Screen.height)),
 				Screen.height / 2f * (1f + local.y / half), local.z);
@@ -53,10 +46,9 @@ namespace UnityEngine
 		/// <summary>The screen point's z is the distance in front of the camera.</summary>
 		public Vector3 ScreenToWorldPoint(Vector3 position)
 		{
-			Vector2 scale = PixelScale();
 			Vector3 local;
-			if (scale != Vector2.zero)
-				local = new Vector3((position.x - Screen.width / 2f) * scale.x, (position.y - Screen.height / 2f) * scale.y, position.z);
+			if (Pixels())
+				local = new Vector3(position.x - Screen.width / 2f, position.y - Screen.height / 2f, position.z);
 			else
 			{
 				float half = position.z * (float)Math.Tan(FieldOfView * Math.PI / 360.0);
