@@ -23,18 +23,21 @@ public class iTween : MonoBehaviour
 	public static void ScaleTo(GameObject target, Hashtable args) { Launch(target, "scale", args); }
 	public static void ValueTo(GameObject target, Hashtable args) { Launch(target, "value", args); }
 
-	public static void Stop(GameObject target) { foreach (iTween t in Tweens(target)) Destroy(t); }
+	public static void Stop(GameObject target) { foreach (iTween t in Tweens(target)) t.End(); }
 	public static void Pause(GameObject target) { foreach (iTween t in Tweens(target)) t.paused = true; }
 	public static void Resume(GameObject target) { foreach (iTween t in Tweens(target)) t.paused = false; }
 
-	static iTween[] Tweens(GameObject target) { return target.components.OfType<iTween>().Where(t => !t.destroyed).ToArray(); }
+	static iTween[] Tweens(GameObject target) { return target.components.OfType<iTween>().Where(t => t.enabled && !t.destroyed).ToArray(); }
+
+	/// <summary>Stops at once (no more updates this frame) and goes at the end of the frame.</summary>
+	void End() { enabled = false; Destroy(this); }
 
 	/// <summary>A new tween replaces one of the same kind already running on the object.</summary>
 	static void Launch(GameObject target, string type, Hashtable raw)
 	{
 		var args = new Hashtable();
 		foreach (DictionaryEntry e in raw) args[((string)e.Key).ToLowerInvariant()] = e.Value;
-		foreach (iTween old in Tweens(target)) if (old.type == type) Destroy(old);
+		foreach (iTween old in Tweens(target)) if (old.type == type) old.End();
 		iTween t = target.AddComponent<iTween>();
 		t.type = type;
 		t.args = args;
@@ -79,7 +82,7 @@ public class iTween : MonoBehaviour
 		case LoopType.loop: running = 0f; break;
 		case LoopType.pingPong: running = 0f; reverse = !reverse; break;
 		default:
-			Destroy(this);
+			End();
 			Callback("oncomplete");
 			break;
 		}
