@@ -7,5 +7,6 @@ public static class Scenes
 
 	public static void Register()
 	{
+		Engine.RegisterScene("BaseStageSelect", StageSelectScene.Build);
 	}
 }
