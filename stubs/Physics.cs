@@ -9,7 +9,6 @@ namespace UnityEngine
 		public Collider collider { get; internal set; }
 		public Vector3 point { get; set; }
 		public Vector3 normal { get; set; }
-		public float distance { get; set; }
 		public Transform transform => collider != null ? collider.transform : null;
 	}
 
@@ -23,14 +22,8 @@ namespace UnityEngine
 
 	public class ControllerColliderHit
 	{
-		public CharacterController controller { get; internal set; }
-		public Collider collider { get; internal set; }
+		internal Collider collider;
 		public GameObject gameObject => collider.gameObject;
-		public Transform transform => collider.transform;
-		public Vector3 point { get; internal set; }
-		public Vector3 normal { get; internal set; }
-		public Vector3 moveDirection { get; internal set; }
-		public float moveLength { get; internal set; }
 	}
 
 	public static class Physics
@@ -190,7 +183,7 @@ namespace UnityEngine
 				if (!RayHits(c, origin, dir, out float t, out Vector3 n) || t > best) continue;
 				best = t;
 				found = true;
-				hitInfo = new RaycastHit { collider = c, distance = t, point = origin + dir * t, normal = n };
+				hitInfo = new RaycastHit { collider = c, point = origin + dir * t, normal = n };
 			}
 			return found;
 		}
