@@ -1,12 +1,14 @@
 // Stand-in for the Unity engine: a plain Animator (named states with a length, parameters and
 // transitions read from a controller description in Resources/Animators/<Name>.json) and Animation.
 // No bones are moved: only the state, its time and the parameters are kept.
-// Controller file: {"defaultState": name, "states": [{"name", "length" (s)}],
+// Controller file: {"defaultState": name, "states": [{"name", "length" (s), "positions" (optional):
+//     {"Child/Path": {"x", "y", "z"}} (local positions the clip holds those children at)}],
 //   "parameters": [{"name", "type": Float|Int|Bool|Trigger, "value" (default)}],
 //   "transitions": [{"from": state or "Any", "to", "exitTime" (normalized, optional),
 //     "conditions": [{"param", "mode": If|IfNot|Equals|NotEqual|Greater|Less, "value"}]}]}.
 // Each Update the state's time runs by deltaTime * speed; then the first transition whose source,
-// exit time and conditions all hold is taken (its triggers are used up); Play and CrossFade switch at once.
+// exit time and conditions all hold is taken (its triggers are used up), and the state's positions are
+// applied; Play and CrossFade switch at once.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -31,7 +33,8 @@ namespace UnityEngine
 	public class RuntimeAnimatorController : Object
 	{
 #pragma warning disable CS0649 // filled from the JSON file
-		internal class State { public string name; public float length = 1f; }
+		/// <summary>positions: local positions the clip holds child paths at while the state plays.</summary>
+		internal class State { public string name; public float length = 1f; public Dictionary<string, Vector3> positions; }
 		internal class Parameter { public string name; public AnimatorControllerParameterType type; public float value; }
 		internal class Condition { public string param; public string mode = "If"; public float value; }
 		/// <summary>from: a state name or "Any"; exitTime: the normalized time the source must reach (none: -1).</summary>
@@ -125,7 +128,13 @@ namespace UnityEngine
 				foreach (var c in t.conditions)
 					if (IsTrigger(c.param)) values[c.param] = 0f;
 				Play(t.to, 0, 0f);
-				return;
+				break;
+			}
+			if (state.positions == null) return;
+			foreach (var p in state.positions)
+			{
+				Transform child = transform.Find(p.Key);
+				if (child != null) child.localPosition = p.Value;
 			}
 		}
 
