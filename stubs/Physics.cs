@@ -109,9 +109,25 @@ namespace UnityEngine
 					if (rb.useGravity) rb.velocity += gravity * h;
 					rb.transform.position += rb.velocity * h;
 				}
+				// Solid contacts are resolved deepest first (so of stacked floors the ball stays on the top one),
+				// then the triggers are checked where the bodies ended up.
+				var solid = new List<(Collider a, Collider b, float depth)>();
+				var trigger = new List<(Collider, Collider)>();
 				for (int i = 0; i < colliders.Count; i++)
 					for (int j = i + 1; j < colliders.Count; j++)
-						Pair(colliders[i], colliders[j], body[i], body[j], nowTriggers, nowContacts);
+					{
+						Collider a = colliders[i], c = colliders[j];
+						Rigidbody ba = body[i], bb = body[j];
+						// Trigger pairs need a body or a character controller on one side; solid pairs a moving body.
+						if (ba == null && bb == null && !(a is CharacterController) && !(c is CharacterController)) continue;
+						if (a.gameObject == c.gameObject || ba != null && ba == bb || Ignored(a, c)) continue;
+						if (a.isTrigger || c.isTrigger) trigger.Add((a, c));
+						else if ((Dynamic(ba) || Dynamic(bb)) && Contact(a, c, out _, out float depth)) solid.Add((a, c, depth));
+					}
+				solid.Sort((x, y) => y.depth.CompareTo(x.depth));
+				foreach (var p in solid) Resolve(p.a, p.b, nowContacts);
+				foreach (var p in trigger)
+					if (Contact(p.Item1, p.Item2, out _, out float d) && d >= 0f) nowTriggers.Add(p);
 			}
 
 			Send(triggers, nowTriggers, "OnTriggerEnter", "OnTriggerStay", "OnTriggerExit", false);
@@ -120,21 +136,14 @@ namespace UnityEngine
 			contacts = nowContacts;
 		}
 
-		// Trigger pairs need a body or a character controller on one side; solid pairs a moving body.
-		static void Pair(Collider a, Collider b, Rigidbody ba, Rigidbody bb, HashSet<(Collider, Collider)> nowTriggers, HashSet<(Collider, Collider)> nowContacts)
+		// A solid pair still touching counts as a contact; its moving body (or both, half each) is pushed out.
+		static void Resolve(Collider a, Collider b, HashSet<(Collider, Collider)> nowContacts)
 		{
-			if (ba == null && bb == null && !(a is CharacterController) && !(b is CharacterController)) return;
-			if (a.gameObject == b.gameObject || ba != null && ba == bb || Ignored(a, b)) return;
-			if (a.isTrigger || b.isTrigger)
-			{
-				if (Contact(a, b, out _, out float d) && d >= 0f) nowTriggers.Add((a, b));
-				return;
-			}
-			bool da = Dynamic(ba), db = Dynamic(bb);
-			if (!da && !db) return;
 			if (!Contact(a, b, out Vector3 n, out float depth)) return;
 			nowContacts.Add((a, b));
 			if (depth <= 0f) return;
+			Rigidbody ba = a.Body, bb = b.Body;
+			bool da = Dynamic(ba), db = Dynamic(bb);
 			float share = da && db ? 0.5f : 1f;
 			if (da) PushOut(ba, n, depth * share);
 			if (db) PushOut(bb, -n, depth * share);
