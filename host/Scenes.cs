@@ -7,6 +7,7 @@ public static class Scenes
 
 	public static void Register()
 	{
+		Engine.RegisterScene(First, TitleScene.Build);
 		Engine.RegisterScene("BaseStageSelect", StageSelectScene.Build);
 	}
 }
