@@ -95,7 +95,11 @@ namespace UnityEngine
 
 		public AnimatorTransitionInfo GetAnimatorTransitionInfo(int layerIndex) { return new AnimatorTransitionInfo(); }
 
-		public void Play(string stateName) { Play(stateName, 0, 0f); }
+		/// <summary>Starts the state from its beginning; the state already playing goes on.</summary>
+		public void Play(string stateName)
+		{
+			if (state == null || state.name != stateName) Play(stateName, 0, 0f);
+		}
 
 		public void Play(string stateName, int layer, float normalizedTime)
 		{
