@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine: Application, RuntimePlatform, Screen and Debug, set by the host through Engine.
 namespace UnityEngine
 {
-	public enum RuntimePlatform { WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
+	public enum RuntimePlatform { IPhonePlayer = 8, Android = 11 }
 
 	public static class Application
 	{

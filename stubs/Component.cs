@@ -14,12 +14,9 @@ namespace UnityEngine
 		public override string name { get { return gameObjectField.name; } set { gameObjectField.name = value; } }
 
 		public T GetComponent<T>() { return gameObjectField.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return gameObjectField.GetComponent(type); }
 		public Component GetComponent(string type) { return gameObjectField.GetComponent(type); }
 		public T GetComponentInChildren<T>(bool includeInactive = false) { return gameObjectField.GetComponentInChildren<T>(includeInactive); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObjectField.GetComponentsInChildren<T>(includeInactive); }
 		public void SendMessage(string methodName) { gameObjectField.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { gameObjectField.SendMessage(methodName, value); }
 	}
 
 	public class Behaviour : Component
@@ -50,7 +47,7 @@ namespace UnityEngine
 			return StartCoroutine((IEnumerator)Engine.Invoke(this, m, value));
 		}
 
-		public Coroutine StartCoroutine(IEnumerator routine)
+		internal Coroutine StartCoroutine(IEnumerator routine)
 		{
 			if (!gameObject.activeInHierarchy)
 			{
@@ -61,12 +58,6 @@ namespace UnityEngine
 			Engine.coroutines.Add(co);
 			co.Advance();
 			return co;
-		}
-
-		public void StopCoroutine(string methodName)
-		{
-			foreach (Coroutine co in Engine.coroutines)
-				if (co.owner == this && co.routine.GetType().Name.StartsWith("<" + methodName + ">")) co.done = true;
 		}
 
 		public void StopAllCoroutines()

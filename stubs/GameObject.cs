@@ -11,8 +11,6 @@ namespace UnityEngine
 		internal bool activeSelfField = true;
 		Transform transformField;
 
-		public GameObject() : this("New Game Object") { }
-
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -107,11 +105,9 @@ namespace UnityEngine
 			foreach (Transform child in t.children) Collect(child, list, includeInactive);
 		}
 
-		public void SendMessage(string methodName) { SendMessage(methodName, null); }
-
-		public void SendMessage(string methodName, object value)
+		public void SendMessage(string methodName)
 		{
-			if (!Send(methodName, value)) Debug.LogError("SendMessage " + methodName + " has no receiver!");
+			if (!Send(methodName, null)) Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 
 		/// <summary>Calls the method on every script of this object that has one; false when none has.</summary>

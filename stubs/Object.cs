@@ -47,17 +47,10 @@ namespace UnityEngine
 			return (T)Clone(original, position, rotation);
 		}
 
-		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-
-		public static Object FindObjectOfType(Type type)
+		public static T FindObjectOfType<T>() where T : Object
 		{
-			foreach (GameObject go in Engine.objects.ToArray())
-			{
-				if (!go.asset && go.activeInHierarchy)
-					foreach (Component c in go.components)
-						if (type.IsInstanceOfType(c) && !c.destroyed) return c;
-			}
-			return null;
+			List<T> live = Engine.Live<T>();
+			return live.Count > 0 ? live[0] : null;
 		}
 
 		// Instantiate: copies the hierarchy with its components and serialized field values; references to
