@@ -78,8 +78,6 @@ public class tk2dButton : MonoBehaviour
 	public event ButtonHandlerDelegate ButtonPressedEvent;
 	public event ButtonHandlerDelegate ButtonAutoFireEvent;
 
-	/// <summary>The camera rendering the button; the "GUICamera" object's camera (else Camera.main) when unset.</summary>
-	public Camera viewCamera;
 	public GameObject targetObject;
 	public string messageName = "";
 
@@ -120,15 +118,11 @@ public class tk2dButton : MonoBehaviour
 		if (over) ButtonAutoFireEvent?.Invoke(this);
 	}
 
-	/// <summary>Whether the screen point, seen through the camera, falls inside the collider (else the sprite) in x and y.</summary>
+	/// <summary>Whether the screen point, seen through the GUI camera ("GUICamera", else Camera.main), falls inside the collider (else the sprite) in x and y.</summary>
 	bool Hit(Vector2 screen)
 	{
-		Camera cam = viewCamera;
-		if (cam == null)
-		{
-			GameObject gui = GameObject.Find("GUICamera");
-			cam = gui != null ? gui.GetComponent<Camera>() : Camera.main;
-		}
+		GameObject gui = GameObject.Find("GUICamera");
+		Camera cam = gui != null ? gui.GetComponent<Camera>() : Camera.main;
 		if (cam == null) return false;
 		float depth = Vector3.Dot(transform.position - cam.transform.position, cam.transform.forward);
 		Vector3 p = cam.ScreenToWorldPoint(new Vector3(screen.x, screen.y, depth));
@@ -143,8 +137,8 @@ public class tk2dButton : MonoBehaviour
 		{
 			tk2dBaseSprite sprite = GetComponent<tk2dBaseSprite>();
 			if (sprite == null) return false;
-			Bounds local = sprite.GetBounds();
-			b = new Bounds(transform.position, Vector3.Scale(local.size, transform.lossyScale));
+			Vector3 size = Vector3.Scale(sprite.GetBounds().size, transform.lossyScale);
+			b = new Bounds(transform.position, new Vector3(Mathf.Abs(size.x), Mathf.Abs(size.y), 0f));
 		}
 		Vector3 lo = b.min, hi = b.max;
 		return p.x >= lo.x && p.x <= hi.x && p.y >= lo.y && p.y <= hi.y;
