@@ -69,9 +69,12 @@ namespace UnityEngine
 		RuntimeAnimatorController controller;
 		RuntimeAnimatorController.State state;
 		float time;
-		readonly Dictionary<string, float> values = new Dictionary<string, float>();
+		Dictionary<string, float> values = new Dictionary<string, float>();
 
 		public float speed { get; set; } = 1f;
+
+		/// <summary>An instantiated copy gets parameters of its own.</summary>
+		void Awake() { values = new Dictionary<string, float>(values); }
 
 		public RuntimeAnimatorController runtimeAnimatorController
 		{
