@@ -1,0 +1,122 @@
+// Issue 7: the match GUI's jobs, driven through the host in the BaseGameMain scene.
+using System;
+using UnityEngine;
+using Xunit;
+
+public class MatchGuiTests
+{
+	static GameObject Find(string path) { return GameObject.Find(path); }
+	static InGameGUIManager Gui { get { return Singleton<InGameGUIManager>.Instance; } }
+	static string Sprite(string path) { return Find(path).GetComponent<tk2dSprite>().CurrentSprite.name; }
+	static string Point(string counter) { return Sprite(counter + "/Digit0"); }
+
+	/// <summary>Steps frame by frame until the condition holds (at most the given frames).</summary>
+	static void Until(Func<bool> done, int frames = 600)
+	{
+		for (int i = 0; i < frames && !done(); i++) Support.Run("wait 1");
+		Assert.True(done());
+	}
+
+	/// <summary>The match after Ready/Go, the player's serve button up.</summary>
+	static void Match()
+	{
+		Support.Start();
+		Support.Run("scene BaseGameMain");
+		Until(() => Find("PlayerController0/ServeButton") != null);
+	}
+
+	/// <summary>Serves, then swipes up on the pad and lets go once the gauge ball is past x (x null: no swipe).</summary>
+	static void Serve(float? x)
+	{
+		Support.Run("tap ServeButton");
+		Until(() => Find("SubController/ActionPushButton") != null && Find("TimingGauge/BallIcon") != null);
+		if (x == null) return;
+		Vector2 pad = Program.ScreenPoint(Find("SubController"));
+		Support.Run($"down 0 {pad.x} {pad.y}", $"move 0 {pad.x} {pad.y + 150}");
+		Until(() => Find("TimingGauge/BallIcon").transform.position.x >= x.Value);
+		Support.Run($"up 0 {pad.x} {pad.y + 150}", "wait 30");
+	}
+
+	[Fact]
+	public void ReadyGoThenTheMainGui()
+	{
+		Support.Start();
+		Support.Run("scene BaseGameMain", "wait 2");
+		Assert.NotNull(Find("GameStartGUI/GUI/Ready"));
+		Assert.Null(Find("MainGUI/HUD"));
+		Support.Run("wait 30");
+		Assert.NotNull(Find("GameStartGUI/GUI/Go"));
+		Until(() => Find("MainGUI/HUD") != null);
+		Assert.Null(Find("GameStartGUI/GUI"));
+		Assert.NotNull(Find("PlayerController0/ServeButton"));
+	}
+
+	[Theory]
+	[InlineData(-5f, "evaluation_great")]
+	[InlineData(-100f, "evaluation_good")]
+	[InlineData(null, "evaluation_bad")]
+	public void ServeSwipeIsRatedByTheTimingGauge(float? x, string rating)
+	{
+		Match();
+		Serve(x);
+		Until(() => Find("EvaluationGUI/Evaluation") != null);
+		Assert.Equal(rating, Sprite("EvaluationGUI/Evaluation"));
+		float meter = Gui.MainGUI.GetSubController().goodNum;
+		if (x == null) Assert.Equal(0f, meter);
+		else Assert.True(meter > 0f);
+	}
+
+	[Fact]
+	public void AnalogKeyMovesThePlayerInsideTheCourt()
+	{
+		Match();
+		Until(() => Find("AnalogKey") != null);
+		PlayerControllerGUI key = Find("AnalogKey").transform.parent.GetComponent<PlayerControllerGUI>();
+		int no = Array.IndexOf(new[] { Gui.MainGUI.GetController(0), Gui.MainGUI.GetController(1) }, key);
+		Transform player = CharacterSingleton<PlayerManager>.Instance.GetCharacter(no).transform;
+		Vector3 before = player.position;
+		Vector2 at = Program.ScreenPoint(Find("AnalogKey"));
+		Support.Run($"hold {at.x + 80} {at.y} 60");
+		Assert.True(player.position.x > before.x + 0.5f);
+		// The server walks the serve line: it stops at the court's side plus the serve margin.
+		StageManager stage = Singleton<StageManager>.Instance;
+		Support.Run($"hold {at.x + 80} {at.y} 400");
+		Assert.InRange(player.localPosition.x, stage.courtSize.x, stage.courtSize.x + stage.serveSize.x);
+		Assert.Equal(before.z, player.position.z, 3);
+	}
+
+	[Fact]
+	public void PointResultCountsThePointPassesTheServeAndGoesOn()
+	{
+		Match();
+		Serve(null);
+		Until(() => Find("PointResultGUI/GUI") != null, 900);
+		Assert.True(Find("PlayerTeam/ServeRight") != null || Find("EnemyTeam/ServeRight") == null);
+		Until(() => Find("NextButton") != null);
+		Assert.Equal("num_d_1", Point("EnemyTeam/Point"));
+		Assert.Equal("num_d_0", Point("PlayerTeam/Point"));
+		Assert.Null(Find("PlayerTeam/ServeRight"));
+		Assert.NotNull(Find("EnemyTeam/ServeRight"));
+		Support.Run("tap NextButton", "wait 2");
+		Assert.Null(Find("PointResultGUI/GUI"));
+		Assert.False(Gui.pointResultGUI);
+		Assert.Equal("num_d_1", Point("EnemyPoint"));
+	}
+
+	[Fact]
+	public void PauseStopsTheGameAndRetryReloadsTheMatch()
+	{
+		Match();
+		InGameGUIManager before = Gui;
+		Support.Run("tap PauseButton");
+		Assert.Equal(0f, Time.timeScale);
+		Assert.NotNull(Find("PauseGUI"));
+		Vector3 ball = Singleton<BallManager>.Instance.transform.position;
+		Support.Run("wait 30");
+		Assert.Equal(ball, Singleton<BallManager>.Instance.transform.position);
+		Support.Run("tap RetryButton");
+		Until(() => Gui != before);
+		Support.Run("wait 1");
+		Assert.NotNull(Find("GameStartGUI/GUI/Ready"));
+	}
+}
