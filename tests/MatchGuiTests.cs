@@ -91,7 +91,10 @@ public class MatchGuiTests
 		Match();
 		Serve(null);
 		Until(() => Find("PointResultGUI/GUI") != null, 900);
-		Assert.True(Find("PlayerTeam/ServeRight") != null || Find("EnemyTeam/ServeRight") == null);
+		int model = CharacterSingleton<EnemyManager>.Instance.GetCharacter(1).ModelNo;
+		Assert.Equal("charaimage_" + model.ToString("D2"), Sprite("EnemyTeam/Chara1/Face"));
+		Assert.NotNull(Find("PlayerTeam/ServeRight"));
+		Assert.Null(Find("EnemyTeam/ServeRight"));
 		Until(() => Find("NextButton") != null);
 		Assert.Equal("num_d_1", Point("EnemyTeam/Point"));
 		Assert.Equal("num_d_0", Point("PlayerTeam/Point"));
