@@ -702,6 +702,7 @@ public class Player : CharacterBase {
                     // and resets direction and flags, then hands control to this player.
                     Singleton<InGameGUIManager>.Instance.MainGUI.TimingGaugeGUI.SetMoveTimingInit(PlayerSettingParameter.ActionTypeBass.Serve, GoodRate, GreatRate, CharacterSingleton<PlayerManager>.Instance.PlayerParam.ServeTimingTime, 0);
                     Singleton<InGameGUIManager>.Instance.MainGUI.GetSubController().SetActive(true);
+                    Singleton<InGameGUIManager>.Instance.MainGUI.GetSubController().subConState = SubControllerGUI.STATUS_SUB_CONTROLLER.ON_DISABLE;
                     controlDirectionStack = new Vector3(0, 0);
 
                     colorStatus = Singleton<InGameGUIManager>.Instance.MainGUI.TimingGaugeGUI.SaveColor;

@@ -207,12 +207,14 @@ public class StageManager : Singleton<StageManager>
 	public void AddPlayerPoint()
 	{
 		mPlayerPoint++;
+		CharacterSingleton<PlayerManager>.Instance.GetPointFlg = true;
 		mStatus = Status.PointGet;
 	}
 
 	public void AddEnemyPoint()
 	{
 		mEnemyPoint++;
+		CharacterSingleton<EnemyManager>.Instance.GetPointFlg = true;
 		mStatus = Status.PointGet;
 	}
 
