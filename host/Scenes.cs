@@ -9,5 +9,6 @@ public static class Scenes
 	{
 		Engine.RegisterScene(First, TitleScene.Build);
 		Engine.RegisterScene("BaseStageSelect", StageSelectScene.Build);
+		Engine.RegisterScene("BaseGameMain", GameMainScene.Build);
 	}
 }
