@@ -67,22 +67,23 @@ public class MatchGuiTests
 	}
 
 	[Fact]
-	public void AnalogKeyMovesThePlayerInsideTheCourt()
+	public void AnalogKeyMovesTheReceiverInsideTheCourt()
 	{
+		// A missed serve gives the enemy the next serve; the player's receiver gets the analog key.
 		Match();
+		Serve(null);
+		Until(() => Find("NextButton") != null, 900);
+		Support.Run("tap NextButton");
 		Until(() => Find("AnalogKey") != null);
 		PlayerControllerGUI key = Find("AnalogKey").transform.parent.GetComponent<PlayerControllerGUI>();
-		int no = Array.IndexOf(new[] { Gui.MainGUI.GetController(0), Gui.MainGUI.GetController(1) }, key);
-		Transform player = CharacterSingleton<PlayerManager>.Instance.GetCharacter(no).transform;
+		Transform player = CharacterSingleton<PlayerManager>.Instance.GetCharacter(key == Gui.MainGUI.GetController(0) ? 0 : 1).transform;
 		Vector3 before = player.position;
 		Vector2 at = Program.ScreenPoint(Find("AnalogKey"));
-		Support.Run($"hold {at.x + 80} {at.y} 60");
-		Assert.True(player.position.x > before.x + 0.5f);
-		// The server walks the serve line: it stops at the court's side plus the serve margin.
-		StageManager stage = Singleton<StageManager>.Instance;
-		Support.Run($"hold {at.x + 80} {at.y} 400");
-		Assert.InRange(player.localPosition.x, stage.courtSize.x, stage.courtSize.x + stage.serveSize.x);
-		Assert.Equal(before.z, player.position.z, 3);
+		Support.Run($"hold {at.x + 80} {at.y} 30");
+		Assert.True(player.position.x > before.x + 0.3f);
+		Support.Run($"hold {at.x + 80} {at.y} 300");
+		Assert.True(Singleton<StageManager>.Instance.IsInCourt(player.position, 0));
+		Assert.Equal(Singleton<StageManager>.Instance.courtSize.x, player.localPosition.x, 1);
 	}
 
 	[Fact]
