@@ -98,7 +98,7 @@ namespace UnityEngine
 			return go;
 		}
 
-		// Unity copies the serialized fields of scripts; the engine's own components copy their whole state.
+		// Unity copies the serialized fields of scripts; the engine's own components copy their whole state (own lists and dictionaries).
 		static void CopyFields(object from, object to, Dictionary<object, object> map, bool all)
 		{
 			for (Type t = from.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(Object); t = t.BaseType)
@@ -126,6 +126,12 @@ namespace UnityEngine
 			{
 				IList n = (IList)Activator.CreateInstance(type);
 				foreach (object e in (IList)v) n.Add(CopyValue(e, map, all));
+				return n;
+			}
+			if (all && v is IDictionary d)
+			{
+				IDictionary n = (IDictionary)Activator.CreateInstance(type);
+				foreach (DictionaryEntry e in d) n[e.Key] = CopyValue(e.Value, map, all);
 				return n;
 			}
 			if (type.IsClass && type.IsDefined(typeof(SerializableAttribute), false) && type.Assembly != typeof(string).Assembly && !(v is Delegate))
