@@ -61,7 +61,9 @@ public class MatchGuiTests
 		Serve(x);
 		Until(() => Find("EvaluationGUI/Evaluation") != null);
 		Assert.Equal(rating, Sprite("EvaluationGUI/Evaluation"));
+		// The super-spike meter shows the stored good shots (full width 1 at a full gauge).
 		float meter = Gui.MainGUI.GetSubController().goodNum;
+		Assert.Equal(meter, Find("SuperSpikeGauge/Gauge").GetComponent<tk2dSprite>().scale.x, 3);
 		if (x == null) Assert.Equal(0f, meter);
 		else Assert.True(meter > 0f);
 	}
