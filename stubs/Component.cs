@@ -51,7 +51,7 @@ namespace UnityEngine
 		{
 			if (!gameObject.activeInHierarchy)
 			{
-				Debug.LogWarning("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
+				Debug.LogWarning("Coroutine couldn't be started because the game object '" + name + "' is inactive!");
 				return null;
 			}
 			var co = new Coroutine { owner = this, routine = routine };

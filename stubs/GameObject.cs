@@ -48,11 +48,12 @@ namespace UnityEngine
 			return c;
 		}
 
-		// Creates the component without sending it any message; a Transform subclass replaces the Transform.
-		internal Component AddComponentRaw(Type type)
+		// Creates the component (and those it requires) without sending any message; a Transform subclass replaces the Transform.
+		internal Component AddComponentRaw(Type type, bool required = true)
 		{
-			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-				if (GetComponent(r.m_Type0) == null) AddComponentRaw(r.m_Type0);
+			if (required)
+				foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
+					if (GetComponent(r.m_Type0) == null) AddComponentRaw(r.m_Type0);
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.gameObjectField = this;
 			if (c is Transform t && transformField != null)

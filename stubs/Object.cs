@@ -85,7 +85,7 @@ namespace UnityEngine
 			go.activeSelf = source.activeSelf;
 			foreach (Component c in source.components)
 			{
-				Component n = c is Transform ? go.transform : go.AddComponentRaw(c.GetType());
+				Component n = c is Transform ? go.transform : go.AddComponentRaw(c.GetType(), false);
 				if (n is Behaviour b) b.enabledField = ((Behaviour)c).enabledField;
 				map[c] = n;
 			}
