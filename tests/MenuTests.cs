@@ -31,12 +31,11 @@ public class MenuTests
 		Assert.Equal("50/100", Text("TournamentMatch/Canvas/Param01/Speed_Num"));
 		Assert.True(Gui("TournamentMatch/Window/Clear").activeSelf);
 		Assert.Equal("Level 12 point match: beat the two opponents to clear it.", Text("TournamentMatch/Canvas/GameObject/Text"));
-		var lines = new List<string>();
-		Engine.Output = lines.Add;
 		Support.Run("tap MatchStartButton", "wait 120");
 		Assert.Equal(TrainingNumType.TrainingOff, Game.TrainingNum);
-		// The select scene is gone: BaseGameMain is loaded (or refused by name while it is not registered).
-		Assert.True(GameObject.Find("StageSelectManager") == null || lines.Exists(l => l.Contains("'BaseGameMain'")));
+		Assert.Null(GameObject.Find("StageSelectManager"));
+		Assert.NotNull(Object.FindObjectOfType<StageManager>());
+		Assert.Equal(11, Game.StageNo);
 	}
 
 	[Fact]
