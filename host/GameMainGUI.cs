@@ -190,7 +190,6 @@ public static class GameMainGUI
 			obj.transform.localPosition = new Vector3(0, 0, z);
 			obj.GetComponent<BoxCollider>().size = new Vector3(part == "Middle" ? 100 : 10, 30, 1);
 			obj.tag = tag;
-			obj.layer = LayerMask.NameToLayer("GUI");
 			Make.Set(zone, "m_Gage" + part + "Sprite", obj.GetComponent<tk2dSprite>());
 		}
 		return zone;
@@ -238,9 +237,11 @@ public static class GameMainGUI
 		return obj;
 	}
 
+	/// <summary>A sprite on the GUI layer, so its collider (if any) meets only the GUI (the court lies at the same origin).</summary>
 	static GameObject Sprite(string name, GameObject parent, float x, float y, params Type[] components)
 	{
 		GameObject obj = Make.Object(name, parent, typeof(tk2dSprite));
+		obj.layer = LayerMask.NameToLayer("GUI");
 		obj.transform.localPosition = new Vector3(x, y, 0);
 		foreach (Type t in components) obj.AddComponent(t);
 		return obj;
@@ -249,6 +250,7 @@ public static class GameMainGUI
 	static GameObject Button(string name, GameObject parent, float x, float y, GameObject target, string message)
 	{
 		tk2dButton button = Make.Button(name, parent, target, message);
+		button.gameObject.layer = LayerMask.NameToLayer("GUI");
 		button.transform.localPosition = new Vector3(x, y, 0);
 		button.GetComponent<BoxCollider>().size = new Vector3(120, 80, 1);
 		button.gameObject.AddComponent<AutoScaleSpriteButton>();
