@@ -46,10 +46,12 @@ namespace UnityEngine
 		}
 
 		/// <summary>Whether a touches b; n is the way out of b for a, depth how far a is inside (negative: a gap).</summary>
-		internal static bool Contact(Collider a, Collider b, out Vector3 n, out float depth)
+		internal static bool Contact(Collider a, Collider b, out Vector3 n, out float depth) => Contact(a.Shape(), b.Shape(), out n, out depth);
+
+		static bool Contact(Shape a, Shape b, out Vector3 n, out float depth)
 		{
-			float ra = a.SphereRadius, rb = b.SphereRadius;
-			Vector3 ca = a.WorldCenter, cb = b.WorldCenter;
+			float ra = a.r, rb = b.r;
+			Vector3 ca = a.c, cb = b.c;
 			if (ra >= 0f && rb >= 0f)
 			{
 				Vector3 d = ca - cb;
@@ -61,7 +63,7 @@ namespace UnityEngine
 			{
 				bool sphereIsA = ra >= 0f;
 				Vector3 c = sphereIsA ? ca : cb, bc = sphereIsA ? cb : ca;
-				Vector3 h = sphereIsA ? b.WorldHalfSize : a.WorldHalfSize;
+				Vector3 h = sphereIsA ? b.h : a.h;
 				float r = sphereIsA ? ra : rb;
 				Vector3 lo = bc - h, hi = bc + h;
 				Vector3 p = new Vector3(Mathf.Clamp(c.x, lo.x, hi.x), Mathf.Clamp(c.y, lo.y, hi.y), Mathf.Clamp(c.z, lo.z, hi.z));
@@ -71,7 +73,7 @@ namespace UnityEngine
 				else { BoxOverlap(c, Vector3.zero, bc, h, out n, out depth); depth += r; }
 				if (!sphereIsA) n = -n;
 			}
-			else BoxOverlap(ca, a.WorldHalfSize, cb, b.WorldHalfSize, out n, out depth);
+			else BoxOverlap(ca, a.h, cb, b.h, out n, out depth);
 			return depth > -Touch;
 		}
 
@@ -87,13 +89,26 @@ namespace UnityEngine
 
 		static bool Dynamic(Rigidbody rb) => rb != null && !rb.isKinematic;
 
+		// The colliders of this step, their bodies and their shapes (those of moving bodies kept up to date).
+		static List<Collider> colliders;
+		static Rigidbody[] body;
+		static Shape[] shape;
+
 		/// <summary>One fixed step: moves the bodies (in sub-steps short enough not to pass through thin colliders), then sends the trigger and collision messages.</summary>
 		internal static void Step(float dt)
 		{
 			List<Rigidbody> bodies = Engine.Live<Rigidbody>().FindAll(rb => !rb.isKinematic);
-			List<Collider> colliders = LiveColliders();
-			var body = new Rigidbody[colliders.Count];
-			for (int i = 0; i < colliders.Count; i++) body[i] = colliders[i].Body;
+			colliders = LiveColliders();
+			int count = colliders.Count;
+			body = new Rigidbody[count];
+			shape = new Shape[count];
+			var near = new bool[count]; // has a body or is a character controller: may meet others
+			for (int i = 0; i < count; i++)
+			{
+				body[i] = colliders[i].Body;
+				shape[i] = colliders[i].Shape();
+				near[i] = body[i] != null || colliders[i] is CharacterController;
+			}
 
 			float fastest = 0f;
 			foreach (Rigidbody rb in bodies) fastest = Mathf.Max(fastest, (rb.velocity + gravity * dt).magnitude * dt);
@@ -108,51 +123,59 @@ namespace UnityEngine
 				{
 					if (rb.useGravity) rb.velocity += gravity * h;
 					rb.transform.position += rb.velocity * h;
+					Moved(rb);
 				}
 				// Solid contacts are resolved deepest first (so of stacked floors the ball stays on the top one),
 				// then the triggers are checked where the bodies ended up.
-				var solid = new List<(Collider a, Collider b, float depth)>();
-				var trigger = new List<(Collider, Collider)>();
-				for (int i = 0; i < colliders.Count; i++)
-					for (int j = i + 1; j < colliders.Count; j++)
+				var solid = new List<(int a, int b, float depth)>();
+				var trigger = new List<(int, int)>();
+				for (int i = 0; i < count; i++)
+					for (int j = i + 1; j < count; j++)
 					{
+						// Trigger pairs need a body or a character controller on one side; solid pairs a moving body.
+						if (!near[i] && !near[j]) continue;
 						Collider a = colliders[i], c = colliders[j];
 						Rigidbody ba = body[i], bb = body[j];
-						// Trigger pairs need a body or a character controller on one side; solid pairs a moving body.
-						if (ba == null && bb == null && !(a is CharacterController) && !(c is CharacterController)) continue;
 						if (a.gameObject == c.gameObject || ba != null && ba == bb || Ignored(a, c)) continue;
-						if (a.isTrigger || c.isTrigger) trigger.Add((a, c));
-						else if ((Dynamic(ba) || Dynamic(bb)) && Contact(a, c, out _, out float depth)) solid.Add((a, c, depth));
+						if (a.isTrigger || c.isTrigger) trigger.Add((i, j));
+						else if ((Dynamic(ba) || Dynamic(bb)) && Contact(shape[i], shape[j], out _, out float depth)) solid.Add((i, j, depth));
 					}
 				solid.Sort((x, y) => y.depth.CompareTo(x.depth));
 				foreach (var p in solid) Resolve(p.a, p.b, nowContacts);
-				foreach (var p in trigger)
-					if (Contact(p.Item1, p.Item2, out _, out float d) && d >= 0f) nowTriggers.Add(p);
+				foreach (var (i, j) in trigger)
+					if (Contact(shape[i], shape[j], out _, out float d) && d >= 0f) nowTriggers.Add((colliders[i], colliders[j]));
 			}
 
 			Send(triggers, nowTriggers, "OnTriggerEnter", "OnTriggerStay", "OnTriggerExit", false);
 			Send(contacts, nowContacts, "OnCollisionEnter", "OnCollisionStay", "OnCollisionExit", true);
 			triggers = nowTriggers;
 			contacts = nowContacts;
+			colliders = null;
+		}
+
+		static void Moved(Rigidbody rb)
+		{
+			for (int i = 0; i < body.Length; i++)
+				if (body[i] == rb) shape[i] = colliders[i].Shape();
 		}
 
 		// A solid pair still touching counts as a contact; its moving body (or both, half each) is pushed out.
-		static void Resolve(Collider a, Collider b, HashSet<(Collider, Collider)> nowContacts)
+		static void Resolve(int i, int j, HashSet<(Collider, Collider)> nowContacts)
 		{
-			if (!Contact(a, b, out Vector3 n, out float depth)) return;
-			nowContacts.Add((a, b));
+			if (!Contact(shape[i], shape[j], out Vector3 n, out float depth)) return;
+			nowContacts.Add((colliders[i], colliders[j]));
 			if (depth <= 0f) return;
-			Rigidbody ba = a.Body, bb = b.Body;
-			bool da = Dynamic(ba), db = Dynamic(bb);
+			bool da = Dynamic(body[i]), db = Dynamic(body[j]);
 			float share = da && db ? 0.5f : 1f;
-			if (da) PushOut(ba, n, depth * share);
-			if (db) PushOut(bb, -n, depth * share);
+			if (da) PushOut(body[i], n, depth * share);
+			if (db) PushOut(body[j], -n, depth * share);
 		}
 
 		// Moves the body out along n and takes away its speed into the other collider (no bounce, as Unity's default material).
 		static void PushOut(Rigidbody rb, Vector3 n, float depth)
 		{
 			rb.transform.position += n * depth;
+			Moved(rb);
 			float vn = Vector3.Dot(rb.velocity, n);
 			if (vn < 0f) rb.velocity -= n * vn;
 		}
