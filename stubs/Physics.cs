@@ -54,12 +54,15 @@ namespace UnityEngine
 			Vector3 ca = a.c, cb = b.c;
 			if (ra >= 0f && rb >= 0f)
 			{
-				Vector3 d = ca - cb;
+				// nearest points of the two upright segments (a sphere's is a point)
+				float ta = Mathf.Clamp(cb.y, ca.y - a.seg, ca.y + a.seg), tb = Mathf.Clamp(ta, cb.y - b.seg, cb.y + b.seg);
+				ta = Mathf.Clamp(tb, ca.y - a.seg, ca.y + a.seg);
+				Vector3 d = new Vector3(ca.x - cb.x, ta - tb, ca.z - cb.z);
 				float dist = d.magnitude;
 				n = dist > 1e-6f ? d / dist : Vector3.up;
 				depth = ra + rb - dist;
 			}
-			else if (ra >= 0f || rb >= 0f)
+			else if (ra >= 0f && a.seg == 0f || rb >= 0f && b.seg == 0f)
 			{
 				bool sphereIsA = ra >= 0f;
 				Vector3 c = sphereIsA ? ca : cb, bc = sphereIsA ? cb : ca;
@@ -222,11 +225,12 @@ namespace UnityEngine
 
 		static bool RayHits(Collider c, Vector3 o, Vector3 d, out float t, out Vector3 n)
 		{
-			Vector3 center = c.WorldCenter;
-			float r = c.SphereRadius;
+			Shape s = c.Shape();
+			Vector3 center = s.c;
+			float r = s.r;
 			t = 0f;
 			n = Vector3.zero;
-			if (r >= 0f)
+			if (r >= 0f && s.seg == 0f)
 			{
 				Vector3 m = o - center;
 				float b = Vector3.Dot(m, d), cc = m.sqrMagnitude - r * r;
@@ -237,7 +241,7 @@ namespace UnityEngine
 				n = (o + d * t - center).normalized;
 				return true;
 			}
-			Vector3 h = c.WorldHalfSize, lo = center - h, hi = center + h;
+			Vector3 h = s.h, lo = center - h, hi = center + h;
 			float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
 			for (int i = 0; i < 3; i++)
 			{
