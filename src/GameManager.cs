@@ -149,6 +149,8 @@ public class GameManager : Singleton<GameManager>
 
 	private void OnFadeOutComplete()
 	{
+		// A scene may be left from the pause (timeScale 0): the fade runs on real time, but the next scene would stay frozen.
+		Time.timeScale = 1f;
 		SceneManager.LoadScene(mNextSceneName);
 		Fade.Instance.FadeIn();
 	}

@@ -52,6 +52,7 @@ public class SessionTests
 	{
 		Support.Start();
 		TitleManager before = Object.FindObjectOfType<TitleManager>();
+		Time.timeScale = 0f;
 		Game.LoadNextScene("Title");
 		Support.Run("wait 30");
 		Assert.True(Filter.activeSelf);
@@ -60,6 +61,7 @@ public class SessionTests
 		Support.Run("wait 32");
 		Assert.NotEqual(before, Object.FindObjectOfType<TitleManager>());
 		Assert.True(Filter.activeSelf);
+		Assert.Equal(1f, Time.timeScale);
 		Support.Run("wait 62");
 		Assert.False(Filter.activeSelf);
 		Assert.Equal(0f, Alpha);
