@@ -112,14 +112,17 @@ public class MatchGuiTests
 	[Fact]
 	public void PauseStopsTheGameAndRetryReloadsTheMatch()
 	{
+		// Paused in the toss: the ball and the gauge ball stand still.
 		Match();
 		InGameGUIManager before = Gui;
-		Support.Run("tap PauseButton");
+		Support.Run("tap ServeButton", "wait 40", "tap PauseButton");
 		Assert.Equal(0f, Time.timeScale);
 		Assert.NotNull(Find("PauseGUI"));
 		Vector3 ball = Singleton<BallManager>.Instance.transform.position;
+		Vector3 gauge = Find("TimingGauge/BallIcon").transform.position;
 		Support.Run("wait 30");
 		Assert.Equal(ball, Singleton<BallManager>.Instance.transform.position);
+		Assert.Equal(gauge, Find("TimingGauge/BallIcon").transform.position);
 		Support.Run("tap RetryButton");
 		Until(() => Gui != before);
 		Support.Run("wait 1");
