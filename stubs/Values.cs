@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine: Color, Rect and Bounds value types.
-using System;
 using System.Globalization;
 
 namespace UnityEngine
@@ -32,10 +31,7 @@ namespace UnityEngine
 
 		public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
 
-		public Vector3 extents => size * 0.5f;
-		public Vector3 min => center - extents;
-		public Vector3 max => center + extents;
-
-		public override string ToString() => "Center: " + center + ", Extents: " + extents;
+		public Vector3 min => center - size * 0.5f;
+		public Vector3 max => center + size * 0.5f;
 	}
 }
