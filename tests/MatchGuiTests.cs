@@ -1,10 +1,13 @@
 // Issue 7: the match GUI's jobs, driven through the host in the BaseGameMain scene.
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-public class MatchGuiTests
+public class MatchGuiTests : IDisposable
 {
+	public void Dispose() { Engine.Output = Console.WriteLine; }
+
 	static GameObject Find(string path) { return GameObject.Find(path); }
 	static InGameGUIManager Gui { get { return Singleton<InGameGUIManager>.Instance; } }
 	static string Sprite(string path) { return Find(path).GetComponent<tk2dSprite>().CurrentSprite.name; }
@@ -17,11 +20,21 @@ public class MatchGuiTests
 		Assert.True(done());
 	}
 
+	/// <summary>Exceptions the engine caught in the game's messages (it prints them and goes on).</summary>
+	static readonly List<string> Errors = new List<string>();
+
+	static void Start()
+	{
+		Support.Start();
+		Errors.Clear();
+		Engine.Output = line => { if (line.StartsWith("Error")) Errors.Add(line); };
+		Support.Run("scene BaseGameMain");
+	}
+
 	/// <summary>The match after Ready/Go, the player's serve button up.</summary>
 	static void Match()
 	{
-		Support.Start();
-		Support.Run("scene BaseGameMain");
+		Start();
 		Until(() => Find("PlayerController0/ServeButton") != null);
 	}
 
@@ -40,8 +53,8 @@ public class MatchGuiTests
 	[Fact]
 	public void ReadyGoThenTheMainGui()
 	{
-		Support.Start();
-		Support.Run("scene BaseGameMain", "wait 2");
+		Start();
+		Support.Run("wait 2");
 		Assert.NotNull(Find("GameStartGUI/GUI/Ready"));
 		Assert.Null(Find("MainGUI/HUD"));
 		Support.Run("wait 30");
@@ -49,6 +62,7 @@ public class MatchGuiTests
 		Until(() => Find("MainGUI/HUD") != null);
 		Assert.Null(Find("GameStartGUI/GUI"));
 		Assert.NotNull(Find("PlayerController0/ServeButton"));
+		Assert.Empty(Errors);
 	}
 
 	[Theory]
@@ -66,6 +80,7 @@ public class MatchGuiTests
 		Assert.Equal(meter, Find("SuperSpikeGauge/Gauge").GetComponent<tk2dSprite>().scale.x, 3);
 		if (x == null) Assert.Equal(0f, meter);
 		else Assert.True(meter > 0f);
+		Assert.Empty(Errors);
 	}
 
 	[Fact]
@@ -86,6 +101,7 @@ public class MatchGuiTests
 		Support.Run($"hold {at.x + 80} {at.y} 300");
 		Assert.True(Singleton<StageManager>.Instance.IsInCourt(player.position, 0));
 		Assert.Equal(Singleton<StageManager>.Instance.courtSize.x, player.localPosition.x, 1);
+		Assert.Empty(Errors);
 	}
 
 	[Fact]
@@ -107,6 +123,7 @@ public class MatchGuiTests
 		Assert.Null(Find("PointResultGUI/GUI"));
 		Assert.False(Gui.pointResultGUI);
 		Assert.Equal("num_d_1", Point("EnemyPoint"));
+		Assert.Empty(Errors);
 	}
 
 	[Fact]
@@ -127,5 +144,6 @@ public class MatchGuiTests
 		Until(() => Gui != before);
 		Support.Run("wait 1");
 		Assert.NotNull(Find("GameStartGUI/GUI/Ready"));
+		Assert.Empty(Errors);
 	}
 }
