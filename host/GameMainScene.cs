@@ -20,8 +20,8 @@ public static class GameMainScene
 		Ground("PlayerOutCourt", stage, 0f, -6f, 14f, 12f, 0.005f);
 		Ground("EnemyOutCourt", stage, 0f, 6f, 14f, 12f, 0.005f);
 		Ground("OutCourt", stage, 0f, 0f, 40f, 50f, 0f);
-		// The serve training's target in the enemy half (only there in the training), with its flash panel.
-		GameObject target = Ground("Court", stage, 0f, 5f, 4f, 4f, 0.015f);
+		// The serve training's target, the enemy half (only there in the training), with its flash panel.
+		GameObject target = Ground("Court", stage, 0f, 4f, 8f, 8f, 0.015f);
 		target.AddComponent<MeshRenderer>();
 		Make.Set(target.AddComponent<FlashPanel>(), "rend", target.GetComponent<MeshRenderer>());
 		target.SetActive(Singleton<GameManager>.Instance.TrainingNum != TrainingNumType.TrainingOff);
@@ -88,6 +88,7 @@ public static class GameMainScene
 		EnemyManager enemyManager = enemies.GetComponent<EnemyManager>();
 		Make.Set(enemyManager, "characterObj", new[] { Character("Enemy0", enemies, typeof(Enemy)), Character("Enemy1", enemies, typeof(Enemy)) });
 		Make.Set(enemyManager, "court", enemyCourt.transform);
+		enemyManager.mNowCourt = 1;
 		Make.Set(enemyManager, "m_EnemyParam", Resources.Load<EnemySettingParameter>("EnemySettingParameter"));
 
 		// The receive circle of the chaser (debug).
