@@ -32,7 +32,7 @@ namespace UnityEngine
 			for (int i = 0; i < frames; i++) Frame();
 		}
 
-		/// <summary>Sets one touch for the coming frames (Began, Moved, Stationary, Ended); an Ended touch is gone after one frame. Finger 0 also drives the mouse position and "Fire1".</summary>
+		/// <summary>Sets one touch for the coming frames (Began, Moved, Stationary, Ended); a Began or Moved touch is Stationary from the next frame on, an Ended touch is gone after one frame. Finger 0 also drives the mouse position and "Fire1".</summary>
 		public static void Touch(int fingerId, TouchPhase phase, Vector2 screenPosition)
 		{
 			Input.touchList.RemoveAll(t => t.fingerId == fingerId);
