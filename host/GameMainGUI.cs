@@ -138,13 +138,14 @@ public static class GameMainGUI
 		Make.Set(evaluation, "subController", pad);
 		Make.Set(manager, "evaluationGUI", evaluation);
 
-		// Name tags over the four characters (players 0-1, enemies 2-3).
+		// Name tags over the four characters (players 0-1, enemies 2-3). GeneralGUI rewrites their position and sprite
+		// scale every frame, so AutoScale3DGUI fits them to the screen through the transform scale.
 		GameObject generalObj = Make.Object("GeneralGUI", root, typeof(GeneralGUI));
 		GeneralGUI general = generalObj.GetComponent<GeneralGUI>();
 		tk2dSprite[] names = new tk2dSprite[4];
 		for (int i = 0; i < 4; i++)
 		{
-			names[i] = Sprite("Name" + i, generalObj, 0, 0, typeof(CameraBillboard)).GetComponent<tk2dSprite>();
+			names[i] = Sprite("Name" + i, generalObj, 0, 0, typeof(CameraBillboard), typeof(AutoScale3DGUI)).GetComponent<tk2dSprite>();
 		}
 		Make.Set(general, "nameSprite", names);
 		Make.Set(general, "GUICamera", guiCamera);

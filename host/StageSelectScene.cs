@@ -215,7 +215,8 @@ public static class StageSelectScene
 		go.GetComponent<BoxCollider>().size = new Vector3(440f, 40f, 1f);
 		VolumeController volume = go.AddComponent<VolumeController>();
 		global::Build.Set(volume, "volumeType", type);
-		global::Build.Set(volume, "barSprite", Node("Bar", go, -200f, 0f, typeof(tk2dSprite)).GetComponent<tk2dSprite>());
+		// VolumeController scales the bar's length and the cursor's range to the screen; the bar's start only moves.
+		global::Build.Set(volume, "barSprite", Node("Bar", go, -200f, 0f, typeof(tk2dSprite), typeof(AutoScalePosition)).GetComponent<tk2dSprite>());
 		global::Build.Set(volume, "cursorSprite", Node("Cursor", go, 0f, 0f, typeof(tk2dSprite)));
 	}
 }
