@@ -1,5 +1,7 @@
-// The BaseGameMain scene: the court (net at z = 0, the player's half at z < 0, the enemy's at z > 0), the ball,
+// The BaseGameMain scene: the court (net at local z = 0, the player's half at z < 0, the enemy's at z > 0), the ball,
 // both teams, the character models, the stage camera, the flow; the match GUI comes from GameMainGUI.
+// The stage stands at world (10, 0, 5.07), where the game's world-space checks put the court (chase window
+// x 6.5..13.5, the net line at z 5.0..5.4).
 using System;
 using UnityEngine;
 using Make = Build;
@@ -8,7 +10,9 @@ public static class GameMainScene
 {
 	public static void Build()
 	{
-		GameObject stage = Make.Object("StageManager", null, typeof(StageManager));
+		GameObject root = Make.Object("Stage", null);
+		root.transform.position = new Vector3(10f, 0f, 5.07f);
+		GameObject stage = Make.Object("StageManager", root, typeof(StageManager));
 		StageManager stageManager = stage.GetComponent<StageManager>();
 		GameObject flow = Make.Object("ScoreAttackFlow", null, typeof(ScoreAttackFlow));
 		Make.Set(stageManager, "flow", flow.GetComponent<ScoreAttackFlow>());
@@ -54,17 +58,17 @@ public static class GameMainScene
 		Make.Set(stageManager, "playerDefaultPos", new[] { Point("PlayerDefaultPos0", stage, -2f, -4f), Point("PlayerDefaultPos1", stage, 2f, -4f) });
 		Make.Set(stageManager, "enemyDefaultPos", new[] { Point("EnemyDefaultPos0", stage, -2f, 4f), Point("EnemyDefaultPos1", stage, 2f, 4f) });
 
-		BuildBall();
+		BuildBall(root);
 
 		// The stage camera, registered by PlayerCamera.Awake, made current by StageManager.
 		Make.Object("StageCameraManager", null, typeof(StageCameraManager));
-		GameObject cameraObj = Make.Object("PlayerCamera", null, typeof(Camera), typeof(PlayerCamera));
-		cameraObj.transform.position = new Vector3(0f, 3f, -14f);
+		GameObject cameraObj = Make.Object("PlayerCamera", root, typeof(Camera), typeof(PlayerCamera));
+		cameraObj.transform.localPosition = new Vector3(0f, 3f, -14f);
 		PlayerCamera camera = cameraObj.GetComponent<PlayerCamera>();
 		Transform cameraCenter = Point("MainCameraPosition", stage, 0f, -4f).transform;
 
 		// The teams: PlayerManager with Player0/1 on court 0, EnemyManager with Enemy0/1 on court 1.
-		GameObject players = Make.Object("PlayerManager", null, typeof(PlayerManager));
+		GameObject players = Make.Object("PlayerManager", root, typeof(PlayerManager));
 		PlayerManager playerManager = players.GetComponent<PlayerManager>();
 		CharacterBase[] player = { Character("Player0", players, typeof(Player)), Character("Player1", players, typeof(Player)) };
 		for (int i = 0; i < 2; i++) Make.Set(player[i], "playerNumber", i);
@@ -84,7 +88,7 @@ public static class GameMainScene
 		Make.Set(camera, "mLookTarget", player[0].transform);
 		Make.Set(camera, "tPos", cameraCenter);
 
-		GameObject enemies = Make.Object("EnemyManager", null, typeof(EnemyManager));
+		GameObject enemies = Make.Object("EnemyManager", root, typeof(EnemyManager));
 		EnemyManager enemyManager = enemies.GetComponent<EnemyManager>();
 		Make.Set(enemyManager, "characterObj", new[] { Character("Enemy0", enemies, typeof(Enemy)), Character("Enemy1", enemies, typeof(Enemy)) });
 		Make.Set(enemyManager, "court", enemyCourt.transform);
@@ -92,7 +96,7 @@ public static class GameMainScene
 		Make.Set(enemyManager, "m_EnemyParam", Resources.Load<EnemySettingParameter>("EnemySettingParameter"));
 
 		// The receive circle of the chaser (debug).
-		Make.Object("HitCircleBest", null, typeof(MeshRenderer), typeof(HitCircleBest));
+		Make.Object("HitCircleBest", root, typeof(MeshRenderer), typeof(HitCircleBest));
 
 		// Shared character data: the animator, the eight models, unit scales, the animation settings.
 		GameObject data = Make.Object("CharacterDataBase", null, typeof(CharacterDataBase));
@@ -112,11 +116,10 @@ public static class GameMainScene
 	}
 
 	/// <summary>The ball: the BallManager object itself is the body (kept still until the serve releases it).</summary>
-	static void BuildBall()
+	static void BuildBall(GameObject root)
 	{
-		GameObject ball = Make.Object("Ball", null, typeof(Rigidbody), typeof(SphereCollider), typeof(Animator), typeof(BallManager));
+		GameObject ball = Make.Object("Ball", root, typeof(Rigidbody), typeof(SphereCollider), typeof(Animator), typeof(BallManager));
 		ball.tag = "Ball";
-		ball.transform.position = new Vector3(1f, 1f, 0f);
 		ball.GetComponent<Rigidbody>().isKinematic = true;
 		ball.GetComponent<SphereCollider>().radius = 0.11f;
 		ball.GetComponent<Animator>().runtimeAnimatorController = Resources.Load<RuntimeAnimatorController>("Animators/Ball");
@@ -126,28 +129,28 @@ public static class GameMainScene
 		hand.transform.localPosition = new Vector3(0.45f, 1.5f, 0f);
 		Shadow(ball);
 
-		GameObject trail = Make.Object("Trail", null, typeof(TrailRenderer));
+		GameObject trail = Make.Object("Trail", root, typeof(TrailRenderer));
 		GameObject fire = Make.Object("FireEffect", ball, typeof(AudioSource), typeof(Audio));
 		fire.GetComponent<AudioSource>().clip = AudioClip.Create("SE_Fire", 44100, 1, 44100, false);
 		fire.SetActive(false);
 		Make.Set(manager, "Ball", ball);
 		Make.Set(manager, "animationPos", hand.transform);
-		Make.Set(manager, "fallPoint", Make.Object("FallPoint", null, typeof(MeshRenderer)));
-		Make.Set(manager, "aimPoint", Make.Object("AimPoint", null, typeof(MeshRenderer)));
+		Make.Set(manager, "fallPoint", Make.Object("FallPoint", root, typeof(MeshRenderer)));
+		Make.Set(manager, "aimPoint", Make.Object("AimPoint", root, typeof(MeshRenderer)));
 		Make.Set(manager, "trailRenderer", trail.transform);
 		Make.Set(manager, "trailRendererTime", 0.3f);
 		Make.Set(manager, "fireEffect", fire);
 		Make.Set(manager, "sandEffect", Effect("SandEffect").gameObject);
-		Make.Set(manager, "aiShootPosition", Make.Object("AiShootPosition", null).transform);
+		Make.Set(manager, "aiShootPosition", Make.Object("AiShootPosition", root).transform);
 		Make.Set(manager, "serveTiming", 3.0f);
 		Make.Set(manager, "serveBallVec", 6.0f);
 		Make.Set(manager, "serveLateTiming", 0.3f);
 		Make.Set(manager, "superSpikePower", 1.5f);
 		Make.Set(manager, "m_BallParam", Resources.Load<BallSettingParameter>("BallSettingParameter"));
-		Make.Set(manager, "m_DummyBallEnemy", Dummy("DummyBallEnemy"));
-		Make.Set(manager, "m_DummyBallAfter", Dummy("DummyBallAfter"));
-		Make.Set(manager, "m_PlayerAttackShotNavi", Make.Object("PlayerAttackShotNavi", null, typeof(UnityEngine.AI.NavMeshAgent)).GetComponent<UnityEngine.AI.NavMeshAgent>());
-		Make.Set(manager, "m_PlayerShotNavi", Make.Object("PlayerShotNavi", null, typeof(UnityEngine.AI.NavMeshAgent)).GetComponent<UnityEngine.AI.NavMeshAgent>());
+		Make.Set(manager, "m_DummyBallEnemy", Dummy("DummyBallEnemy", root));
+		Make.Set(manager, "m_DummyBallAfter", Dummy("DummyBallAfter", root));
+		Make.Set(manager, "m_PlayerAttackShotNavi", Make.Object("PlayerAttackShotNavi", root, typeof(UnityEngine.AI.NavMeshAgent)).GetComponent<UnityEngine.AI.NavMeshAgent>());
+		Make.Set(manager, "m_PlayerShotNavi", Make.Object("PlayerShotNavi", root, typeof(UnityEngine.AI.NavMeshAgent)).GetComponent<UnityEngine.AI.NavMeshAgent>());
 	}
 
 	/// <summary>A character: the controller on the ground, the ball hit points (receive, toss, attack), the name point.</summary>
@@ -221,9 +224,9 @@ public static class GameMainScene
 		return obj;
 	}
 
-	static Rigidbody Dummy(string name)
+	static Rigidbody Dummy(string name, GameObject root)
 	{
-		Rigidbody body = Make.Object(name, null, typeof(Rigidbody)).GetComponent<Rigidbody>();
+		Rigidbody body = Make.Object(name, root, typeof(Rigidbody)).GetComponent<Rigidbody>();
 		body.isKinematic = true;
 		return body;
 	}
