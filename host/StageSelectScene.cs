@@ -112,7 +112,8 @@ public static class StageSelectScene
 		Node("Title", howWindow, 0f, 200f, typeof(tk2dSprite), typeof(AutoScaleSprite));
 		GameObject[] howPages = new GameObject[3];
 		for (int i = 0; i < 3; i++) howPages[i] = Node("Page" + i, howWindow, 0f, 0f, typeof(tk2dSprite), typeof(AutoScaleSprite));
-		Button("NextButton", howWindow, howToPlay, "NextHowToPlay", 0f, -310f);
+		// Under the window's sprite AutoScaleSpriteButton defers to it, and the window's AutoScaleSprite moves only marked children.
+		Button("NextButton", howWindow, howToPlay, "NextHowToPlay", 0f, -310f).AddComponent<AutoScaleSprite>();
 		howWindow.SetActive(false);
 		Set(howToPlay, "m_HowToPlayWindow", howWindow);
 		Set(howToPlay, "m_BeforeGUI", top);
