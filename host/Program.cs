@@ -43,8 +43,12 @@ public static class Program
 		switch (w[0])
 		{
 		case "wait": Engine.Step(w.Length > 1 ? Int(w[1]) : 1); break;
-		case "tap": Hold(Where(w, 1), 1); break;
-		case "hold": Hold(Where(w, 1), Int(w[w.Length - 1])); break;
+		case "tap":
+		case "hold":
+			Vector2? p = Where(w, 1);
+			if (p == null) Console.WriteLine("no active object: " + w[1]);
+			else Hold(p.Value, w[0] == "tap" ? 1 : Int(w[w.Length - 1]));
+			break;
 		case "down": Engine.Touch(Int(w[1]), TouchPhase.Began, new Vector2(Float(w[2]), Float(w[3]))); Engine.Step(); break;
 		case "move": Engine.Touch(Int(w[1]), TouchPhase.Moved, new Vector2(Float(w[2]), Float(w[3]))); Engine.Step(); break;
 		case "up": Engine.Touch(Int(w[1]), TouchPhase.Ended, new Vector2(Float(w[2]), Float(w[3]))); Engine.Step(); break;
@@ -87,12 +91,14 @@ public static class Program
 		Engine.Step();
 	}
 
-	/// <summary>The screen point of an object (by name or path, seen through the GUI camera), or "X Y".</summary>
-	public static Vector2 Where(string[] w, int i)
+	/// <summary>The screen point of an active object (by name or path, seen through the GUI camera), or "X Y"; null when no such object is active.</summary>
+	public static Vector2? Where(string[] w, int i)
 	{
 		float x;
 		if (float.TryParse(w[i], NumberStyles.Float, CultureInfo.InvariantCulture, out x)) return new Vector2(x, Float(w[i + 1]));
-		return ScreenPoint(GameObject.Find(w[i]));
+		GameObject target = GameObject.Find(w[i]);
+		if (target == null) return null;
+		return ScreenPoint(target);
 	}
 
 	public static Vector2 ScreenPoint(GameObject target)
