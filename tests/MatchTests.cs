@@ -27,15 +27,15 @@ public class MatchTests
 		Until(() => GameObject.Find("PlayerController0/ServeButton") != null);
 	}
 
-	/// <summary>Taps serve; with swipe, swipes up on the pad and lets go in the gauge's great zone.</summary>
-	static void Serve(bool swipe)
+	/// <summary>Taps serve; with swipe, swipes up on the pad and lets go when the gauge ball passes x (-5: great, -150: bad).</summary>
+	static void Serve(bool swipe, float x = -5f)
 	{
 		Support.Run("tap ServeButton");
 		Until(() => GameObject.Find("TimingGauge/BallIcon") != null);
 		if (!swipe) return;
 		Vector2 pad = Program.ScreenPoint(GameObject.Find("SubController"));
 		Support.Run($"down 0 {pad.x} {pad.y}", $"move 0 {pad.x} {pad.y + 150}");
-		Until(() => GameObject.Find("TimingGauge/BallIcon").transform.position.x >= -5f);
+		Until(() => GameObject.Find("TimingGauge/BallIcon").transform.position.x >= x);
 		Support.Run($"up 0 {pad.x} {pad.y + 150}");
 	}
 
@@ -69,23 +69,23 @@ public class MatchTests
 	}
 
 	[Fact]
-	public void EnemyServeLandingInScoresForTheEnemyWhoKeepsTheServe()
+	public void FaultServeIsCalledInForTheEnemyWhoServesNext()
 	{
 		Match();
 		Serve(false);
-		Until(() => Stage.IsStatus == StageManager.Status.Result);
-		Assert.Equal(1, Stage.GetTeamPoint(Enemies));
-		Assert.True(Enemies.ServeRight);
-		NextPoint();
-		Assert.Equal(CharacterBase.State.ServeWait, Enemies.ServeCharacter.NowState);
-		Until(() => Stage.NowTurn == StageManager.Turn.Player);
-		Assert.True(Stage.IsInCourt(Ball.FallPoint.position, 0));
 		Until(() => Stage.IsStatus == StageManager.Status.PointGet);
-		Assert.Equal(2, Stage.GetTeamPoint(Enemies));
-		Assert.Equal(0, Stage.GetTeamPoint(Players));
+		// The unstruck toss drops on the server's own court: "In", the point and the serve to the enemy.
 		Assert.NotNull(GameObject.Find("GameGUI/MainGUI/GUI/In"));
+		Assert.Equal(1, Stage.GetTeamPoint(Enemies));
+		Assert.Equal(0, Stage.GetTeamPoint(Players));
 		Assert.True(Enemies.ServeRight);
 		Assert.False(Players.ServeRight);
+		NextPoint();
+		Assert.Equal(CharacterBase.State.ServeWait, Enemies.ServeCharacter.NowState);
+		// The enemy serves by itself; once struck the turn is the player's and the ball comes down in the player's court.
+		Until(() => Stage.NowTurn == StageManager.Turn.Player);
+		Assert.True(Stage.IsInCourt(Ball.FallPoint.position, 0));
+		Assert.True(Ball.GetComponent<Rigidbody>().velocity.z < 0f);
 	}
 
 	[Fact]
@@ -126,5 +126,28 @@ public class MatchTests
 		Support.Run("tap ResultButton", "wait 2");
 		Assert.NotNull(GameObject.Find("MissionFaldeGUI/GUI"));
 		Assert.NotNull(GameObject.Find("StageManager"));
+	}
+
+	[Fact]
+	public void NetTouchSlowsTheBallAndPredictsTheDropAgain()
+	{
+		Match(TrainingNumType.TrainingServe);
+		Animator net = GameObject.Find("net_defaultpos/Net").GetComponent<Animator>();
+		for (int i = 0; i < 5 && !Ball.IsNetHitFlag; i++)
+		{
+			if (i > 0) NextPoint();
+			Serve(true, -150f);
+			Until(() => Ball.IsNetHitFlag || Stage.IsStatus == StageManager.Status.PointGet);
+		}
+		Assert.True(Ball.IsNetHitFlag);
+		Assert.NotNull(GameObject.Find("GameGUI/MainGUI/GUI/Net"));
+		Assert.True(net.GetCurrentAnimatorStateInfo(0).IsName("ball_hit"));
+		Assert.True(Ball.GetComponent<Rigidbody>().velocity.magnitude < 3f);
+		// The drop is predicted again under the net: the ball comes down there.
+		Vector3 fall = Ball.FallPoint.position;
+		Assert.True(Mathf.Abs(fall.z - 5.07f) < 1f);
+		Until(() => Stage.IsStatus == StageManager.Status.PointGet);
+		Vector3 at = Ball.transform.position;
+		Assert.True(new Vector3(at.x - fall.x, 0f, at.z - fall.z).magnitude < 1f);
 	}
 }
