@@ -38,11 +38,11 @@ public static class GameMainScene
 		shadowGround.transform.localPosition = new Vector3(0f, -0.5f, 0f);
 		shadowGround.transform.localScale = new Vector3(40f, 0.9f, 50f);
 
-		// The net (1 m of mesh under a 2.43 m top), kept awake by Net, its animator under net_defaultpos.
+		// The net (1 m of mesh under a 2.24 m top), kept awake by Net, its animator under net_defaultpos.
 		GameObject netRoot = Make.Object("net_defaultpos", stage);
 		GameObject net = Make.Object("Net", netRoot, typeof(BoxCollider), typeof(Rigidbody), typeof(Animator), typeof(Net));
 		net.tag = "Net";
-		net.transform.localPosition = new Vector3(0f, 1.93f, 0f);
+		net.transform.localPosition = new Vector3(0f, 1.74f, 0f);
 		net.transform.localScale = new Vector3(9f, 1f, 0.1f);
 		net.GetComponent<Rigidbody>().isKinematic = true;
 		net.GetComponent<Animator>().runtimeAnimatorController = Resources.Load<RuntimeAnimatorController>("Animators/Net");
