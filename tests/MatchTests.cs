@@ -28,15 +28,16 @@ public class MatchTests
 	}
 
 	/// <summary>Taps serve; with swipe, swipes up on the pad and lets go when the gauge ball passes x (-5: great, -150: bad).</summary>
-	static void Serve(bool swipe, float x = -5f)
+	static void Serve(bool swipe, float x = -5f, float right = 0f)
 	{
 		Support.Run("tap ServeButton");
 		Until(() => GameObject.Find("TimingGauge/BallIcon") != null);
 		if (!swipe) return;
 		Vector2 pad = Program.ScreenPoint(GameObject.Find("SubController"));
-		Support.Run($"down 0 {pad.x} {pad.y}", $"move 0 {pad.x} {pad.y + 150}");
+		Vector2 to = new Vector2(pad.x + right, pad.y + 150f - right);
+		Support.Run($"down 0 {pad.x} {pad.y}", $"move 0 {to.x} {to.y}");
 		Until(() => GameObject.Find("TimingGauge/BallIcon").transform.position.x >= x);
-		Support.Run($"up 0 {pad.x} {pad.y + 150}");
+		Support.Run($"up 0 {to.x} {to.y}");
 	}
 
 	/// <summary>Where a ball thrown from p with velocity v comes down to the ground (y = 0).</summary>
@@ -149,5 +150,26 @@ public class MatchTests
 		Until(() => Stage.IsStatus == StageManager.Status.PointGet);
 		Vector3 at = Ball.transform.position;
 		Assert.True(new Vector3(at.x - fall.x, 0f, at.z - fall.z).magnitude < 1f);
+	}
+
+	[Fact]
+	public void ServeWideOfTheTargetIsCalledOutAndFails()
+	{
+		Match(TrainingNumType.TrainingServe);
+		GameObject call = null;
+		int players = 0, enemies = 0;
+		for (int i = 0; i < 5 && call == null; i++)
+		{
+			if (i > 0) NextPoint();
+			players = Stage.GetTeamPoint(Players);
+			enemies = Stage.GetTeamPoint(Enemies);
+			Serve(true, -150f, 150f);
+			Until(() => Stage.IsStatus != StageManager.Status.Play);
+			call = GameObject.Find("GameGUI/MainGUI/GUI/Out");
+		}
+		Assert.NotNull(call);
+		Assert.False(Stage.IsInCourt(Ball.transform.position, 1));
+		Assert.Equal(players, Stage.GetTeamPoint(Players));
+		Assert.Equal(enemies + 1, Stage.GetTeamPoint(Enemies));
 	}
 }
