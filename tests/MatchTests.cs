@@ -172,4 +172,26 @@ public class MatchTests
 		Assert.Equal(players, Stage.GetTeamPoint(Players));
 		Assert.Equal(enemies + 1, Stage.GetTeamPoint(Enemies));
 	}
+
+	[Fact]
+	public void ServeTheEnemyFailsToReceiveIsCalledMissForThePlayer()
+	{
+		Match();
+		GameObject call = null;
+		int players = 0, enemies = 0;
+		for (int i = 0; i < 5 && call == null && Players.ServeRight; i++)
+		{
+			if (i > 0) NextPoint();
+			players = Stage.GetTeamPoint(Players);
+			enemies = Stage.GetTeamPoint(Enemies);
+			Serve(true);
+			Until(() => Stage.IsStatus != StageManager.Status.Play, 1800);
+			call = GameObject.Find("GameGUI/MainGUI/GUI/Miss");
+		}
+		// An enemy touched the ball without playing it, and it came down: the point is the player's.
+		Assert.NotNull(call);
+		Assert.True(Ball.PlayerHitFlg);
+		Assert.Equal(players + 1, Stage.GetTeamPoint(Players));
+		Assert.Equal(enemies, Stage.GetTeamPoint(Enemies));
+	}
 }
