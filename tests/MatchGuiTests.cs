@@ -142,8 +142,9 @@ public class MatchGuiTests : IDisposable
 		Assert.Equal(gauge, Find("TimingGauge/BallIcon").transform.position);
 		Support.Run("tap RetryButton");
 		Until(() => Gui != before);
-		Support.Run("wait 1");
-		Assert.NotNull(Find("GameStartGUI/GUI/Ready"));
+		// The retried match runs again: Ready/Go goes on to the serve.
+		Assert.Equal(1f, Time.timeScale);
+		Until(() => Find("PlayerController0/ServeButton") != null);
 		Assert.Empty(Errors);
 	}
 }
