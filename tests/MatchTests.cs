@@ -194,4 +194,96 @@ public class MatchTests
 		Assert.Equal(players + 1, Stage.GetTeamPoint(Players));
 		Assert.Equal(enemies, Stage.GetTeamPoint(Enemies));
 	}
+	/// <summary>Serves (great) point after point until the enemy has received and tossed; returns the one sent to
+	/// the ball after the receive.</summary>
+	static CharacterBase ServeUntilTheEnemyTosses()
+	{
+		Func<bool> over = () => Stage.IsStatus != StageManager.Status.Play;
+		for (int i = 0; i < 5; i++)
+		{
+			if (i > 0) NextPoint();
+			Serve(true);
+			Until(() => Enemies.BallTouchCount == 1 || over(), 1200);
+			CharacterBase setter = Enemies.ChaseCharactor;
+			Until(() => Enemies.BallTouchCount == 2 || over(), 1200);
+			if (Enemies.BallTouchCount == 2) return setter;
+		}
+		throw new Exception("the enemy never tossed");
+	}
+
+	[Fact(Skip = "needs CharacterInfo.json rows with reflex and attack numbers: with the {} rows every receive fails")]
+	public void EnemyRallyReceiveTossSpikeAndTheTurnPasses()
+	{
+		Match();
+		Assert.Equal(StageManager.Turn.Player, Stage.NowTurn);
+		// Receive: the other enemy is sent to the ball; toss: the receiver goes again for the spike.
+		CharacterBase setter = ServeUntilTheEnemyTosses();
+		Assert.Equal(StageManager.Turn.Enemy, Stage.NowTurn);
+		CharacterBase spiker = Enemies.ChaseCharactor;
+		Assert.NotSame(setter, spiker);
+		// The spike passes the turn and starts the count again.
+		Until(() => Stage.NowTurn != StageManager.Turn.Enemy);
+		Assert.Equal(0, Enemies.BallTouchCount);
+		Assert.True(spiker.IsSpikeShoted);
+	}
+
+	[Fact(Skip = "needs CharacterInfo.json rows with reflex and attack numbers: with the {} rows every receive fails")]
+	public void PlayerBlockerJumpsAgainstTheEnemySpike()
+	{
+		Match();
+		ServeUntilTheEnemyTosses();
+		Until(() => Enemies.ChaseCharactor.NowState == CharacterBase.State.Jump);
+		Player blocker = Players.BlockPlayer;
+		Until(() => blocker.transform.localPosition.y > 0.3f, 60);
+		Assert.Equal(CharacterBase.State.Block, blocker.NowState);
+		Assert.True(Mathf.Abs(blocker.transform.localPosition.z) < 2.5f);
+	}
+
+	[Fact(Skip = "needs CharacterInfo.json rows with reflex and attack numbers: with the {} rows every receive fails")]
+	public void PlayerReceivesWithKeyAndSwipeThenThePartnerTosses()
+	{
+		Match();
+		Serve(false);
+		NextPoint();
+		Until(() => Stage.NowTurn == StageManager.Turn.Player);
+		// Run the receiver to the drop with the analog key (finger 1), swipe up on the pad (finger 0) in the great zone.
+		Transform receiver = Players.GetCharacter(0).transform;
+		bool key = false;
+		int swipe = -1;
+		Vector2 pad = Vector2.zero;
+		for (int f = 0; f < 400 && Players.BallTouchCount < 2 && Stage.IsStatus == StageManager.Status.Play; f++)
+		{
+			GameObject stick = GameObject.Find("PlayerController0/AnalogKey");
+			Vector3 d = Ball.FallPoint.position - receiver.position;
+			d.y = 0f;
+			if (stick != null && d.magnitude > 0.4f && Players.BallTouchCount == 0)
+			{
+				Vector2 at = Program.ScreenPoint(stick);
+				Engine.Touch(1, key ? TouchPhase.Moved : TouchPhase.Began, new Vector2(at.x + d.normalized.x * 70f, at.y + d.normalized.z * 70f));
+				key = true;
+			}
+			else if (key)
+			{
+				Engine.Touch(1, TouchPhase.Ended, Vector2.zero);
+				key = false;
+			}
+			GameObject icon = GameObject.Find("TimingGauge/BallIcon");
+			if (swipe < 0 && icon != null)
+			{
+				pad = Program.ScreenPoint(GameObject.Find("SubController"));
+				Engine.Touch(0, TouchPhase.Began, pad);
+				swipe = 0;
+			}
+			else if (swipe == 0)
+			{
+				bool release = icon == null || icon.transform.position.x >= -5f;
+				Engine.Touch(0, release ? TouchPhase.Ended : TouchPhase.Moved, new Vector2(pad.x, pad.y + 150f));
+				if (release) swipe = 1;
+			}
+			Engine.Step();
+			if (Players.BallTouchCount == 1) Assert.Equal(StageManager.Turn.Player, Stage.NowTurn);
+		}
+		Assert.Equal(2, Players.BallTouchCount);
+		Assert.Equal(CharacterBase.State.AttackWait, Players.GetCharacter(0).NowState);
+	}
 }
