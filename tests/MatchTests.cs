@@ -173,27 +173,6 @@ public class MatchTests
 		Assert.Equal(enemies + 1, Stage.GetTeamPoint(Enemies));
 	}
 
-	[Fact]
-	public void ServeTheEnemyFailsToReceiveIsCalledMissForThePlayer()
-	{
-		Match();
-		GameObject call = null;
-		int players = 0, enemies = 0;
-		for (int i = 0; i < 5 && call == null && Players.ServeRight; i++)
-		{
-			if (i > 0) NextPoint();
-			players = Stage.GetTeamPoint(Players);
-			enemies = Stage.GetTeamPoint(Enemies);
-			Serve(true);
-			Until(() => Stage.IsStatus != StageManager.Status.Play, 1800);
-			call = GameObject.Find("GameGUI/MainGUI/GUI/Miss");
-		}
-		// An enemy touched the ball without playing it, and it came down: the point is the player's.
-		Assert.NotNull(call);
-		Assert.True(Ball.PlayerHitFlg);
-		Assert.Equal(players + 1, Stage.GetTeamPoint(Players));
-		Assert.Equal(enemies, Stage.GetTeamPoint(Enemies));
-	}
 	/// <summary>Serves (great) point after point until the enemy has received and tossed; returns the one sent to
 	/// the ball after the receive.</summary>
 	static CharacterBase ServeUntilTheEnemyTosses()
@@ -211,7 +190,7 @@ public class MatchTests
 		throw new Exception("the enemy never tossed");
 	}
 
-	[Fact(Skip = "needs CharacterInfo.json rows with reflex and attack numbers: with the {} rows every receive fails")]
+	[Fact]
 	public void EnemyRallyReceiveTossSpikeAndTheTurnPasses()
 	{
 		Match();
@@ -227,7 +206,7 @@ public class MatchTests
 		Assert.True(spiker.IsSpikeShoted);
 	}
 
-	[Fact(Skip = "needs CharacterInfo.json rows with reflex and attack numbers: with the {} rows every receive fails")]
+	[Fact]
 	public void PlayerBlockerJumpsAgainstTheEnemySpike()
 	{
 		Match();
@@ -239,24 +218,25 @@ public class MatchTests
 		Assert.True(Mathf.Abs(blocker.transform.localPosition.z) < 2.5f);
 	}
 
-	[Fact(Skip = "needs CharacterInfo.json rows with reflex and attack numbers: with the {} rows every receive fails")]
-	public void PlayerReceivesWithKeyAndSwipeThenThePartnerTosses()
+	/// <summary>After a fault serve the enemy serves; runs the player's receiver to the drop with the analog key (finger 1)
+	/// and, with swipe, swipes up on the pad (finger 0) in the great zone each time the gauge runs, until the turn
+	/// passes or the point ends; step runs after each frame.</summary>
+	static Player ReceiveTheEnemyServe(bool swipe, Action step)
 	{
 		Match();
 		Serve(false);
 		NextPoint();
 		Until(() => Stage.NowTurn == StageManager.Turn.Player);
-		// Run the receiver to the drop with the analog key (finger 1), swipe up on the pad (finger 0) in the great zone.
-		Transform receiver = Players.GetCharacter(0).transform;
+		Player receiver = (Player)Players.GetCharacter(0);
 		bool key = false;
-		int swipe = -1;
+		int finger = swipe ? -1 : 1;
 		Vector2 pad = Vector2.zero;
-		for (int f = 0; f < 400 && Players.BallTouchCount < 2 && Stage.IsStatus == StageManager.Status.Play; f++)
+		for (int f = 0; f < 600 && Stage.NowTurn == StageManager.Turn.Player && Stage.IsStatus == StageManager.Status.Play; f++)
 		{
 			GameObject stick = GameObject.Find("PlayerController0/AnalogKey");
-			Vector3 d = Ball.FallPoint.position - receiver.position;
+			Vector3 d = Ball.FallPoint.position - receiver.transform.position;
 			d.y = 0f;
-			if (stick != null && d.magnitude > 0.4f && Players.BallTouchCount == 0)
+			if (stick != null && d.magnitude > 0.4f && Players.BallTouchCount != 1)
 			{
 				Vector2 at = Program.ScreenPoint(stick);
 				Engine.Touch(1, key ? TouchPhase.Moved : TouchPhase.Began, new Vector2(at.x + d.normalized.x * 70f, at.y + d.normalized.z * 70f));
@@ -268,22 +248,53 @@ public class MatchTests
 				key = false;
 			}
 			GameObject icon = GameObject.Find("TimingGauge/BallIcon");
-			if (swipe < 0 && icon != null)
+			if (finger < 0 && icon != null)
 			{
 				pad = Program.ScreenPoint(GameObject.Find("SubController"));
 				Engine.Touch(0, TouchPhase.Began, pad);
-				swipe = 0;
+				finger = 0;
 			}
-			else if (swipe == 0)
+			else if (finger == 0)
 			{
 				bool release = icon == null || icon.transform.position.x >= -5f;
 				Engine.Touch(0, release ? TouchPhase.Ended : TouchPhase.Moved, new Vector2(pad.x, pad.y + 150f));
-				if (release) swipe = 1;
+				if (release) finger = 1;
 			}
+			int touches = Players.BallTouchCount;
 			Engine.Step();
-			if (Players.BallTouchCount == 1) Assert.Equal(StageManager.Turn.Player, Stage.NowTurn);
+			if (swipe && touches < 2 && Players.BallTouchCount == 2) finger = -1;
+			step();
 		}
-		Assert.Equal(2, Players.BallTouchCount);
-		Assert.Equal(CharacterBase.State.AttackWait, Players.GetCharacter(0).NowState);
+		return receiver;
+	}
+
+	[Fact]
+	public void PlayerReceivesThePartnerTossesAndThePlayerSpikes()
+	{
+		int touches = 0;
+		// The count goes 0, 1 (the receive), 2 (the partner's toss: the receiver waits to attack), on the player's turn.
+		Player receiver = ReceiveTheEnemyServe(true, () =>
+		{
+			if (Players.BallTouchCount <= touches) return;
+			Assert.Equal(++touches, Players.BallTouchCount);
+			Assert.Equal(StageManager.Turn.Player, Stage.NowTurn);
+			if (touches == 2) Assert.Equal(CharacterBase.State.AttackWait, Players.GetCharacter(0).NowState);
+		});
+		// The spike starts the count again and passes the turn.
+		Assert.Equal(2, touches);
+		Assert.True(receiver.IsSpikeShoted);
+		Assert.Equal(0, Players.BallTouchCount);
+		Assert.Equal(StageManager.Turn.Enemy, Stage.NowTurn);
+	}
+
+	[Fact]
+	public void ReceiverWithoutASwipeLetsTheBallDropOnHimMissForTheEnemy()
+	{
+		ReceiveTheEnemyServe(false, () => Assert.Equal(0, Players.BallTouchCount));
+		// The receiver touched the ball without playing it, and it came down: Miss, the enemy's second point.
+		Assert.NotNull(GameObject.Find("GameGUI/MainGUI/GUI/Miss"));
+		Assert.True(Ball.PlayerHitFlg);
+		Assert.Equal(2, Stage.GetTeamPoint(Enemies));
+		Assert.Equal(0, Stage.GetTeamPoint(Players));
 	}
 }
