@@ -806,7 +806,6 @@ public class BallManager : Singleton<BallManager>
 		m_PlayerAttackShotNavi.transform.position = playershotPos;
 		//シュートナビメッシュ更新
 
-		controlDirect.y = 0.0f;
 		Vector3 pos = AddDirect_Player(controlDirect, my_manager.mNowCourt);
 		pos.y = 0.0f;
 
