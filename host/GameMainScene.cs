@@ -38,17 +38,20 @@ public static class GameMainScene
 		shadowGround.transform.localPosition = new Vector3(0f, -0.5f, 0f);
 		shadowGround.transform.localScale = new Vector3(40f, 0.9f, 50f);
 
-		// The net (1 m of mesh under a 2.24 m top), kept awake by Net, its animator under net_defaultpos.
+		// The net, from the sand (no play under it) to a 1.5 m top, kept awake by Net, its animator under
+		// net_defaultpos. The game's spike flies straight from the hit (about 2.35 m high, 2 m off the net) to the
+		// back of the court and crosses the net line at 1.7 m or more; a block sends the ball back from there.
 		GameObject netRoot = Make.Object("net_defaultpos", stage);
 		GameObject net = Make.Object("Net", netRoot, typeof(BoxCollider), typeof(Rigidbody), typeof(Animator), typeof(Net));
 		net.tag = "Net";
-		net.transform.localPosition = new Vector3(0f, 1.74f, 0f);
-		net.transform.localScale = new Vector3(9f, 1f, 0.1f);
+		net.transform.localPosition = new Vector3(0f, 0.75f, 0f);
+		net.transform.localScale = new Vector3(9f, 1.5f, 0.1f);
 		net.GetComponent<Rigidbody>().isKinematic = true;
 		net.GetComponent<Animator>().runtimeAnimatorController = Resources.Load<RuntimeAnimatorController>("Animators/Net");
 		Make.Set(stageManager, "netDefaultpos", netRoot);
 
-		// The block triggers: the ball crossing the net into a side meets that side's (player 0, enemy 1).
+		// The block triggers, over the net top: the ball crossing the net into a side meets that side's (player 0,
+		// enemy 1). That side's blocker waits 1 m behind the net (forward line + OtherTurn_ForwardPosZ).
 		GameObject blocks = Make.Object("BlockCollisionManager", stage, typeof(BlockCollisionManager));
 		GameObject[] blockCollision = { Block("PlayerBlockCollision", blocks, -0.6f), Block("EnemyBlockCollision", blocks, 0.6f) };
 		Make.Set(blocks.GetComponent<BlockCollisionManager>(), "m_BlockCollision", blockCollision);

@@ -17,11 +17,11 @@ public class MatchTests
 	}
 
 	/// <summary>The match (or the serve training) after Ready/Go, the player's serve button up.</summary>
-	static void Match(TrainingNumType training = TrainingNumType.TrainingOff)
+	static void Match(TrainingNumType training = TrainingNumType.TrainingOff, int seed = 1)
 	{
 		Support.Start();
 		// The game reseeds from the clock after some shots; each test starts from the same draws.
-		UnityEngine.Random.InitState(1);
+		UnityEngine.Random.InitState(seed);
 		Singleton<GameManager>.Instance.TrainingNum = training;
 		Support.Run("scene BaseGameMain");
 		Until(() => GameObject.Find("PlayerController0/ServeButton") != null);
@@ -132,14 +132,18 @@ public class MatchTests
 	[Fact]
 	public void NetTouchSlowsTheBallAndPredictsTheDropAgain()
 	{
-		Match(TrainingNumType.TrainingServe);
-		Animator net = GameObject.Find("net_defaultpos/Net").GetComponent<Animator>();
-		for (int i = 0; i < 5 && !Ball.IsNetHitFlag; i++)
+		// Bad serves, a training of five per seed, until one meets the net.
+		for (int seed = 1; seed <= 10 && (seed == 1 || !Ball.IsNetHitFlag); seed++)
 		{
-			if (i > 0) NextPoint();
-			Serve(true, -150f);
-			Until(() => Ball.IsNetHitFlag || Stage.IsStatus == StageManager.Status.PointGet);
+			Match(TrainingNumType.TrainingServe, seed);
+			for (int i = 0; i < 5 && !Ball.IsNetHitFlag; i++)
+			{
+				if (i > 0) NextPoint();
+				Serve(true, -150f);
+				Until(() => Ball.IsNetHitFlag || Stage.IsStatus == StageManager.Status.PointGet);
+			}
 		}
+		Animator net = GameObject.Find("net_defaultpos/Net").GetComponent<Animator>();
 		Assert.True(Ball.IsNetHitFlag);
 		Assert.NotNull(GameObject.Find("GameGUI/MainGUI/GUI/Net"));
 		Assert.True(net.GetCurrentAnimatorStateInfo(0).IsName("ball_hit"));
@@ -207,15 +211,38 @@ public class MatchTests
 	}
 
 	[Fact]
-	public void PlayerBlockerJumpsAgainstTheEnemySpike()
+	public void PlayerBlockerJumpsAgainstTheEnemySpikeAndSendsItBack()
 	{
-		Match();
-		ServeUntilTheEnemyTosses();
-		Until(() => Enemies.ChaseCharactor.NowState == CharacterBase.State.Jump);
-		Player blocker = Players.BlockPlayer;
-		Until(() => blocker.transform.localPosition.y > 0.3f, 60);
-		Assert.Equal(CharacterBase.State.Block, blocker.NowState);
-		Assert.True(Mathf.Abs(blocker.transform.localPosition.z) < 2.5f);
+		// The blocker lines up with the toss, but the spike's aim and the blocker's drift in the air decide whether
+		// the ball comes within its reach: a block in about one fresh match in three (95 of 300 measured: a great
+		// serve the enemy tosses, then the spike blocked). 80 matches at most: 0.7^80 < 1e-12.
+		Func<bool> over = () => Stage.IsStatus != StageManager.Status.Play;
+		Player blocker = null;
+		for (int i = 1; i <= 80 && blocker == null; i++)
+		{
+			Match(TrainingNumType.TrainingOff, i);
+			Serve(true);
+			Until(() => Enemies.BallTouchCount == 2 || over(), 1200);
+			if (over()) continue;
+			// The spiker jumps, and with it the player's blocker near the net.
+			Until(() => over() || Enemies.ChaseCharactor != null && Enemies.ChaseCharactor.NowState == CharacterBase.State.Jump);
+			Player jumper = Players.BlockPlayer;
+			Until(() => jumper.transform.localPosition.y > 0.3f || over(), 60);
+			Assert.Equal(CharacterBase.State.Block, jumper.NowState);
+			Assert.True(Mathf.Abs(jumper.transform.localPosition.z) < 2.5f);
+			Until(() => Stage.NowTurn == StageManager.Turn.Player || over());
+			Until(() => Stage.NowTurn == StageManager.Turn.Enemy || over());
+			if (!over()) blocker = jumper;
+		}
+		Assert.NotNull(blocker);
+		// Blocked: the count starts again, the turn is the enemy's and the ball flies back over the net to their court.
+		Assert.Equal(0, Players.BallTouchCount);
+		Assert.Equal(CharacterBase.State.Wait, blocker.NowState);
+		Assert.True(Ball.GetComponent<Rigidbody>().velocity.z > 0f);
+		Assert.True(Stage.IsInCourt(Ball.FallPoint.position, 1));
+		Until(() => Enemies.BallTouchCount == 1 || over());
+		Assert.False(Ball.IsNetHitFlag);
+		Assert.True(Enemies.BallTouchCount == 1 || Stage.GetTeamPoint(Players) == 1);
 	}
 
 	/// <summary>After a fault serve the enemy serves; runs the player's receiver to the drop with the analog key (finger 1)
