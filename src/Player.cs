@@ -181,7 +181,7 @@ public class Player : CharacterBase {
                     MyManager.BallTouchCount == 0 && Singleton<BallManager>.Instance.IsAttackActive ? PlayerSettingParameter.ActionTypeBass.Receive :
                     MyManager.BallTouchCount == 2 ? PlayerSettingParameter.ActionTypeBass.Attack : PlayerSettingParameter.ActionTypeBass.Toss;
 
-                        Singleton<InGameGUIManager>.Instance.MainGUI.TimingGaugeGUI.SetMoveTimingInit(action, GoodRate, GreatRate, Singleton<BallManager>.Instance.FallTimingTime, myData._AttackFlowHeight[2]);
+                        Singleton<InGameGUIManager>.Instance.MainGUI.TimingGaugeGUI.SetMoveTimingInit(action, GoodRate, GreatRate, Singleton<BallManager>.Instance.FallLesTimingTime, myData._AttackFlowHeight[2]);
                         Singleton<InGameGUIManager>.Instance.MainGUI.GetSubController().subConState = SubControllerGUI.STATUS_SUB_CONTROLLER.ON_DISABLE;
                         Singleton<BallManager>.Instance.IsBlockedWarning = true;
                     }

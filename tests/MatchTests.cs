@@ -312,6 +312,16 @@ public class MatchTests
 		Assert.True(receiver.IsSpikeShoted);
 		Assert.Equal(0, Players.BallTouchCount);
 		Assert.Equal(StageManager.Turn.Enemy, Stage.NowTurn);
+		// The great spike clears the net into the enemy side (net at local z 0), until the enemy blocks it (the turn
+		// comes back), plays it, or it comes down there (in or out).
+		float front = -9f;
+		Until(() =>
+		{
+			front = Mathf.Max(front, Ball.transform.localPosition.z + Ball.GetComponent<SphereCollider>().radius);
+			return Stage.NowTurn == StageManager.Turn.Player || Enemies.BallTouchCount > 0 || Stage.IsStatus != StageManager.Status.Play;
+		}, 300);
+		Assert.False(Ball.IsNetHitFlag);
+		Assert.True(front > 0f);
 	}
 
 	[Fact]
