@@ -806,6 +806,8 @@ public class BallManager : Singleton<BallManager>
 		m_PlayerAttackShotNavi.transform.position = playershotPos;
 		//シュートナビメッシュ更新
 
+		// The spike aims sideways only (the swipe's x, as Player.SelectDirect_Swipe_Attack's lanes); its depth is the court's.
+		controlDirect.y = 0.0f;
 		Vector3 pos = AddDirect_Player(controlDirect, my_manager.mNowCourt);
 		pos.y = 0.0f;
 
