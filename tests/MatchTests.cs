@@ -312,16 +312,16 @@ public class MatchTests
 		Assert.True(receiver.IsSpikeShoted);
 		Assert.Equal(0, Players.BallTouchCount);
 		Assert.Equal(StageManager.Turn.Enemy, Stage.NowTurn);
-		// The great spike clears the net into the enemy side (net at local z 0), until the enemy blocks it (the turn
-		// comes back), plays it, or it comes down there (in or out).
-		float front = -9f;
+		// The great spike comes over the net (local z 0, 10 cm thick) clear of its 1.5 m top, never touching it, into the
+		// enemy side: the enemy blocks it there (the turn comes back), plays it, or it comes down there (in or out).
+		float height = 0f;
 		Until(() =>
 		{
-			front = Mathf.Max(front, Ball.transform.localPosition.z + Ball.GetComponent<SphereCollider>().radius);
+			if (height == 0f && Ball.transform.localPosition.z > -0.2f) height = Ball.transform.localPosition.y;
 			return Stage.NowTurn == StageManager.Turn.Player || Enemies.BallTouchCount > 0 || Stage.IsStatus != StageManager.Status.Play;
 		}, 300);
 		Assert.False(Ball.IsNetHitFlag);
-		Assert.True(front > 0f);
+		Assert.True(height - Ball.GetComponent<SphereCollider>().radius > 1.5f);
 	}
 
 	[Fact]
