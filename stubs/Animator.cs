@@ -73,9 +73,6 @@ namespace UnityEngine
 
 		public float speed { get; set; } = 1f;
 
-		/// <summary>An instantiated copy gets parameters of its own.</summary>
-		void Awake() { values = new Dictionary<string, float>(values); }
-
 		public RuntimeAnimatorController runtimeAnimatorController
 		{
 			get { return controller; }
