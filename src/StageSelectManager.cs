@@ -121,9 +121,7 @@ public class StageSelectManager : MonoBehaviour
 		if(Singleton<GameManager>.Instance.TrainingPlayer)
 		{
 			int[] chara = Singleton<GameManager>.Instance.IsUseCharaNum;
-			int tmp = chara[0];
-			chara[0] = chara[1];
-			chara[1] = tmp;
+			Common.Swap(ref chara[0], ref chara[1]);
 		}
 		Singleton<GameManager>.Instance.LoadNextScene("BaseGameMain");
 	}
