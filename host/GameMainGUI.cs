@@ -13,10 +13,7 @@ public static class GameMainGUI
 	/// </summary>
 	public static InGameGUIManager Build(StageFlowBase flow, GameObject stageManager, PlayerSettingParameter playerParam, GUISettingParameter guiParam)
 	{
-		GameObject cameraObj = Make.Object("GUICamera", null, typeof(Camera), typeof(tk2dCamera));
-		cameraObj.transform.position = new Vector3(0, 0, -10);
-		Camera guiCamera = cameraObj.GetComponent<Camera>();
-		guiCamera.orthographic = true;
+		Camera guiCamera = Make.GuiCamera().GetComponent<Camera>();
 
 		GameObject root = Make.Object("GameGUI", null, typeof(InGameGUIManager));
 		InGameGUIManager manager = root.GetComponent<InGameGUIManager>();
@@ -250,12 +247,9 @@ public static class GameMainGUI
 
 	static GameObject Button(string name, GameObject parent, float x, float y, GameObject target, string message)
 	{
-		tk2dButton button = Make.Button(name, parent, target, message);
-		button.gameObject.layer = LayerMask.NameToLayer("GUI");
-		button.transform.localPosition = new Vector3(x, y, 0);
-		button.GetComponent<BoxCollider>().size = new Vector3(120, 80, 1);
-		button.gameObject.AddComponent<AutoScaleSpriteButton>();
-		return button.gameObject;
+		GameObject button = Make.Button(name, parent, target, message, new Vector3(x, y, 0), 120, 80);
+		button.layer = LayerMask.NameToLayer("GUI");
+		return button;
 	}
 
 	/// <summary>A two-digit number.</summary>

@@ -12,9 +12,7 @@ public static class StageSelectScene
 		SocialManager kept = Object.FindObjectOfType<SocialManager>();
 		GameObject social = kept != null ? kept.gameObject : global::Build.Object("SocialManager", null, typeof(SocialManager));
 
-		GameObject gui = global::Build.Object("GUICamera", null, typeof(Camera), typeof(tk2dCamera));
-		gui.GetComponent<Camera>().orthographic = true;
-		gui.transform.position = new Vector3(0f, 0f, -10f);
+		GameObject gui = global::Build.GuiCamera();
 		Node("BG", gui, 0f, 0f, typeof(tk2dSprite), typeof(AutoScaleBG));
 
 		GameObject managerObj = global::Build.Object("StageSelectManager", null, typeof(StageSelectManager));
@@ -169,11 +167,7 @@ public static class StageSelectScene
 
 	static GameObject Button(string name, GameObject parent, GameObject target, string message, float x, float y)
 	{
-		GameObject go = global::Build.Button(name, parent, target, message).gameObject;
-		go.GetComponent<BoxCollider>().size = new Vector3(200f, 60f, 1f);
-		go.AddComponent<AutoScaleSpriteButton>();
-		go.transform.localPosition = new Vector3(x, y, 0f);
-		return go;
+		return global::Build.Button(name, parent, target, message, new Vector3(x, y, 0f), 200f, 60f);
 	}
 
 	/// <summary>A character window: portrait, name and a gauge with meters per stat.</summary>

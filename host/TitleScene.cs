@@ -21,9 +21,7 @@ public static class TitleScene
 
 		global::Build.Object("SocialManager", null, typeof(SocialManager));
 
-		GameObject gui = global::Build.Object("GUICamera", null, typeof(Camera), typeof(tk2dCamera));
-		gui.GetComponent<Camera>().orthographic = true;
-		gui.transform.position = new Vector3(0f, 0f, -10f);
+		GameObject gui = global::Build.GuiCamera();
 
 		GameObject title = global::Build.Object("TitleManager", null, typeof(TitleManager));
 		TitleManager manager = title.GetComponent<TitleManager>();
@@ -63,10 +61,6 @@ public static class TitleScene
 
 	static GameObject Button(string name, GameObject parent, GameObject target, string message, float y)
 	{
-		GameObject go = global::Build.Button(name, parent, target, message).gameObject;
-		go.GetComponent<BoxCollider>().size = new Vector3(240f, 80f, 1f);
-		go.AddComponent<AutoScaleSpriteButton>();
-		go.transform.localPosition = new Vector3(0f, y, 10f);
-		return go;
+		return global::Build.Button(name, parent, target, message, new Vector3(0f, y, 10f), 240f, 80f);
 	}
 }
