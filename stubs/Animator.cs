@@ -11,8 +11,6 @@
 // applied; Play and CrossFade switch at once.
 using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Text.Json;
 
 namespace UnityEngine
 {
@@ -50,16 +48,6 @@ namespace UnityEngine
 #pragma warning restore CS0649
 
 		internal Data data;
-
-		/// <summary>Reads Resources/&lt;path&gt;.json beside the game; null if there is none.</summary>
-		internal static RuntimeAnimatorController Load(string path)
-		{
-			string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".json");
-			if (!File.Exists(file)) return null;
-			var options = new JsonSerializerOptions { IncludeFields = true, PropertyNameCaseInsensitive = true };
-			options.Converters.Add(new System.Text.Json.Serialization.JsonStringEnumConverter());
-			return new RuntimeAnimatorController { name = Path.GetFileName(path), data = JsonSerializer.Deserialize<Data>(File.ReadAllText(file), options) };
-		}
 
 		internal State Find(string stateName) { return Array.Find(data.states, s => s.name == stateName); }
 	}
@@ -174,16 +162,5 @@ namespace UnityEngine
 
 		void OnEnable() { played = 0f; }
 		void Update() { played += Time.deltaTime; }
-	}
-}
-
-namespace UnityEngine
-{
-	public static partial class Resources
-	{
-		static partial void LoadOther(string path, System.Type type, ref Object found)
-		{
-			if (type == typeof(RuntimeAnimatorController)) found = RuntimeAnimatorController.Load(path);
-		}
 	}
 }

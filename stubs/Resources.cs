@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Resources.Load reads ScriptableObjects from the JSON files shipped in Resources/.
+// Stand-in for the Unity engine: Resources.Load reads ScriptableObjects and animator controllers from the JSON files shipped in Resources/.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -16,7 +16,7 @@ namespace UnityEngine
 		public string text { get; internal set; }
 	}
 
-	public static partial class Resources
+	public static class Resources
 	{
 		internal static readonly Dictionary<(string, Type), Object> cache = new Dictionary<(string, Type), Object>();
 
@@ -30,19 +30,17 @@ namespace UnityEngine
 			string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".json");
 			if (systemTypeInstance == typeof(TextAsset) && File.Exists(Path.ChangeExtension(file, ".txt")))
 				found = new TextAsset { text = File.ReadAllText(Path.ChangeExtension(file, ".txt")), name = Path.GetFileName(path) };
-			else if (typeof(ScriptableObject).IsAssignableFrom(systemTypeInstance) && File.Exists(file))
+			else if ((typeof(ScriptableObject).IsAssignableFrom(systemTypeInstance) || systemTypeInstance == typeof(RuntimeAnimatorController)) && File.Exists(file))
 			{
 				using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file)))
-					found = (Object)Read(doc.RootElement, systemTypeInstance);
+					found = systemTypeInstance == typeof(RuntimeAnimatorController)
+						? new RuntimeAnimatorController { data = (RuntimeAnimatorController.Data)Read(doc.RootElement, typeof(RuntimeAnimatorController.Data)) }
+						: (Object)Read(doc.RootElement, systemTypeInstance);
 				found.name = Path.GetFileName(path);
 			}
-			else LoadOther(path, systemTypeInstance, ref found);
 			cache[(path, systemTypeInstance)] = found;
 			return found;
 		}
-
-		/// <summary>Other stand-ins load their own asset types here (Animators: RuntimeAnimatorController).</summary>
-		static partial void LoadOther(string path, Type type, ref Object found);
 
 		/// <summary>A new instance as Unity's deserializer makes it: the parameterless constructor if there is one, else no constructor run.</summary>
 		internal static object New(Type type)
@@ -70,6 +68,12 @@ namespace UnityEngine
 				IList list = (IList)Activator.CreateInstance(type);
 				foreach (JsonElement item in e.EnumerateArray()) list.Add(Read(item, type.GetGenericArguments()[0]));
 				return list;
+			}
+			if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Dictionary<,>))
+			{
+				IDictionary d = (IDictionary)Activator.CreateInstance(type);
+				foreach (JsonProperty p in e.EnumerateObject()) d[p.Name] = Read(p.Value, type.GetGenericArguments()[1]);
+				return d;
 			}
 			if (typeof(Object).IsAssignableFrom(type) && !typeof(ScriptableObject).IsAssignableFrom(type)) return null;
 			object o = New(type);
