@@ -10,8 +10,8 @@ public class AppInfo : Singleton<AppInfo>
 	{
 		get
 		{
-			tk2dCamera guiCamera = GameObject.Find("GUICamera").GetComponent<tk2dCamera>();
-			return new Vector2(Screen.width / guiCamera.NativeResolution.x, Screen.height / guiCamera.NativeResolution.y);
+			// The GUI camera's target resolution is the screen.
+			return Utility.GetScreenResolutionScale();
 		}
 	}
 
