@@ -31,8 +31,14 @@ namespace UnityEngine
 			{
 				enabledField = value;
 				if (!value) live = false;
-				else if (awoken && !live && gameObject.activeInHierarchy) { live = true; Engine.Call(this, "OnEnable", null); }
+				else SendOnEnable();
 			}
+		}
+
+		/// <summary>Makes an awoken, enabled behaviour on an active object live (getting messages) with OnEnable, unless it is already.</summary>
+		internal void SendOnEnable()
+		{
+			if (awoken && enabledField && !live && !destroyed && gameObject.activeInHierarchy) { live = true; Engine.Call(this, "OnEnable", null); }
 		}
 	}
 

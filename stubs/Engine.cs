@@ -170,7 +170,7 @@ namespace UnityEngine
 				b.awoken = true;
 				behaviours.Add(b);
 				Call(b, "Awake", null);
-				if (b.enabledField && !b.live && !b.destroyed && b.gameObject.activeInHierarchy) { b.live = true; Call(b, "OnEnable", null); }
+				b.SendOnEnable();
 			}
 			if (go != null && !go.asset && go.activeInHierarchy) Enable(go.transform);
 		}
@@ -178,7 +178,7 @@ namespace UnityEngine
 		static void Enable(Transform t)
 		{
 			foreach (Component c in t.gameObject.components.ToArray())
-				if (c is Behaviour b && b.awoken && b.enabledField && !b.live && !b.destroyed) { b.live = true; Call(b, "OnEnable", null); }
+				if (c is Behaviour b) b.SendOnEnable();
 			foreach (Transform child in t.children.ToArray())
 				if (child.gameObject.activeSelf) Enable(child);
 		}
