@@ -64,7 +64,7 @@ public static class Program
 	}
 
 	/// <summary>Touches one point for the given frames, then lets go.</summary>
-	public static void Hold(Vector2 p, int frames)
+	static void Hold(Vector2 p, int frames)
 	{
 		Engine.Touch(0, TouchPhase.Began, p);
 		Engine.Step();
@@ -78,7 +78,7 @@ public static class Program
 	}
 
 	/// <summary>Drags one finger from a to b over the given frames.</summary>
-	public static void Swipe(Vector2 a, Vector2 b, int frames)
+	static void Swipe(Vector2 a, Vector2 b, int frames)
 	{
 		Engine.Touch(0, TouchPhase.Began, a);
 		Engine.Step();
@@ -92,7 +92,7 @@ public static class Program
 	}
 
 	/// <summary>The screen point of an active object (by name or path, seen through the GUI camera), or "X Y"; null when no such object is active.</summary>
-	public static Vector2? Where(string[] w, int i)
+	static Vector2? Where(string[] w, int i)
 	{
 		float x;
 		if (float.TryParse(w[i], NumberStyles.Float, CultureInfo.InvariantCulture, out x)) return new Vector2(x, Float(w[i + 1]));
@@ -103,9 +103,7 @@ public static class Program
 
 	public static Vector2 ScreenPoint(GameObject target)
 	{
-		GameObject gui = GameObject.Find("GUICamera");
-		Camera camera = gui != null ? gui.GetComponent<Camera>() : Camera.main;
-		return camera.WorldToScreenPoint(target.transform.position);
+		return GameObject.Find("GUICamera").GetComponent<Camera>().WorldToScreenPoint(target.transform.position);
 	}
 
 	static int Int(string s) { return int.Parse(s, CultureInfo.InvariantCulture); }
