@@ -212,8 +212,7 @@ namespace UnityEngine
 				if (c is Behaviour b) b.live = false;
 				c.destroyed = true;
 				c.gameObject.components.Remove(c);
-				foreach (Coroutine co in coroutines)
-					if (co.owner == c) co.done = true;
+				(c as MonoBehaviour)?.StopAllCoroutines();
 			}
 			behaviours.RemoveAll(b => b.destroyed);
 			pendingAwake.RemoveAll(c => c.destroyed);
