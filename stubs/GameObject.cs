@@ -8,7 +8,6 @@ namespace UnityEngine
 	{
 		internal readonly List<Component> components = new List<Component>();
 		internal bool kept, asset;
-		internal bool activeSelfField = true;
 		Transform transformField;
 
 		public GameObject(string name)
@@ -23,18 +22,18 @@ namespace UnityEngine
 		public Transform transform { get { return transformField; } }
 		public GameObject gameObject { get { return this; } }
 
-		public bool activeSelf { get { return activeSelfField; } internal set { activeSelfField = value; } }
+		public bool activeSelf { get; internal set; } = true;
 
 		public bool activeInHierarchy
 		{
-			get { return activeSelfField && !destroyed && (transformField.parentField == null || transformField.parentField.gameObject.activeInHierarchy); }
+			get { return activeSelf && !destroyed && (transformField.parentField == null || transformField.parentField.gameObject.activeInHierarchy); }
 		}
 
 		public void SetActive(bool value)
 		{
-			if (value == activeSelfField) return;
+			if (value == activeSelf) return;
 			bool before = activeInHierarchy;
-			activeSelfField = value;
+			activeSelf = value;
 			if (!before && activeInHierarchy) Engine.Awaken(this);
 			if (before && !activeInHierarchy) Engine.Deactivated(this);
 		}
