@@ -11,11 +11,9 @@ namespace UnityEngine.UI
 		public Color color { get; set; } = Color.white;
 	}
 
-	public abstract class MaskableGraphic : Graphic { }
+	public class Image : Graphic { }
 
-	public class Image : MaskableGraphic { }
-
-	public class Text : MaskableGraphic
+	public class Text : Graphic
 	{
 		public string text { get; set; } = "";
 	}
