@@ -9,7 +9,7 @@ namespace UnityEngine
 {
 	public static class Engine
 	{
-		/// <summary>Destroys every object (kept ones too), clears registered scenes' objects, input, time (timeScale 1, frame 0).</summary>
+		/// <summary>Destroys every object (kept ones too); sets input, time (timeScale 1, frame 0), screen, platform, keyboard and loaded resources back. The registered scenes stay.</summary>
 		public static void Reset()
 		{
 			foreach (GameObject go in objects.ToArray()) DestroyNow(go);
