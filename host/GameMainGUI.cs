@@ -11,7 +11,7 @@ public static class GameMainGUI
 	/// flow gets the analog keys' moves; stageManager gets the GUI's hand-offs by message
 	/// (StartMatch, PointGet, PointResultEnd, ResultEnd).
 	/// </summary>
-	public static InGameGUIManager Build(StageFlowBase flow, GameObject stageManager, PlayerSettingParameter playerParam, GUISettingParameter guiParam)
+	public static void Build(StageFlowBase flow, GameObject stageManager, PlayerSettingParameter playerParam, GUISettingParameter guiParam)
 	{
 		Camera guiCamera = Make.GuiCamera().GetComponent<Camera>();
 
@@ -157,7 +157,6 @@ public static class GameMainGUI
 		Make.Set(manager, "pauseGUI", pause);
 
 		Make.Set(manager, "guiArray", new GUIBase[] { gameStart, main, mainObj.GetComponent<ServeGUI>(), pointResult, endObj.GetComponent<ResultGUI>(), faldeObj.GetComponent<MissionFaldeGUI>() });
-		return manager;
 	}
 
 	/// <summary>The timing gauge: the bar, the good and great zones (tagged colliders on the GUI layer, great nearer the ball), the ball icons.</summary>
