@@ -101,9 +101,16 @@ namespace UnityEngine
 		// Unity copies the serialized fields of scripts; the engine's own components copy their whole state (own lists and dictionaries).
 		static void CopyFields(object from, object to, Dictionary<object, object> map, bool all)
 		{
-			for (Type t = from.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(Object); t = t.BaseType)
+			foreach (FieldInfo f in Fields(from.GetType()))
+				if (all || Serialized(f)) f.SetValue(to, CopyValue(f.GetValue(from), map, all));
+		}
+
+		/// <summary>The instance fields of a type and its bases (private ones too), above the engine's own base classes.</summary>
+		internal static IEnumerable<FieldInfo> Fields(Type type)
+		{
+			for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(ScriptableObject) && t != typeof(Object); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if (all || Serialized(f)) f.SetValue(to, CopyValue(f.GetValue(from), map, all));
+					yield return f;
 		}
 
 		internal static bool Serialized(FieldInfo f)

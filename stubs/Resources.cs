@@ -77,12 +77,11 @@ namespace UnityEngine
 			}
 			if (typeof(Object).IsAssignableFrom(type) && !typeof(ScriptableObject).IsAssignableFrom(type)) return null;
 			object o = New(type);
-			for (Type t = type; t != null && t != typeof(ScriptableObject); t = t.BaseType)
-				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				{
-					JsonElement value;
-					if ((Object.Serialized(f) || type.IsValueType) && e.TryGetProperty(f.Name, out value)) f.SetValue(o, Read(value, f.FieldType));
-				}
+			foreach (FieldInfo f in Object.Fields(type))
+			{
+				JsonElement value;
+				if ((Object.Serialized(f) || type.IsValueType) && e.TryGetProperty(f.Name, out value)) f.SetValue(o, Read(value, f.FieldType));
+			}
 			return o;
 		}
 	}
