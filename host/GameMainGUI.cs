@@ -118,7 +118,6 @@ public static class GameMainGUI
 		Make.Set(pad, "subButton", sub.GetComponent<tk2dButton>());
 		Make.Set(pad, "swipeCamera", guiCamera);
 		Make.Set(pad, "fingerObject", Make.Object("Finger", padObj).transform);
-		Make.Set(pad, "targetObjct", new GameObject[0]);
 		Make.Set(pad, "m_SuperSpikeGUI", superSpike);
 		TimingGaugeGUI gauge = Gauge(mainObj, playerParam);
 		Make.Set(pad, "m_TimingGaugeGUI", gauge);

@@ -78,7 +78,6 @@ public static class GameMainScene
 		Make.Set(playerManager, "characterObj", player);
 		Make.Set(playerManager, "court", playerCourt.transform);
 		Make.Set(playerManager, "m_PlayerParam", Resources.Load<PlayerSettingParameter>("PlayerSettingParameter"));
-		Make.Set(playerManager, "controlMark", Make.Object("ControlMark", players));
 		Make.Set(playerManager, "mainCamera", camera);
 		Make.Set(playerManager, "mainCameraPosition", cameraCenter);
 		// The marker under the server, and a marker that follows its x on the net line.
@@ -89,7 +88,6 @@ public static class GameMainScene
 		Make.Set(playerManager, "controllerPoint", marker.GetComponent<ControllerPoint>());
 		Make.Set(camera, "chaseTarget", player[0].transform);
 		Make.Set(camera, "mLookTarget", player[0].transform);
-		Make.Set(camera, "tPos", cameraCenter);
 
 		GameObject enemies = Make.Object("EnemyManager", root, typeof(EnemyManager));
 		EnemyManager enemyManager = enemies.GetComponent<EnemyManager>();
@@ -150,7 +148,6 @@ public static class GameMainScene
 		Make.Set(manager, "serveLateTiming", 0.3f);
 		Make.Set(manager, "superSpikePower", 1.5f);
 		Make.Set(manager, "m_BallParam", Resources.Load<BallSettingParameter>("BallSettingParameter"));
-		Make.Set(manager, "m_DummyBallEnemy", Dummy("DummyBallEnemy", root));
 		Make.Set(manager, "m_DummyBallAfter", Dummy("DummyBallAfter", root));
 		Make.Set(manager, "m_PlayerAttackShotNavi", Make.Object("PlayerAttackShotNavi", root, typeof(UnityEngine.AI.NavMeshAgent)).GetComponent<UnityEngine.AI.NavMeshAgent>());
 		Make.Set(manager, "m_PlayerShotNavi", Make.Object("PlayerShotNavi", root, typeof(UnityEngine.AI.NavMeshAgent)).GetComponent<UnityEngine.AI.NavMeshAgent>());
