@@ -10,13 +10,12 @@ namespace UnityEngine
 
 		public GameObject gameObject { get { return gameObjectField; } }
 		public Transform transform { get { return gameObjectField.transform; } }
-		public string tag { get { return gameObjectField.tag; } set { gameObjectField.tag = value; } }
+		public string tag { get { return gameObjectField.tag; } }
 		public override string name { get { return gameObjectField.name; } set { gameObjectField.name = value; } }
 
 		public T GetComponent<T>() { return gameObjectField.GetComponent<T>(); }
 		public Component GetComponent(string type) { return gameObjectField.GetComponent(type); }
 		public T GetComponentInChildren<T>(bool includeInactive = false) { return gameObjectField.GetComponentInChildren<T>(includeInactive); }
-		public void SendMessage(string methodName) { gameObjectField.SendMessage(methodName); }
 	}
 
 	public class Behaviour : Component
