@@ -78,8 +78,10 @@ namespace UnityEngine
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
-			return new AnimatorStateInfo { name = state?.name, time = state == null ? 0f : time / Math.Max(state.length, 1e-4f) };
+			return new AnimatorStateInfo { name = state?.name, time = state == null ? 0f : Normalized };
 		}
+
+		float Normalized => time / Math.Max(state.length, 1e-4f);
 
 		public AnimatorTransitionInfo GetAnimatorTransitionInfo(int layerIndex) { return new AnimatorTransitionInfo(); }
 
@@ -110,12 +112,11 @@ namespace UnityEngine
 		{
 			if (state == null) return;
 			time += Time.deltaTime * speed;
-			float normalized = time / Math.Max(state.length, 1e-4f);
 			foreach (var t in controller.data.transitions)
 			{
 				if (t.from != "Any" && t.from != state.name) continue;
 				if (t.from == "Any" && t.to == state.name) continue;
-				if (t.exitTime >= 0f && normalized < t.exitTime) continue;
+				if (t.exitTime >= 0f && Normalized < t.exitTime) continue;
 				if (!Array.TrueForAll(t.conditions, Holds)) continue;
 				foreach (var c in t.conditions)
 					if (IsTrigger(c.param)) values[c.param] = 0f;
