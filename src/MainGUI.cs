@@ -37,7 +37,6 @@ public class MainGUI : GUIBase
 	[SerializeField]
 	private GameObject stageManager = null;
 
-	private bool mMatchStart;
 	private bool mPointGet;
 
 	void Start()
@@ -49,12 +48,8 @@ public class MainGUI : GUIBase
 	// GUIを開く時の処理.
 	public override void OpenStart()
 	{
-		// The first open is the end of Ready/Go: the match's first serve starts there.
-		if (!mMatchStart)
-		{
-			mMatchStart = true;
-			stageManager.SendMessage("StartMatch");
-		}
+		// Opened once, by GameStartGUI at the end of Ready/Go: the match's first serve starts there.
+		stageManager.SendMessage("StartMatch");
 	}
 
 	public SubControllerGUI GetSubController()
