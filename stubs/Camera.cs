@@ -9,7 +9,7 @@ namespace UnityEngine
 {
 	public class Camera : Behaviour
 	{
-		const float FieldOfView = 60f;
+		static readonly float TanHalfFieldOfView = (float)Math.Tan(60.0 * Math.PI / 360.0);
 
 		public float nearClipPlane { get; set; } = 0.3f;
 		public bool orthographic { get; set; }
@@ -38,7 +38,7 @@ namespace UnityEngine
 			Quaternion r = transform.rotation;
 			Vector3 local = new Vector3(Vector3.Dot(d, r * Vector3.right), Vector3.Dot(d, r * Vector3.up), Vector3.Dot(d, r * Vector3.forward));
 			if (Pixels()) return new Vector3(Screen.width / 2f + local.x, Screen.height / 2f + local.y, local.z);
-			float half = local.z * (float)Math.Tan(FieldOfView * Math.PI / 360.0);
+			float half = local.z * TanHalfFieldOfView;
 			return new Vector3(Screen.width / 2f * (1f + local.x / (half * Screen.width / Screen.height)),
 				Screen.height / 2f * (1f + local.y / half), local.z);
 		}
@@ -51,7 +51,7 @@ namespace UnityEngine
 				local = new Vector3(position.x - Screen.width / 2f, position.y - Screen.height / 2f, position.z);
 			else
 			{
-				float half = position.z * (float)Math.Tan(FieldOfView * Math.PI / 360.0);
+				float half = position.z * TanHalfFieldOfView;
 				local = new Vector3((position.x / (Screen.width / 2f) - 1f) * half * Screen.width / Screen.height,
 					(position.y / (Screen.height / 2f) - 1f) * half, position.z);
 			}
