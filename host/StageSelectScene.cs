@@ -9,8 +9,7 @@ public static class StageSelectScene
 {
 	public static void Build()
 	{
-		SocialManager kept = Object.FindObjectOfType<SocialManager>();
-		GameObject social = kept != null ? kept.gameObject : global::Build.Object("SocialManager", null, typeof(SocialManager));
+		GameObject social = Object.FindObjectOfType<SocialManager>().gameObject;
 
 		GameObject gui = global::Build.GuiCamera();
 		Node("BG", gui, 0f, 0f, typeof(tk2dSprite), typeof(AutoScaleBG));
