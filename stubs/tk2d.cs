@@ -18,14 +18,10 @@ public abstract class tk2dBaseSprite : MonoBehaviour
 	/// <summary>Size in pixels of every blank sprite at scale 1.</summary>
 	internal static readonly Vector2 BlankSize = new Vector2(64f, 64f);
 
-	[SerializeField] int _spriteId;
-	[SerializeField] Color _color = Color.white;
-	[SerializeField] Vector3 _scale = Vector3.one;
-
-	public int spriteId { get { return _spriteId; } set { _spriteId = value; } }
-	public Color color { get { return _color; } set { _color = value; } }
-	public Vector3 scale { get { return _scale; } set { _scale = value; } }
-	public tk2dSpriteDefinition CurrentSprite { get { return new tk2dSpriteDefinition { name = names[_spriteId] }; } }
+	public int spriteId { get; set; }
+	public Color color { get; set; } = Color.white;
+	public Vector3 scale { get; set; } = Vector3.one;
+	public tk2dSpriteDefinition CurrentSprite { get { return new tk2dSpriteDefinition { name = names[spriteId] }; } }
 
 	public int GetSpriteIdByName(string name)
 	{
@@ -43,7 +39,7 @@ public abstract class tk2dBaseSprite : MonoBehaviour
 	/// <summary>Local bounds of the mesh: the blank size times scale, centred on the object.</summary>
 	public Bounds GetBounds()
 	{
-		return new Bounds(Vector3.zero, new Vector3(Mathf.Abs(BlankSize.x * _scale.x), Mathf.Abs(BlankSize.y * _scale.y), 0f));
+		return new Bounds(Vector3.zero, new Vector3(Mathf.Abs(BlankSize.x * scale.x), Mathf.Abs(BlankSize.y * scale.y), 0f));
 	}
 }
 
