@@ -111,7 +111,6 @@ public static class GameMainScene
 			_TossRadius = 1f, _JumpHeight = 1f, _AdjustAttackTiming = 1f, _MoveSpeed = 1f, _AttackFlowHeight = new[] { 1f, 1f, 1f, 1f, 1f },
 		};
 		dataBase.animationSettingParameter = Resources.Load<AnimationSettingParameter>("AnimationSettingParameter");
-		dataBase.CharacterManager = new CharacterSingletonBase[] { playerManager, enemyManager };
 
 		GameMainGUI.Build(flow.GetComponent<StageFlowBase>(), stage, Resources.Load<PlayerSettingParameter>("PlayerSettingParameter"), Resources.Load<GUISettingParameter>("GUISettingParameter"));
 	}
