@@ -35,7 +35,7 @@ namespace UnityEngine
 		Material[] mats;
 
 		public bool enabled { get; set; } = true;
-		public Material material { get { return materials[0]; } set { materials[0] = value; } }
+		public Material material { get { return materials[0]; } }
 		/// <summary>One material unless a builder gives the renderer more.</summary>
 		public Material[] materials { get { return mats ?? (mats = new[] { new Material() }); } set { mats = value; } }
 	}
