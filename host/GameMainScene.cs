@@ -189,8 +189,7 @@ public static class GameMainScene
 
 	static void Shadow(GameObject parent)
 	{
-		Make.Object("RoundShadow", parent, typeof(RoundShadow), typeof(MeshRenderer));
-		Make.Set(parent.transform.Find("RoundShadow").GetComponent<RoundShadow>(), "raycastOffsetHeight", 0.5f);
+		Make.Set(Make.Object("RoundShadow", parent, typeof(RoundShadow), typeof(MeshRenderer)).GetComponent<RoundShadow>(), "raycastOffsetHeight", 0.5f);
 	}
 
 	/// <summary>A solid box on the Court layer, w x d wide, 10 cm thick, its top at height top.</summary>
