@@ -56,9 +56,7 @@ public class iTween : MonoBehaviour
 		if (type == "value") { from = Convert.ToSingle(args["from"]); to = Convert.ToSingle(args["to"]); return; }
 		start = type == "scale" ? transform.localScale : local ? transform.localPosition : transform.position;
 		end = start;
-		object whole = args[type == "scale" ? "scale" : "position"];
-		if (whole is Transform tr) end = type == "scale" ? tr.localScale : tr.position;
-		else if (whole is Vector3 v) end = v;
+		if (args[type == "scale" ? "scale" : "position"] is Vector3 v) end = v;
 		if (args.Contains("x")) end.x = Convert.ToSingle(args["x"]);
 		if (args.Contains("y")) end.y = Convert.ToSingle(args["y"]);
 		if (args.Contains("z")) end.z = Convert.ToSingle(args["z"]);
