@@ -79,8 +79,7 @@ public static class GameMainGUI
 		Make.Set(main, "animationSprite", new[] { timeUp.GetComponent<SpriteAlphaBouncingAnimation>(), failed.GetComponent<SpriteAlphaBouncingAnimation>() });
 		Button("PauseButton", hud, 430, 280, root, "PauseOpen");
 
-		GameObject spikeObj = Make.Object("SuperSpikeGauge", hud, typeof(SuperSpikeGUI));
-		spikeObj.transform.localPosition = new Vector3(0, 280, 0);
+		GameObject spikeObj = Make.Object("SuperSpikeGauge", hud, new Vector3(0, 280, 0), typeof(SuperSpikeGUI));
 		SuperSpikeGUI superSpike = spikeObj.GetComponent<SuperSpikeGUI>();
 		Make.Set(superSpike, "gauge", Sprite("Gauge", spikeObj, 0, 0).GetComponent<tk2dSprite>());
 		GameObject spikeMax = Sprite("Max", spikeObj, 0, 0);
@@ -161,8 +160,7 @@ public static class GameMainGUI
 	/// <summary>The timing gauge: the bar, the good and great zones (tagged colliders on the GUI layer, great nearer the ball), the ball icons.</summary>
 	static TimingGaugeGUI Gauge(GameObject parent, PlayerSettingParameter playerParam)
 	{
-		GameObject obj = Make.Object("TimingGauge", parent, typeof(TimingGaugeGUI));
-		obj.transform.localPosition = new Vector3(0, 200, 0);
+		GameObject obj = Make.Object("TimingGauge", parent, new Vector3(0, 200, 0), typeof(TimingGaugeGUI));
 		TimingGaugeGUI gauge = obj.GetComponent<TimingGaugeGUI>();
 		GameObject bar = Sprite("DefaultGage", obj, 0, 0, typeof(BoxCollider));
 		bar.GetComponent<BoxCollider>().size = new Vector3(400, 30, 1);
@@ -194,14 +192,12 @@ public static class GameMainGUI
 	/// <summary>A team panel: two characters, the point (counted up with a fall and a fade in), the serve icon.</summary>
 	static TeamInfoGUI Team(string name, GameObject parent, float x, GameObject next, bool serveRight)
 	{
-		GameObject obj = Make.Object(name, parent, typeof(TeamInfoGUI));
-		obj.transform.localPosition = new Vector3(x, 0, 0);
+		GameObject obj = Make.Object(name, parent, new Vector3(x, 0, 0), typeof(TeamInfoGUI));
 		TeamInfoGUI team = obj.GetComponent<TeamInfoGUI>();
 		CharactorInfoGUI[] charas = new CharactorInfoGUI[2];
 		for (int i = 0; i < 2; i++)
 		{
-			GameObject chara = Make.Object("Chara" + i, obj, typeof(CharactorInfoGUI));
-			chara.transform.localPosition = new Vector3(i * 120 - 60, 120, 0);
+			GameObject chara = Make.Object("Chara" + i, obj, new Vector3(i * 120 - 60, 120, 0), typeof(CharactorInfoGUI));
 			Make.Set(chara.GetComponent<CharactorInfoGUI>(), "faceSprite", Sprite("Face", chara, 0, 0).GetComponent<tk2dSprite>());
 			Make.Set(chara.GetComponent<CharactorInfoGUI>(), "nameSprite", Sprite("Name", chara, 0, -70).GetComponent<tk2dSprite>());
 			charas[i] = chara.GetComponent<CharactorInfoGUI>();
@@ -236,9 +232,8 @@ public static class GameMainGUI
 	/// <summary>A sprite on the GUI layer, so its collider (if any) meets only the GUI (the court lies at the same origin).</summary>
 	static GameObject Sprite(string name, GameObject parent, float x, float y, params Type[] components)
 	{
-		GameObject obj = Make.Object(name, parent, typeof(tk2dSprite));
+		GameObject obj = Make.Object(name, parent, new Vector3(x, y, 0), typeof(tk2dSprite));
 		obj.layer = LayerMask.NameToLayer("GUI");
-		obj.transform.localPosition = new Vector3(x, y, 0);
 		foreach (Type t in components) obj.AddComponent(t);
 		return obj;
 	}
@@ -253,8 +248,7 @@ public static class GameMainGUI
 	/// <summary>A two-digit number.</summary>
 	static NumberCounter Counter(string name, GameObject parent, float x, float y)
 	{
-		GameObject obj = Make.Object(name, parent, typeof(NumberCounter));
-		obj.transform.localPosition = new Vector3(x, y, 0);
+		GameObject obj = Make.Object(name, parent, new Vector3(x, y, 0), typeof(NumberCounter));
 		Make.Set(obj.GetComponent<NumberCounter>(), "digitSprites", new[] { Sprite("Digit0", obj, 20, 0).GetComponent<tk2dSprite>(), Sprite("Digit1", obj, -20, 0).GetComponent<tk2dSprite>() });
 		return obj.GetComponent<NumberCounter>();
 	}

@@ -65,8 +65,7 @@ public static class GameMainScene
 
 		// The stage camera, registered by PlayerCamera.Awake, made current by StageManager.
 		Make.Object("StageCameraManager", null, typeof(StageCameraManager));
-		GameObject cameraObj = Make.Object("PlayerCamera", root, typeof(Camera), typeof(PlayerCamera));
-		cameraObj.transform.localPosition = new Vector3(0f, 3f, -14f);
+		GameObject cameraObj = Make.Object("PlayerCamera", root, new Vector3(0f, 3f, -14f), typeof(Camera), typeof(PlayerCamera));
 		PlayerCamera camera = cameraObj.GetComponent<PlayerCamera>();
 		Transform cameraCenter = Point("MainCameraPosition", stage, 0f, -4f).transform;
 
@@ -125,8 +124,7 @@ public static class GameMainScene
 		ball.GetComponent<Animator>().runtimeAnimatorController = Resources.Load<RuntimeAnimatorController>("Animators/Ball");
 		BallManager manager = ball.GetComponent<BallManager>();
 		// The serve clip holds the ball in the server's hand.
-		GameObject hand = Make.Object("AnimationPos", ball);
-		hand.transform.localPosition = new Vector3(0.45f, 1.5f, 0f);
+		GameObject hand = Make.Object("AnimationPos", ball, new Vector3(0.45f, 1.5f, 0f));
 		Shadow(ball);
 
 		GameObject trail = Make.Object("Trail", root, typeof(TrailRenderer));
@@ -217,9 +215,7 @@ public static class GameMainScene
 
 	static GameObject Point(string name, GameObject parent, float x, float y, float z)
 	{
-		GameObject obj = Make.Object(name, parent);
-		obj.transform.localPosition = new Vector3(x, y, z);
-		return obj;
+		return Make.Object(name, parent, new Vector3(x, y, z));
 	}
 
 	static Rigidbody Dummy(string name, GameObject root)

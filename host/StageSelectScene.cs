@@ -150,9 +150,7 @@ public static class StageSelectScene
 
 	static GameObject Node(string name, GameObject parent, float x, float y, params System.Type[] components)
 	{
-		GameObject go = global::Build.Object(name, parent, components);
-		go.transform.localPosition = new Vector3(x, y, parent.name == "GUICamera" ? 10f : 0f);
-		return go;
+		return global::Build.Object(name, parent, new Vector3(x, y, parent.name == "GUICamera" ? 10f : 0f), components);
 	}
 
 	/// <summary>Sets a serialized field of the object's only game component.</summary>

@@ -54,9 +54,7 @@ public static class TitleScene
 
 	static GameObject Sprite(string name, GameObject parent, float x, float y, System.Type scaler)
 	{
-		GameObject go = global::Build.Object(name, parent, typeof(tk2dSprite), scaler);
-		go.transform.localPosition = new Vector3(x, y, 10f);
-		return go;
+		return global::Build.Object(name, parent, new Vector3(x, y, 10f), typeof(tk2dSprite), scaler);
 	}
 
 	static GameObject Button(string name, GameObject parent, GameObject target, string message, float y)
