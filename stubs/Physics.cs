@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine: plain physics (no physics engine): bodies fall with gravity, boxes and
-// spheres overlap, trigger and collision messages, solid contacts push the moving body out, raycasts.
+// Stand-in for the Unity engine: plain physics (no physics engine): bodies fall with gravity, boxes,
+// spheres and upright capsules overlap, trigger and collision messages, solid contacts push the moving body out, raycasts.
 using System.Collections.Generic;
 
 namespace UnityEngine

@@ -22,7 +22,7 @@ namespace UnityEngine
 
 		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 
-		/// <summary>The asset at Resources/&lt;path&gt;.json, loaded once; null when there is none (no art is shipped).</summary>
+		/// <summary>The asset at Resources/&lt;path&gt;.json (a TextAsset: .txt), loaded once; null when there is none (no art is shipped).</summary>
 		public static Object Load(string path, Type systemTypeInstance)
 		{
 			Object found;
