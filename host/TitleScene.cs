@@ -38,7 +38,10 @@ public static class TitleScene
 		Sprite("Title", window, 0f, 200f, typeof(AutoScaleSprite));
 		GameObject[] pages = { Sprite("Page0", window, 0f, 0f, typeof(AutoScaleSprite)), Sprite("Page1", window, 0f, 0f, typeof(AutoScaleSprite)) };
 		pages[1].SetActive(false);
-		Button("NextButton", howToPlay, howToPlay, "NextHowToPlay", 60f).GetComponent<BoxCollider>().size = new Vector3(600f, 300f, 1f);
+		// Under the window it goes with it; the window's AutoScaleSprite moves only marked children.
+		GameObject next = Button("NextButton", window, howToPlay, "NextHowToPlay", 0f);
+		next.GetComponent<BoxCollider>().size = new Vector3(600f, 300f, 1f);
+		next.AddComponent<AutoScaleSprite>();
 		HowToPlayGUI howToPlayGUI = howToPlay.GetComponent<HowToPlayGUI>();
 		global::Build.Set(howToPlayGUI, "m_HowToPlayWindow", window);
 		global::Build.Set(howToPlayGUI, "m_NextProcessingObject", title);

@@ -52,7 +52,8 @@ public class TitleManager : MonoBehaviour
 	private void OpenHowToPlay()
 	{
 		this.HowToPlayGUI.gameObject.SetActive(true);
-		// Saves as soon as how-to-play opens, before the buttons are swapped over.
+		// The first start ends here: saved as soon as how-to-play opens, before the buttons are swapped over.
+		Singleton<GameManager>.Instance.PlayerData.IsFirstStartUp = true;
 		Singleton<GameManager>.Instance.Save();
 		this.HowToPlayButton.gameObject.SetActive(false);
 		this.StartButton.gameObject.SetActive(true);

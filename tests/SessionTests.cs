@@ -10,9 +10,10 @@ public class SessionTests
 	static float Alpha { get { return Filter.transform.Find("FilterImage").GetComponent<UnityEngine.UI.Image>().color.a; } }
 
 	[Fact]
-	public void FirstStartShowsPolicyHowToPlaySavesAndStartLoadsStageSelect()
+	public void FirstStartShowsPolicyHowToPlaySavesAndStartLoadsStageSelectThenASecondStartShowsStart()
 	{
-		string player = Path.Combine(Support.Start(), "BeachValley_player.dat");
+		string dir = Support.Start();
+		string player = Path.Combine(dir, "BeachValley_player.dat");
 		Assert.NotNull(GameObject.Find("PrivacyPolicyGUI"));
 		Assert.Null(GameObject.Find("StartButton"));
 		File.Delete(player);
@@ -25,6 +26,11 @@ public class SessionTests
 		Support.Run("wait 100");
 		Assert.Null(Object.FindObjectOfType<TitleManager>());
 		Assert.NotNull(Object.FindObjectOfType<StageSelectBase>());
+		// The first start is over: a second start goes straight to the start button.
+		Program.Start(dir);
+		Assert.NotNull(GameObject.Find("StartButton"));
+		Assert.Null(GameObject.Find("PrivacyPolicyGUI"));
+		Assert.Null(GameObject.Find("HowToPlayButton"));
 	}
 
 	[Fact]
