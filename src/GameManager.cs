@@ -139,6 +139,25 @@ public class GameManager : Singleton<GameManager>
 	}
 
 	/// <summary>
+	/// A tournament match's end: the match is counted, a win too, with StageNo's tournament cleared; then
+	/// saved. The serve training counts nothing.
+	/// </summary>
+	public void MatchEnd(bool win)
+	{
+		if (TrainingNum != TrainingNumType.TrainingOff)
+		{
+			return;
+		}
+		PlayerData.IsMatchNumber++;
+		if (win)
+		{
+			PlayerData.IsWinNumber++;
+			mSaveData.stageInfo[StageNo].IsClear = true;
+		}
+		Save();
+	}
+
+	/// <summary>
 	/// Fades out, loads the scene when the fade-out completes, then fades back in.
 	/// </summary>
 	public void LoadNextScene(string sceneName)

@@ -122,7 +122,7 @@ public class StageManager : Singleton<StageManager>
 	}
 
 	/// <summary>
-	/// 得点結果の次へ: 試合が終わっていればリザルト、でなければ次のサーブ.
+	/// 得点結果の次へ: 試合が終わっていれば結果を記録してリザルト、でなければ次のサーブ.
 	/// </summary>
 	void PointResultEnd()
 	{
@@ -133,6 +133,7 @@ public class StageManager : Singleton<StageManager>
 		ClearJudge();
 		if (mGameEndFlg)
 		{
+			Singleton<GameManager>.Instance.MatchEnd(mGameClearFlg);
 			flow.ResultCheckCommon();
 			flow.ResultStartCommon();
 		}

@@ -109,6 +109,7 @@ public class MatchTests
 		Support.Run("tap ResultButton");
 		Until(() => GameObject.Find("StageSelectManager") != null, 300);
 		Assert.Null(GameObject.Find("StageManager"));
+		Assert.Equal(0, Singleton<GameManager>.Instance.IsMatchNumber);
 	}
 
 	[Fact]
@@ -127,6 +128,44 @@ public class MatchTests
 		Support.Run("tap ResultButton", "wait 2");
 		Assert.NotNull(GameObject.Find("MissionFaldeGUI/GUI"));
 		Assert.NotNull(GameObject.Find("StageManager"));
+	}
+
+	/// <summary>A tournament match played to its end (the player's serves faulted, nothing received); true when won.</summary>
+	static bool PlayToTheEnd(int stage, Action atPoint)
+	{
+		Singleton<GameManager>.Instance.StageNo = stage;
+		Support.Run("scene BaseGameMain");
+		while (GameObject.Find("ResultButton") == null)
+		{
+			Until(() => GameObject.Find("PlayerController0/ServeButton") != null || Stage.IsStatus == StageManager.Status.PointGet, 1200);
+			if (Stage.IsStatus != StageManager.Status.PointGet) Serve(false);
+			Until(() => Stage.IsStatus == StageManager.Status.PointGet, 1200);
+			atPoint();
+			NextPoint();
+		}
+		bool won = Stage.GameClearFlg;
+		Support.Run("tap ResultButton", "wait 150");
+		return won;
+	}
+
+	[Fact]
+	public void ATournamentMatchsEndIsCountedAndAWinClearsItsTournament()
+	{
+		string dir = Support.Start();
+		bool won = PlayToTheEnd(5, () => { });
+		Program.Start(dir);
+		SaveData.PlayerData data = Singleton<GameManager>.Instance.PlayerData;
+		Assert.Equal(1, data.IsMatchNumber);
+		Assert.Equal(won ? 1 : 0, data.IsWinNumber);
+		Assert.Equal(won, Singleton<GameManager>.Instance.GetClearData(5));
+		// Played again and won: the rallies are the other tests' matter, so the first point ends with the player at five.
+		Assert.True(PlayToTheEnd(5, () => typeof(StageManager).GetField("mPlayerPoint", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(Stage, 5)));
+		Program.Start(dir);
+		data = Singleton<GameManager>.Instance.PlayerData;
+		Assert.Equal(2, data.IsMatchNumber);
+		Assert.Equal(won ? 2 : 1, data.IsWinNumber);
+		Assert.True(Singleton<GameManager>.Instance.GetClearData(5));
+		Assert.False(Singleton<GameManager>.Instance.GetClearData(4));
 	}
 
 	[Fact]

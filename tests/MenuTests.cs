@@ -29,6 +29,11 @@ public class MenuTests
 		Assert.Equal("num_d_1", Sprite("TournamentMatch/Window/Level/Num00"));
 		Assert.Equal("num_d_2", Sprite("TournamentMatch/Window/Level/Num01"));
 		Assert.Equal("50/100", Text("TournamentMatch/Canvas/Param01/Speed_Num"));
+		// Tournament 11: rank 8 (three stars of the second style, two of the first), opponents 00 and 02.
+		Assert.Equal("m_rank_srar02", Sprite("TournamentMatch/Window/Rank/Icon02"));
+		Assert.Equal("m_rank_srar01", Sprite("TournamentMatch/Window/Rank/Icon03"));
+		Assert.Equal("charaimage_00", Sprite("TournamentMatch/Window/Chara00/Chara"));
+		Assert.Equal("charaimage_02", Sprite("TournamentMatch/Window/Chara01/Chara"));
 		Assert.True(Gui("TournamentMatch/Window/Clear").activeSelf);
 		Assert.Equal("Level 12 point match: beat the two opponents to clear it.", Text("TournamentMatch/Canvas/GameObject/Text"));
 		Support.Run("tap MatchStartButton", "wait 120");
@@ -36,6 +41,8 @@ public class MenuTests
 		Assert.Null(GameObject.Find("StageSelectManager"));
 		Assert.NotNull(Object.FindObjectOfType<StageManager>());
 		Assert.Equal(11, Game.StageNo);
+		EnemyManager enemies = CharacterSingleton<EnemyManager>.Instance;
+		Assert.Equal(new[] { 0, 2 }, new[] { enemies.GetCharacter(0).ModelNo, enemies.GetCharacter(1).ModelNo });
 	}
 
 	[Fact]
