@@ -35,7 +35,7 @@ public static class Program
 		Engine.Step();
 	}
 
-	/// <summary>Runs one command line: wait, tap, hold, down, move, up, swipe, text, screen, scene.</summary>
+	/// <summary>Runs one command line: wait, tap, hold, down, move, up, swipe, text, screen, scene, look, debug.</summary>
 	public static void Run(string line)
 	{
 		string[] w = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
@@ -59,6 +59,11 @@ public static class Program
 			break;
 		case "screen": Engine.SetScreen(Int(w[1]), Int(w[2])); break;
 		case "scene": UnityEngine.SceneManagement.SceneManager.LoadScene(w[1]); Engine.Step(); break;
+		case "look":
+			if (w.Length > 1 && !w[1].StartsWith("#")) LookAt(w[1]);
+			else Look();
+			break;
+		case "debug": SetDebug(w[1], w[2]); break;
 		default: Console.WriteLine("unknown command: " + w[0]); break;
 		}
 	}
@@ -104,6 +109,53 @@ public static class Program
 	public static Vector2 ScreenPoint(GameObject target)
 	{
 		return GameObject.Find("GUICamera").GetComponent<Camera>().WorldToScreenPoint(target.transform.position);
+	}
+
+	/// <summary>What the screen shows: the active sprites and texts under the GUI, then one OnGUI pass (its labels and boxes).</summary>
+	static void Look()
+	{
+		foreach (string root in new[] { "GUICamera", "GameGUI" })
+		{
+			GameObject go = GameObject.Find(root);
+			if (go != null) Look(go.transform);
+		}
+		Engine.OnGUI();
+	}
+
+	static void Look(Transform t)
+	{
+		tk2dBaseSprite sprite = t.GetComponent<tk2dBaseSprite>();
+		if (sprite != null) Console.WriteLine(PathOf(t) + (sprite.CurrentSprite.name == "" ? "" : ": sprite " + sprite.CurrentSprite.name));
+		UnityEngine.UI.Text text = t.GetComponent<UnityEngine.UI.Text>();
+		if (text != null) Console.WriteLine(PathOf(t) + ": text \"" + text.text + "\"");
+		for (int i = 0; i < t.childCount; i++)
+			if (t.GetChild(i).gameObject.activeSelf) Look(t.GetChild(i));
+	}
+
+	/// <summary>One object, inactive ones too: its world position, whether it is active and whether its renderer is shown.</summary>
+	static void LookAt(string name)
+	{
+		GameObject go = Engine.Find(name);
+		if (go == null) { Console.WriteLine("no object: " + name); return; }
+		Renderer renderer = go.GetComponent<Renderer>();
+		Console.WriteLine(PathOf(go.transform) + ": at " + go.transform.position + (go.activeInHierarchy ? ", active" : ", inactive")
+			+ (renderer == null ? "" : renderer.enabled ? ", shown" : ", hidden"));
+	}
+
+	static string PathOf(Transform t)
+	{
+		return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+	}
+
+	/// <summary>Sets one of DebugManager's switches, as the inspector does: "isHitCircle true", "DebugParam.IsDebugMode true", "shootRate 50".</summary>
+	static void SetDebug(string name, string value)
+	{
+		object target = Singleton<GameManager>.Instance.DebugManager;
+		string[] path = name.Split('.');
+		for (int i = 0; i < path.Length - 1 && target != null; i++) target = target.GetType().GetField(path[i])?.GetValue(target);
+		System.Reflection.FieldInfo field = target?.GetType().GetField(path[path.Length - 1]);
+		if (field == null) { Console.WriteLine("no debug switch: " + name); return; }
+		field.SetValue(target, Convert.ChangeType(value, field.FieldType, CultureInfo.InvariantCulture));
 	}
 
 	static int Int(string s) { return int.Parse(s, CultureInfo.InvariantCulture); }

@@ -66,7 +66,13 @@ namespace UnityEngine
 			return go;
 		}
 
-		/// <summary>Where Debug.Log lines go (default Console.WriteLine).</summary>
+		/// <summary>The scene's object with this name or path, inactive ones too (as GameObject.Find), or null.</summary>
+		public static GameObject Find(string name) { return GameObject.Find(name, true); }
+
+		/// <summary>One OnGUI pass over the live behaviours; what GUI.Label and GUI.Box draw goes to Output.</summary>
+		public static void OnGUI() { Broadcast("OnGUI"); }
+
+		/// <summary>Where Debug.Log lines and the GUI's labels go (default Console.WriteLine).</summary>
 		public static Action<string> Output { get; set; } = Console.WriteLine;
 
 		// ---- inside the stand-in ----

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: immediate-mode GUI (OnGUI) holders; nothing is drawn and no button is ever pressed.
+// Stand-in for the Unity engine: immediate-mode GUI (OnGUI) holders; a label's or box's text is printed as a line
+// (Engine.Output), nothing is drawn and no button is ever pressed.
 namespace UnityEngine
 {
 	public class GUIStyleState
@@ -14,9 +15,9 @@ namespace UnityEngine
 
 	public class GUI
 	{
-		public static void Label(Rect position, string text) { }
-		public static void Label(Rect position, string text, GUIStyle style) { }
-		public static void Box(Rect position, string text) { }
+		public static void Label(Rect position, string text) { Engine.Output(text); }
+		public static void Label(Rect position, string text, GUIStyle style) { Engine.Output(text); }
+		public static void Box(Rect position, string text) { Engine.Output(text); }
 		public static bool Button(Rect position, string text) { return false; }
 	}
 }

@@ -121,12 +121,14 @@ namespace UnityEngine
 		}
 
 		/// <summary>The active object with this name, or with this "A/B/C" path (a leading "/" means from the root).</summary>
-		public static GameObject Find(string name)
+		public static GameObject Find(string name) { return Find(name, false); }
+
+		internal static GameObject Find(string name, bool includeInactive)
 		{
 			string[] path = name.TrimStart('/').Split('/');
 			foreach (GameObject go in Engine.objects)
 			{
-				if (go.asset || !go.activeInHierarchy) continue;
+				if (go.asset || !includeInactive && !go.activeInHierarchy) continue;
 				Transform t = go.transform;
 				int i = path.Length - 1;
 				while (i >= 0 && t != null && t.gameObject.name == path[i]) { t = t.parentField; i--; }

@@ -130,6 +130,32 @@ public class MatchTests
 		Assert.NotNull(GameObject.Find("StageManager"));
 	}
 
+	[Fact]
+	public void DebugSwitchesShowTheHitCircleUnderTheChaserAndTheOnGuiLabels()
+	{
+		Match();
+		Serve(false);
+		NextPoint();
+		Until(() => Players.ChaseCharactor != null);
+		GameObject circle = GameObject.Find("HitCircleBest");
+		Assert.False(circle.GetComponent<MeshRenderer>().enabled);
+		Support.Run("debug isHitCircle true", "wait 1");
+		CharacterBase chaser = Players.ChaseCharactor;
+		Assert.True(circle.GetComponent<MeshRenderer>().enabled);
+		Assert.True(new Vector3(circle.transform.position.x - chaser.transform.position.x, 0f, circle.transform.position.z - chaser.transform.position.z).magnitude < 0.2f);
+		Assert.Equal(chaser.ReceiveCollision.size.x, circle.transform.localScale.x);
+		Assert.Equal(chaser.ReceiveCollision.size.z, circle.transform.localScale.z);
+		Support.Run("debug isHitCircle false", "wait 1");
+		Assert.False(circle.GetComponent<MeshRenderer>().enabled);
+		// The debug mode's labels, drawn by the one OnGUI pass of "look".
+		var drawn = new System.Collections.Generic.List<string>();
+		Engine.Output = drawn.Add;
+		try { Support.Run("debug DebugParam.IsDebugMode true", "look"); }
+		finally { Engine.Output = Console.WriteLine; }
+		Assert.Contains(drawn, line => line.StartsWith("カメラの状態:"));
+		Assert.Contains(drawn, line => line.StartsWith("Player0 : "));
+	}
+
 	/// <summary>A tournament match played to its end (the player's serves faulted, nothing received); true when won.</summary>
 	static bool PlayToTheEnd(int stage, Action atPoint)
 	{
