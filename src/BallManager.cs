@@ -806,8 +806,8 @@ public class BallManager : Singleton<BallManager>
 		m_PlayerAttackShotNavi.transform.position = playershotPos;
 		//シュートナビメッシュ更新
 
-		// The spike aims sideways only (the swipe's x, as Player.SelectDirect_Swipe_Attack's lanes); its depth is the court's.
-		controlDirect.y = 0.0f;
+		// The swipe's x aims sideways (as Player.SelectDirect_Swipe_Attack's lanes) and its y in depth.
+		controlDirect.z = 0.0f;
 		Vector3 pos = AddDirect_Player(controlDirect, my_manager.mNowCourt);
 		pos.y = 0.0f;
 
@@ -829,9 +829,6 @@ public class BallManager : Singleton<BallManager>
 		// it again.
 		float superPowerRate = (deathblowFlag ? superSpikePower : 1.0f);
 		superPowerRate *= m_BallParam.ShakeRateTable[(int)color].BallSpeedRate;
-
-		//ナビメッシュでのターゲット位置取得
-		Vector3 naviMeshPos = ShootNavi(pos, shotPos, color, true);
 
 		float powerY = 1f;
 
@@ -857,6 +854,9 @@ public class BallManager : Singleton<BallManager>
 
 			pos += new Vector3(randomPosX, 0, randomPosZ);
 		}
+
+		//ナビメッシュでのターゲット位置取得
+		Vector3 naviMeshPos = ShootNavi(pos, shotPos, color, true);
 
 		AddPower_Attack(data._AttackFlowHeight[(int)StatusSystem.Action.ATTACK] * superPowerRate, powerY, naviMeshPos, fall_calc_point * 1.1f, 0f, seFlag);
 		isBlockedWarning = true;
@@ -1162,23 +1162,22 @@ public class BallManager : Singleton<BallManager>
 			+ System.DateTime.Now.Millisecond);
 		int con = Random.Range(0, 100);
 
-		// The widest band is checked first. Any roll at or under Out sends the ball
-		// CortOutDistance along its direction. Narrower bands are reached only by higher rolls, so
-		// with positive bands the shake and net cases cannot win.
-		if (Out >= con)
-		{
-			attackDirect = attackDirect.normalized * m_BallParam.CortOutDistance;
-        }
-		else if (Clash >= con)
-		{
-			attackDirect += Vector3.one * m_BallParam.ShakeRate;
-		}
-		else if (NetPoint != 0 && NetPoint >= con && !isNetClashActive)
+		// The narrowest band is checked first: a roll at or under NetPoint is a net error, one
+		// under Clash a shake, one under Out sends the ball CortOutDistance along its direction.
+		if (NetPoint != 0 && NetPoint >= con && !isNetClashActive)
 		{
 			// A net error keeps the sideways aim but moves depth to the net line.
 			attackPos.z = m_BallParam.NetClashZPos;
             attackDirect.z = 0;
 		}
+		else if (Clash >= con)
+		{
+			attackDirect += Vector3.one * m_BallParam.ShakeRate;
+		}
+		else if (Out >= con)
+		{
+			attackDirect = attackDirect.normalized * m_BallParam.CortOutDistance;
+        }
 
 		return attackDirect + attackPos;
 	}
@@ -1898,7 +1897,8 @@ public class BallManager : Singleton<BallManager>
 						{
 							animdisp.DispGUI(InOutMiss.Parts.Miss);
 						}
-						else if ( collision.transform.tag == "PlayerCourt" ||
+						else if ( collision.transform.tag == "Court" ||
+								collision.transform.tag == "PlayerCourt" ||
 								collision.transform.tag == "EnemyCourt" )
 						{
 							animdisp.DispGUI(InOutMiss.Parts.In);

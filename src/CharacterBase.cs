@@ -499,10 +499,9 @@ public class CharacterBase : MonoBehaviour
 				 ***============================================**/
 				if (MyManager.BallTouchCount == (int)CharacterSingletonBase.TouchCount.Toss)
 				{//2ボール目はトス.
-					mHitFrame = Singleton<StageManager>.Instance.tossBallHitFrame;
-					// This predicts how far the ball travels before the hit moment. The toss
-					// branch uses tossBallHitFrame directly as the time, while the receive branch
-					// below divides its frame count by 60.
+					mHitFrame = Singleton<StageManager>.Instance.tossBallHitFrame / 60.0f;
+					// This predicts how far the ball travels before the hit moment, the frame
+					// count turned into seconds as in the receive branch below.
 					mMoveDistance = -(Singleton<BallManager>.Instance.GetComponent<Rigidbody>().velocity * mHitFrame + new Vector3(0f, Physics.gravity.y, 0f) * mHitFrame * mHitFrame);
 					BallvHPoint = Singleton<BallManager>.Instance.transform.position - ballHitPoint[MyManager.BallTouchCount].position;
 
@@ -1557,7 +1556,7 @@ public class CharacterBase : MonoBehaviour
 		{
 			//方向.
 			Vector3 direct = (ballEnd - Singleton<StageManager>.Instance.MyCourt(MyManager.mNowCourt).transform.localPosition).normalized;
-			ballEnd = direct * Singleton<StageManager>.Instance.controlBallRange;
+			ballEnd = Singleton<StageManager>.Instance.MyCourt(MyManager.mNowCourt).transform.localPosition + direct * Singleton<StageManager>.Instance.controlBallRange;
 		}
 		return ballEnd;
 	}

@@ -164,9 +164,9 @@ public class CharacterSingletonBase : MonoBehaviour {
 		// Loops over this team's character count but reaches into both managers, so both teams
 		// must hold at least as many characters as this one.
 		for(int i = 0;i  < characterObj.Length; i ++){
-			// Random.Range with int bounds excludes the maximum, so Range(0, 1) always yields 0.
-			CharacterSingleton<EnemyManager>.Instance.GetCharacter(i).PosisionFlg = Random.Range(0, 1);
-			CharacterSingleton<PlayerManager>.Instance.GetCharacter(i).PosisionFlg = Random.Range(0, 1);
+			// Random.Range with int bounds excludes the maximum, so Range(0, 2) yields 0 or 1.
+			CharacterSingleton<EnemyManager>.Instance.GetCharacter(i).PosisionFlg = Random.Range(0, 2);
+			CharacterSingleton<PlayerManager>.Instance.GetCharacter(i).PosisionFlg = Random.Range(0, 2);
 			CharacterSingleton<PlayerManager>.Instance.GetCharacter(i).ReflexSet();
 			CharacterSingleton<EnemyManager>.Instance.GetCharacter(i).ReflexSet();
 		}
@@ -320,7 +320,7 @@ public class CharacterSingletonBase : MonoBehaviour {
 				}else{
 					GetOtherPoint();
 				}
-				StageManager.Instance.PointTypeSet(StageManager.PointGetType.In);
+				StageManager.Instance.PointTypeSet(StageManager.PointGetType.Out);
 
 			}else if(tag == "PlayerOutCourt"){
 				if(type == StageManager.Turn.Player){

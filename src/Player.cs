@@ -395,7 +395,6 @@ public class Player : CharacterBase {
 
                 }
             } else if (MyManager.BallTouchCount == 1
-                        && !IsControlplayer
                         && !Singleton<BallManager>.Instance.IsNetHitFlag
                         && !Singleton<BallManager>.Instance.IsCharaHitFlag) {
 

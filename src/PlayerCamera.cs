@@ -379,7 +379,7 @@ public class PlayerCamera : CameraBase
             // Each count pulls the camera back by rangeOutBack; at the defaults the maximum is 20
             // * 0.4 = 8 units.
             pos += chaseRot * ((-Vector3.forward * rangeOutBack * mRangeOutCount) + (positionOffset + mCameraInfo[(int)mCameraState].AddCameraPos));
-            if (mCameraState != CameraState.Serve || mCameraState != CameraState.EnemyServe)
+            if (mCameraState != CameraState.Serve && mCameraState != CameraState.EnemyServe)
             {
                 // Height follows the center plus the offsets, replacing the vertical part of the
                 // pull-back.
@@ -471,7 +471,7 @@ public class PlayerCamera : CameraBase
 			chaseTargetPos *= -1;
 			chaseTargetPos.y *= -1;
 		}
-		Vector3 pos =	(mCameraInfo[(int)mCameraState].CenterTarget + chaseTargetPos.normalized * leaveRange) + mCameraInfo[(int)mCameraState].AddCameraPos;
+		Vector3 pos =	(mCameraInfo[(int)mCameraState].CenterTarget + chaseTargetPos.normalized * leaveRange);
 			
 		Quaternion chaseRot		= transform.localRotation;	// カメラの方向
         chaseRot.eulerAngles = new Vector3(0, chaseRot.eulerAngles.y, chaseRot.eulerAngles.z);

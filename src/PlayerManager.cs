@@ -234,7 +234,7 @@ public class PlayerManager : CharacterSingleton<PlayerManager > {
 
 
         // x座標はコントローラーの反転で判定
-        newP.x = court.position.x  +  court.localScale.x * 1.2f - control.transform.position.x ;
+        newP.x = court.position.x * 2f - control.transform.position.x ;
 
         // 移動先を登録
         notcontrol.MovePointPos( newP );
@@ -669,10 +669,10 @@ public class PlayerManager : CharacterSingleton<PlayerManager > {
 
     // プレイヤーのみコントロールを入れ替える処理
     public void ChangeControlPlayer(  ) {
-        // Swaps indices only; characterObj stays in order, so the camera follows PlayerPlayer,
-        // always index 0.
+        // Swaps indices only; characterObj stays in order, and the camera follows the newly
+        // controlled player.
         Common.Swap(  ref mControlPlayerNo, ref mAutoMovePlayerNo  );
-        mainCamera.ChangeTarget( PlayerPlayer.transform );
+        mainCamera.ChangeTarget( ControlPlayer.transform );
         ControlPlayer.ChasePoint = Vector3.zero ;
     }
 

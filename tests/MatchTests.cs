@@ -70,6 +70,43 @@ public class MatchTests
 	}
 
 	[Fact]
+	public void PlayerAttackAimsInDepthWithTheSwipeAndAShakeRollIsNotSentOut()
+	{
+		Match();
+		Serve(true);
+		Until(() => Stage.NowTurn == StageManager.Turn.Enemy);
+		Player hitter = (Player)Players.GetCharacter(0);
+		CharacterInfoExcelData.CharacterInfo data = hitter.MyData;
+		Func<Vector3, SubControllerGUI.COLOR_STATE, float> aim = (swipe, color) =>
+		{
+			Ball.AddAttack_Player(ref data, Players, hitter.transform.localPosition, Vector3.up, swipe, 1, color, false, false);
+			return Ball.FallPoint.localPosition.z;
+		};
+		// The swipe's y aims in depth: up the pad lands deeper than down it.
+		Assert.True(aim(Vector3.up, SubControllerGUI.COLOR_STATE.GREEN) > aim(Vector3.down, SubControllerGUI.COLOR_STATE.GREEN) + 1f);
+		// A roll in the shake band shakes the aim, one in the out band sends it long: every roll in the one band, then the other.
+		BallSettingParameter.ShakeRateInfo red = Resources.Load<BallSettingParameter>("BallSettingParameter").ShakeRateTable[(int)SubControllerGUI.COLOR_STATE.RED];
+		red.NetClashRate = red.CortOutRate = new RangeParameter();
+		red.ShotShakeRate = new RangeParameter { Min = 100, Max = 100 };
+		float shaken = aim(Vector3.up, SubControllerGUI.COLOR_STATE.RED);
+		red.ShotShakeRate = new RangeParameter();
+		red.CortOutRate = new RangeParameter { Min = 100, Max = 100 };
+		float sentLong = aim(Vector3.up, SubControllerGUI.COLOR_STATE.RED);
+		Assert.True(Mathf.Abs(shaken - sentLong) > 1f);
+	}
+
+	[Fact]
+	public void ReceiveTowardAPartnerRunningOffIsKeptInsideItsCourt()
+	{
+		Match();
+		CharacterBase receiver = Players.GetCharacter(0), partner = Players.GetCharacter(1);
+		Players.AddBallTouchCount();
+		typeof(CharacterBase).GetField("mMoveSpeed", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(partner, new Vector3(30f, 0f, 0f));
+		Vector3 court = Stage.MyCourt(0).transform.localPosition;
+		Assert.Equal(Stage.controlBallRange, (receiver.CalcDestination() - court).magnitude, 3);
+	}
+
+	[Fact]
 	public void FaultServeIsCalledInForTheEnemyWhoServesNext()
 	{
 		Match();
