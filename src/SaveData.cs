@@ -500,17 +500,18 @@ public class SaveData
             }
             
             int readSlotNum = reader.ReadInt32();
-            // Loops over the stored count, so a file with more than 16 slots overruns stageInfo.
-            for(int i = 0; i < readSlotNum; i++)
+            // Reads the stored count, at most the 16 slots of stageInfo.
+            for(int i = 0; i < Mathf.Min(readSlotNum, StageDataNum); i++)
             {
                 stageInfo[i].Load(reader);
             }
             
-            // A count other than 16 triggers a full Save of every section, rewriting the file at
-            // the current size.
+            // A count other than 16 rewrites this file at the current size, once it is closed;
+            // the files not yet loaded are left as they are.
             if(readSlotNum != StageDataNum)
             {
-                Save();
+                reader.Close();
+                SaveStageData();
             }
         }
 	}
@@ -551,16 +552,16 @@ public class SaveData
             }
             
             int readSlotNum = reader.ReadInt32();
-            // Unlike the stage loader, this always reads 16 entries whatever count is stored; a
-            // shorter file throws at end of stream.
-            for(int i = 0; i < CharaDataNum; i++)
+            // Like the stage loader, reads the stored count, at most the 16 slots of charaInfo.
+            for(int i = 0; i < Mathf.Min(readSlotNum, CharaDataNum); i++)
             {
                 charaInfo[i].Load(reader);
             }
             
             if(readSlotNum != CharaDataNum)
             { 
-                Save();
+                reader.Close();
+                SaveCharaData();
             }
         }
     }

@@ -100,4 +100,28 @@ public class SessionTests
 		Assert.True(File.Exists(stage));
 		Assert.Equal("Bob", Game.IsPlayerName);
 	}
+
+	/// <summary>Chara and stage files of another slot count (an older 15, a larger 17) are read and rewritten at 16.</summary>
+	[Fact]
+	public void SaveFilesOfAnotherSlotCountAreReadAndRewritten()
+	{
+		string dir = Support.Start();
+		foreach ((string name, int slots) in new[] { ("chara", 15), ("stage", 17) })
+			using (BinaryWriter w = new BinaryWriter(File.Create(Path.Combine(dir, "BeachValley_" + name + ".dat"))))
+			{
+				w.Write(0.0);
+				w.Write(slots);
+				for (int i = 0; i < slots; i++) { w.Write(i == 3); if (name == "stage") w.Write(i == 3); }
+			}
+		Program.Start(dir);
+		var save = (SaveData)typeof(GameManager).GetField("mSaveData", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Game);
+		Assert.True(save.charaInfo[3].IsCharacterUnlock);
+		Assert.True(Game.GetClearData(3));
+		foreach (string name in new[] { "chara", "stage" })
+			using (BinaryReader r = new BinaryReader(File.OpenRead(Path.Combine(dir, "BeachValley_" + name + ".dat"))))
+			{
+				r.ReadDouble();
+				Assert.Equal(16, r.ReadInt32());
+			}
+	}
 }
