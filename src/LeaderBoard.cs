@@ -74,11 +74,11 @@ public class LeaderBoard : StageSelectBase
 			}
 
 			//!< 表示するユーザーがあれば表示、無ければ表示しない
-			if(i + 1 < Singleton<GameManager>.Instance.UserList.Count)
+			if(i < Singleton<GameManager>.Instance.UserList.Count)
 			{
 				profileButton[i].gameObject.SetActive(true);
 				rankObject[i].transform.Find("RankNum").GetComponent<UnityEngine.UI.Text>().text = (i+1).ToString();					// ランキング
-				rankObject[i].transform.Find("Name").GetComponent<UnityEngine.UI.Text>().text = Singleton<GameManager>.Instance.IsPlayerName;		// 名前
+				rankObject[i].transform.Find("Name").GetComponent<UnityEngine.UI.Text>().text = Singleton<GameManager>.Instance.UserList[i];		// 名前
 				rankObject[i].transform.Find("Wins").GetComponent<UnityEngine.UI.Text>().text = Singleton<GameManager>.Instance.IsWinNumber.ToString();			// 勝利数
 				float f = 0;
 				// Both counts are checked so a zero divisor is never used. For example, 3 wins in

@@ -87,6 +87,14 @@ public class MenuTests
 		Support.Run("tap Button_profile");
 		Assert.Equal("-", Text("UserInfo/RankNum"));
 		Assert.False(Gui("LeaderBoard").activeSelf);
+		// Opened again with two listed users: a row for each, under its own name.
+		Game.UserList.AddRange(new[] { "Ann", "Bob" });
+		Support.Run("tap UserInfoClose", "tap LeaderBoardBack", "tap RankingButton");
+		Assert.Equal("Ann", Text("LeaderBoard/List/Frame_00/Name"));
+		Assert.Equal("Bob", Text("LeaderBoard/List/Frame_01/Name"));
+		Assert.Equal("2", Text("LeaderBoard/List/Frame_01/RankNum"));
+		Assert.True(Gui("LeaderBoard/List/Frame_01/Button_profile").activeSelf);
+		Assert.False(Gui("LeaderBoard/List/Frame_02/Button_profile").activeSelf);
 	}
 
 	[Fact]
