@@ -6,7 +6,7 @@ public class FlashPanel : MonoBehaviour {
 	// Use this for initialization
 	void Start ()
 	{
-		Renderer rend = GetComponent<Renderer>();		
+		rend = GetComponent<Renderer>();		
 		// 元々の色
 		rend.material.shader = Shader.Find("_Color");     
 		rend.material.SetColor("_Color", BeforeColor);

@@ -10,8 +10,8 @@ public class TrainingInfoGUI : MonoBehaviour
 	private Vector3 mPointPos = new Vector3( 0.0f, 0.0f, 0.0f );
 
 	// Use this for initialization
-	void Start () {
-		// Start can run after Init, overwriting the ball count Init already raised.
+	void Awake () {
+		// Awake runs when the object is made, so the count is reset before Init raises it.
 		ScoreManager_ballcount.BallCount_Num_score = ScoreManager_ballmaxcount.BallCount_MaxNum_score;
 	}
 	

@@ -20,4 +20,27 @@ public class ComponentTests
 		Assert.Equal(new Vector3(0f, 150f, 0f), portrait.localPosition);
 		Assert.Equal(new Vector3(1.5f, 1.5f, 1f), portrait.GetComponent<tk2dSprite>().scale);
 	}
+
+	/// <summary>
+	/// The serve training's pieces made at run time: a flash panel with no renderer set takes its own and flashes on
+	/// a point; a training info given its point at once keeps it past its first frame.
+	/// </summary>
+	[Fact]
+	public void TrainingPanelAndInfoMadeAtRunTime()
+	{
+		Support.Start();
+		Support.Run("scene BaseGameMain", "wait 1");
+		GameObject panel = new GameObject("Panel");
+		panel.AddComponent<MeshRenderer>();
+		Color hit = panel.AddComponent<FlashPanel>().HitColor;
+		Support.Run("wait 1");
+		Singleton<GameManager>.Instance.TrainingGetPoint = true;
+		Support.Run("wait 1");
+		Assert.Equal(hit, panel.GetComponent<MeshRenderer>().material.color);
+		Assert.False(Singleton<GameManager>.Instance.TrainingGetPoint);
+		ScoreManager_ballmaxcount.BallCount_MaxNum_score = 5;
+		new GameObject("Info").AddComponent<TrainingInfoGUI>().Init(CharacterSingleton<PlayerManager>.Instance);
+		Support.Run("wait 1");
+		Assert.Equal(6, ScoreManager_ballcount.BallCount_Num_score);
+	}
 }
