@@ -86,7 +86,10 @@ public class SubControllerGUI : MonoBehaviour
 	void Awake()
 	{
 		// The same handler serves all three buttons, and the swipePushedFlag check lets only the
-		// first press start a swipe.
+		// first press start a swipe. AllInit runs Awake again, so any earlier subscription goes first.
+		ActionPushButton.ButtonDownEvent -= new tk2dButton.ButtonHandlerDelegate(this.SwipeActionButton);
+		GetComponent<tk2dButton>().ButtonDownEvent -= new tk2dButton.ButtonHandlerDelegate(this.SwipeActionButton);
+		subButton.ButtonDownEvent -= new tk2dButton.ButtonHandlerDelegate(this.SwipeActionButton);
 		ActionPushButton.ButtonDownEvent += new tk2dButton.ButtonHandlerDelegate(this.SwipeActionButton);
 		GetComponent<tk2dButton>().ButtonDownEvent += new tk2dButton.ButtonHandlerDelegate(this.SwipeActionButton);
 		subButton.ButtonDownEvent += new tk2dButton.ButtonHandlerDelegate(this.SwipeActionButton);
@@ -235,8 +238,9 @@ public class SubControllerGUI : MonoBehaviour
 	/// <returns>The pushing update.</returns>
 	IEnumerator ButtonPushingUpdate()
 	{
-		// Polls once per frame until the tracked finger or the mouse button is released, then ends
-		// the swipe once.
+		// Polls once per frame until the tracked finger is released, cancelled or no longer listed,
+		// or the mouse button is released, then ends the swipe once.
+		Touch myTouch = new Touch();
 		while (true)
 		{
 			switch (Application.platform)
@@ -245,9 +249,9 @@ public class SubControllerGUI : MonoBehaviour
 				case RuntimePlatform.IPhonePlayer:
 					{
 						int i = 0;
-						// If the tracked finger is no longer listed, the default Touch is used;
-						// its phase is not Ended, so polling continues.
-						Touch myTouch = new Touch();
+						// If the tracked finger is no longer listed, it counts as cancelled at
+						// its last listed position.
+						myTouch.phase = TouchPhase.Canceled;
 						foreach (Touch t in Input.touches)
 						{
 							if (t.fingerId == this.mTouchId)
@@ -257,7 +261,7 @@ public class SubControllerGUI : MonoBehaviour
 							i++;
 						}
 
-						if (myTouch.phase == TouchPhase.Ended)
+						if (myTouch.phase == TouchPhase.Ended || myTouch.phase == TouchPhase.Canceled)
 						{
 							Vector3 endPos = this.swipeCamera.ScreenToWorldPoint(myTouch.position);
 							this.EndTouch(endPos);
@@ -362,8 +366,8 @@ public class SubControllerGUI : MonoBehaviour
 
 	public void AllInit()
 	{
-		// Re-runs Unity's start-up methods by hand, which subscribes the button handlers again on
-		// every call.
+		// Re-runs Unity's start-up methods by hand; Awake drops its earlier button subscriptions
+		// before adding them again.
 		Awake();
 		Start();
 	}

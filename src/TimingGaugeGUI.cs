@@ -251,7 +251,8 @@ public class TimingGaugeGUI : MonoBehaviour {
 					}
 				}
 			}
-			mGageMoveRate += mRateMoveSpeed;
+			// Past the middle the ball keeps its speed in time: mMissRate every mShootTimingTime seconds.
+			mGageMoveRate += mMissRate * Time.deltaTime / mShootTimingTime;
 		}
 
 		//次フレームのボールゲージ位置を決める

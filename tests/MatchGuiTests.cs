@@ -38,8 +38,8 @@ public class MatchGuiTests : IDisposable
 		Until(() => Find("PlayerController0/ServeButton") != null);
 	}
 
-	/// <summary>Serves, then swipes up on the pad and lets go once the gauge ball is past x (x null: no swipe).</summary>
-	static void Serve(float? x)
+	/// <summary>Serves, then swipes up on the pad and lets go (or the system cancels the touch) once the gauge ball is past x (x null: no swipe).</summary>
+	static void Serve(float? x, bool cancel = false)
 	{
 		Support.Run("tap ServeButton");
 		Until(() => Find("SubController/ActionPushButton") != null && Find("TimingGauge/BallIcon") != null);
@@ -47,7 +47,9 @@ public class MatchGuiTests : IDisposable
 		Vector2 pad = Program.ScreenPoint(Find("SubController"));
 		Support.Run($"down 0 {pad.x} {pad.y}", $"move 0 {pad.x} {pad.y + 150}");
 		Until(() => Find("TimingGauge/BallIcon").transform.position.x >= x.Value);
-		Support.Run($"up 0 {pad.x} {pad.y + 150}", "wait 30");
+		if (cancel) Engine.Touch(0, TouchPhase.Canceled, new Vector2(pad.x, pad.y + 150));
+		else Support.Run($"up 0 {pad.x} {pad.y + 150}");
+		Support.Run("wait 30");
 	}
 
 	[Fact]
@@ -69,10 +71,11 @@ public class MatchGuiTests : IDisposable
 	[InlineData(-5f, "evaluation_great")]
 	[InlineData(-100f, "evaluation_good")]
 	[InlineData(null, "evaluation_bad")]
-	public void ServeSwipeIsRatedByTheTimingGauge(float? x, string rating)
+	[InlineData(-5f, "evaluation_great", true)]
+	public void ServeSwipeIsRatedByTheTimingGauge(float? x, string rating, bool cancel = false)
 	{
 		Match();
-		Serve(x);
+		Serve(x, cancel);
 		Until(() => Find("EvaluationGUI/Evaluation") != null);
 		Assert.Equal(rating, Sprite("EvaluationGUI/Evaluation"));
 		// The super-spike meter shows the stored good shots (full width 1 at a full gauge).
@@ -80,6 +83,28 @@ public class MatchGuiTests : IDisposable
 		Assert.Equal(meter, Find("SuperSpikeGauge/Gauge").GetComponent<tk2dSprite>().scale.x, 3);
 		if (x == null) Assert.Equal(0f, meter);
 		else Assert.True(meter > 0f);
+		Assert.Empty(Errors);
+	}
+
+	[Fact]
+	public void GaugeBallFollowsTimePastTheMiddleAndAShortTimingStillEnds()
+	{
+		Match();
+		Serve(null);
+		Transform ball = Find("TimingGauge/BallIcon").transform;
+		Until(() => ball.position.x > 0f);
+		float x = ball.position.x;
+		Support.Run("wait 1");
+		float step = ball.position.x - x;
+		Time.timeScale = 0.5f;
+		Support.Run("wait 1");
+		Assert.Equal(step / 2, ball.position.x - x - step, 3);
+		// A timing time shorter than a frame: the ball still crosses and the gauge hides.
+		Match();
+		Support.Run("tap ServeButton");
+		Until(() => Find("TimingGauge/BallIcon") != null);
+		Find("TimingGauge").GetComponent<TimingGaugeGUI>().ShootTimingTime = 0.01f;
+		Until(() => Find("TimingGauge") == null, 120);
 		Assert.Empty(Errors);
 	}
 
