@@ -15,8 +15,8 @@ public class CameraBillboard : MonoBehaviour {
 
 	public Camera TargetCamera
 	{
-		// Always returns the main camera, so a value given to the setter is never read.
-		get { return Camera.main; }
+		// The camera given to the setter, or the main camera while none is given.
+		get { return mTargetCamera != null ? mTargetCamera : Camera.main; }
 		set { mTargetCamera = value; }
 	}
 

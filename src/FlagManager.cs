@@ -56,9 +56,9 @@ using UnityEngine;
 		{
 			for(int i = 0; i < flagNowNum; i++)
 			{
-				// Destroys the Flag components only, not their GameObjects, and leaves the array
-				// slots as they are.
-				Destroy(flagData[i]);
+				// Destroys the flag objects and empties their slots.
+				Destroy(flagData[i].gameObject);
+				flagData[i] = null;
 			}
 			flagNowNum = 0;
 		}

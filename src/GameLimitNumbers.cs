@@ -52,15 +52,14 @@ public class GameLimitNumbers : MonoBehaviour
 	/// <param name="time"></param>
 	/// <param name="timeLimit"></param>
 	public void SetClearTime(float time, float timeLimit) {
-		// Time used is the limit minus the time left.
-		float use_time = timeLimit - time;
+		// Time used is the limit minus the time left. The added 1 rounds the truncated seconds up
+		// before the split; 60-59.3=0.7 shows 001, not 000, and 59.3 shows 100, not 060.
+		float use_time = timeLimit - time + 1.0f;
 		float Minute = use_time / 60.0f;
 		float Second = use_time % 60.0f;
 
 		int SetNumber = (int)Minute * 100 + (int)Second;
-		// The added 1 rounds the truncated seconds up; 60-59.3=0.7 shows 001, not 000. At xx:59
-		// this gives a last two digits of 60 instead of carrying into the minutes.
-		timeNumbers.SetNum(SetNumber + 1);
+		timeNumbers.SetNum(SetNumber);
 	}
 
 	/// <summary>
