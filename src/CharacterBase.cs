@@ -330,7 +330,7 @@ public class CharacterBase : MonoBehaviour
    
 		modelNumber = modelName;
 		Renderer mHairModel = mModel.transform.Find("hair").GetComponent<Renderer>();
-		Material mHairNomal = mHairModel.materials[(int)0];
+		Material mHairNomal = mHairModel.materials[0];
 		mHairNomal.mainTexture = Resources.Load("Texture/Character/" + modelName + "/" + modelName + "_hair00", typeof(Texture)) as Texture;
 		//顔と体はどちらかになるかを決める.
 		mHairModel = mModel.transform.Find("body").GetComponent<Renderer>();
@@ -340,7 +340,7 @@ public class CharacterBase : MonoBehaviour
 		int[] faceMode = { 1, 1, 1, 1, 1, 1, 0, 0};
 		for (int i = 0;i < 2;i++)
 		{
-			mHairNomal = mHairModel.materials[(int)i];
+			mHairNomal = mHairModel.materials[i];
 			if (i == faceMode[ModelNo%8])
 			{
 				mHairNomal.mainTexture = Resources.Load("Texture/Character/" + modelName + "/" + modelName + "_face00", typeof(Texture)) as Texture;
@@ -350,11 +350,11 @@ public class CharacterBase : MonoBehaviour
 			}
 		}
 		mHairModel = mModel.transform.Find("hand_00").GetComponent<Renderer>();
-		mHairNomal = mHairModel.materials[(int)0];
+		mHairNomal = mHairModel.materials[0];
 		mHairNomal.mainTexture = Resources.Load("Texture/Character/" + modelName + "/" + modelName + "_body00", typeof(Texture)) as Texture;
 
 		mHairModel = mModel.transform.Find("hand_01").GetComponent<Renderer>();
-		mHairNomal = mHairModel.materials[(int)0];
+		mHairNomal = mHairModel.materials[0];
 		mHairNomal.mainTexture = Resources.Load("Texture/Character/" + modelName + "/" + modelName + "_body00", typeof(Texture)) as Texture;
 
 		//アニメーションコントローラーの取得
@@ -1273,7 +1273,7 @@ public class CharacterBase : MonoBehaviour
 					NowState = State.Wait;
 
 					//サブコントローラーを非アクティブに.
-					if ((int)myType == (int)StageManager.Turn.Player)
+					if (myType == StageManager.Turn.Player)
 					{
 						Singleton<InGameGUIManager>.Instance.MainGUI.GetSubController().AllSetActive(false);
 						Singleton<InGameGUIManager>.Instance.MainGUI.GetSubController().TargetActive((int)SubControllerGUI.eCONTROL_BUTTON.BLOCL, false);
@@ -1312,7 +1312,7 @@ public class CharacterBase : MonoBehaviour
 					//トス判定フラグ.
 					mMyManager.InitSpikeCertification();
 
-					if ((int)myType == (int)StageManager.Turn.Player)
+					if (myType == StageManager.Turn.Player)
 					{
 						///ボールの挙動更新である
 						///トスしたタイミングで加速度Gの値を変更している
@@ -1338,7 +1338,7 @@ public class CharacterBase : MonoBehaviour
 					Debug.Log("HitBallCommon:Receive");
 					mOtherManager.InitSpikeCertification();
 					Singleton<BallManager>.Instance.IsBlocked = false;
-					if ((int)myType == (int)StageManager.Turn.Player)
+					if (myType == StageManager.Turn.Player)
 					{
 						//入力キャラクターがプレイヤーの役割を担っているなら判定開始.
 						if (!ServeDecision() || isControlplayer)
@@ -1917,12 +1917,12 @@ public class CharacterBase : MonoBehaviour
 					Singleton<StageCameraManager>.Instance.PlayerCamera.SetCameraState = (PlayerCamera.CameraState)(2 + (int)myType);
 
 					break;
-				case (State)State.Wait:
+				case State.Wait:
 					break;
-				case (State)State.ServeToss:
+				case State.ServeToss:
 					Singleton<BallManager>.Instance.LastTouch = this;//ボールを打った判定にする.
 					break;
-				case (State)State.ServeAttack:
+				case State.ServeAttack:
 					// The turn goes to the other side as soon as the serve is struck, and touches
 					// restart from 0 for the receivers.
 					Singleton<StageManager>.Instance.ChangeTurn(Singleton<StageManager>.Instance.OtherTurn(mType));
@@ -1936,11 +1936,11 @@ public class CharacterBase : MonoBehaviour
 					Singleton<StageCameraManager>.Instance.PlayerCamera.SetCameraState = (PlayerCamera.CameraState)(5 + (((int)myType == 0) ? 1 : 0));
 
 					break;
-				case (State)State.Receive:
+				case State.Receive:
 					break;
-				case (State)State.Toss:
+				case State.Toss:
 					break;
-				case (State)State.Attack:
+				case State.Attack:
 					mAnimator.SetBool("SpikeFlag",false);
 					mAnimator.SetInteger("move_direct", 10);
 					mAnimNameFlg = CharacterAnimation.AnimationState.AttackSpike;
@@ -1953,7 +1953,7 @@ public class CharacterBase : MonoBehaviour
 						Singleton<StageCameraManager>.Instance.PlayerCamera.SetCameraState = PlayerCamera.CameraState.ChaseBall;
 					}
 					break;
-				case (State)State.AttackWait:
+				case State.AttackWait:
 					// セレクト方向を選択する
 					mSelectDitrect = UnityEngine.Random.Range(0, 9);
 
@@ -1961,7 +1961,7 @@ public class CharacterBase : MonoBehaviour
 					mCharacterAnimation.SetAnimationBool("SpikeFlag", false);
 
 					break;
-				case (State)State.Block:
+				case State.Block:
 					mAnimNameFlg = CharacterAnimation.AnimationState.BlockFront;
 					mCharacterAnimation.CrossFadeChange(CharacterAnimation.AnimationState.BlockFront);
 					AddMove(Vector3.up * (Singleton<StageManager>.Instance).jumpHeight * myData._JumpHeight);//ジャンプ速度.
@@ -1976,7 +1976,7 @@ public class CharacterBase : MonoBehaviour
 					Debug.Log("JUNP_SPEED " + Vector3.up * (Singleton<StageManager>.Instance).jumpHeight * myData._JumpHeight+ "+Character:" + mCharacterTransform.transform.name);
 
 					break;
-				case (State)State.Jump:
+				case State.Jump:
 					AddMove(Vector3.up * (Singleton<StageManager>.Instance).jumpHeight * myData._JumpHeight);//ジャンプ速度.
 					Debug.Log("JUNP_SPEED " + Vector3.up * (Singleton<StageManager>.Instance).jumpHeight * myData._JumpHeight);
 					//攻撃状態へ移行
@@ -2263,7 +2263,7 @@ public class CharacterBase : MonoBehaviour
 		mHairModel = mModel.transform.Find("body").GetComponent<Renderer>();
 		for (int i = 0; i < 2; i++)
 		{
-			mHairNomal = mHairModel.materials[(int)i];
+			mHairNomal = mHairModel.materials[i];
 			if (i == faceMode[ModelNo % 8])
 			{
 				// The face texture suffix is the two-digit status, for example JOY → "_face02".
