@@ -749,7 +749,7 @@ public class CharacterBase : MonoBehaviour
 
 		if(EffectFlag&& vec.magnitude < Singleton<CharacterDataBase>.Instance.animationSettingParameter.MonitoringStopRate)
 		{
-			if (transform.position.y <= 0.2f&&mAnimator.GetInteger("move_direct") == -1)
+			if (transform.position.y <= 0.2f&&mAnimator.GetInteger("move_direct") == (int)MoveState.Wait)
 			{
 				SandEffect();
 				EffectFlag = false;
@@ -1112,7 +1112,7 @@ public class CharacterBase : MonoBehaviour
 		///ボールタッチ０の時（レシーブ条件時）
 		///リフレックス２が生じていない時、処理を抜ける
 		///入力キャラクター判別を行っていない段階なので、その時に処理抜けを行えば、入力キャラ以外は何も処理が行われない
-		if (MyManager.BallTouchCount == 0 && mReflexCounterR == 0)
+		if (MyManager.BallTouchCount == (int)CharacterSingletonBase.TouchCount.Receive && mReflexCounterR == 0)
 		{
 			//とりあえずギミック対応.
 			if (!Singleton<BallManager>.Instance.PlayerHitFlg)
@@ -1167,7 +1167,7 @@ public class CharacterBase : MonoBehaviour
 		/// ・チェイスキャラクターが存在していること
 		/// ・自分自身がチェイスキャラクターとして更新されていること
 		/// </summary>
-		if (MyManager.BallTouchCount == 0 && Singleton<StageManager>.Instance.NowTurn == mType && NowState != State.Block && mMyManager.GetChaseCharactor() && mMyManager.GetChaseCharactor().gameObject == gameObject)
+		if (MyManager.BallTouchCount == (int)CharacterSingletonBase.TouchCount.Receive && Singleton<StageManager>.Instance.NowTurn == mType && NowState != State.Block && mMyManager.GetChaseCharactor() && mMyManager.GetChaseCharactor().gameObject == gameObject)
 		{
 			mActionFlg = true;
 		}
@@ -1472,7 +1472,7 @@ public class CharacterBase : MonoBehaviour
 
 
 			// Camera states 5 and 6 follow the ball; the offset is chosen by team.
-			Singleton<StageCameraManager>.Instance.PlayerCamera.SetCameraState = (PlayerCamera.CameraState)(5 + (int)myType);
+			Singleton<StageCameraManager>.Instance.PlayerCamera.SetCameraState = PlayerCamera.CameraState.RecerveAndToss + (int)myType;
 
 
 			Singleton<StageCameraManager>.Instance.CurrentCamera.ChaseFlg = true;
@@ -1914,7 +1914,7 @@ public class CharacterBase : MonoBehaviour
 					Singleton<BallManager>.Instance.ResetFallPoint(mCharacterTransform.localPosition);
 					Singleton<BallManager>.Instance.HideFallPoint();
 
-					Singleton<StageCameraManager>.Instance.PlayerCamera.SetCameraState = (PlayerCamera.CameraState)(2 + (int)myType);
+					Singleton<StageCameraManager>.Instance.PlayerCamera.SetCameraState = PlayerCamera.CameraState.Serve + (int)myType;
 
 					break;
 				case State.Wait:
@@ -1933,7 +1933,7 @@ public class CharacterBase : MonoBehaviour
 					Singleton<StageManager>.Instance.servePoint[MyManager.mNowCourt].transform.position = new Vector3(mCharacterTransform.position.x, 0, mCharacterTransform.position.z);
 
 					//プレイヤーカメラを相手側に向ける.
-					Singleton<StageCameraManager>.Instance.PlayerCamera.SetCameraState = (PlayerCamera.CameraState)(5 + (((int)myType == 0) ? 1 : 0));
+					Singleton<StageCameraManager>.Instance.PlayerCamera.SetCameraState = PlayerCamera.CameraState.RecerveAndToss + ((myType == StageManager.Turn.Player) ? 1 : 0);
 
 					break;
 				case State.Receive:
