@@ -249,7 +249,7 @@ public class CharacterBase : MonoBehaviour
 		string p = gameObject.transform.name;//オブジェクト名.
 
 		// キャラクター番号
-		int n = int.Parse(this.name.Substring(this.name.Length - 1));
+		int characterIndex = int.Parse(this.name.Substring(this.name.Length - 1));
 
 		// プレイヤー
 		if (name.Contains("Player"))
@@ -257,7 +257,7 @@ public class CharacterBase : MonoBehaviour
 
 			//プレイヤー情報にアクセス.
 
-			ModelNo = Singleton<GameManager>.Instance.IsUseCharaNum[n];
+			ModelNo = Singleton<GameManager>.Instance.IsUseCharaNum[characterIndex];
 
 			// The loaded table is cached in a static field and shared by every character for the
 			// rest of the run.
@@ -281,7 +281,7 @@ public class CharacterBase : MonoBehaviour
 
 			enemyData.CopyData(TournamentExcelData.TournamentDataArry[Singleton<GameManager>.Instance.StageNo]);
 
-			ModelNo = enemyData._Opponent[n];
+			ModelNo = enemyData._Opponent[characterIndex];
 
 			if (mExcelData == null)
 			{
@@ -329,33 +329,33 @@ public class CharacterBase : MonoBehaviour
 		string modelName = "pc" + ModelNo.ToString("D2");
    
 		modelNumber = modelName;
-		Renderer mHairModel = mModel.transform.Find("hair").GetComponent<Renderer>();
-		Material mHairNomal = mHairModel.materials[0];
-		mHairNomal.mainTexture = Resources.Load("Texture/Character/" + modelName + "/" + modelName + "_hair00", typeof(Texture)) as Texture;
+		Renderer partRenderer = mModel.transform.Find("hair").GetComponent<Renderer>();
+		Material partMaterial = partRenderer.materials[0];
+		partMaterial.mainTexture = Resources.Load("Texture/Character/" + modelName + "/" + modelName + "_hair00", typeof(Texture)) as Texture;
 		//顔と体はどちらかになるかを決める.
-		mHairModel = mModel.transform.Find("body").GetComponent<Renderer>();
+		partRenderer = mModel.transform.Find("body").GetComponent<Renderer>();
 		// For each model slot, this gives the index of the body material that receives the face
 		// texture; the other of the two gets the body texture. FaceChange keeps an identical
 		// table, and the two must stay in step.
 		int[] faceMode = { 1, 1, 1, 1, 1, 1, 0, 0};
 		for (int i = 0;i < 2;i++)
 		{
-			mHairNomal = mHairModel.materials[i];
+			partMaterial = partRenderer.materials[i];
 			if (i == faceMode[ModelNo%8])
 			{
-				mHairNomal.mainTexture = Resources.Load("Texture/Character/" + modelName + "/" + modelName + "_face00", typeof(Texture)) as Texture;
+				partMaterial.mainTexture = Resources.Load("Texture/Character/" + modelName + "/" + modelName + "_face00", typeof(Texture)) as Texture;
 			}else
 			{
-				mHairNomal.mainTexture = Resources.Load("Texture/Character/" + modelName + "/" + modelName + "_body00", typeof(Texture)) as Texture;
+				partMaterial.mainTexture = Resources.Load("Texture/Character/" + modelName + "/" + modelName + "_body00", typeof(Texture)) as Texture;
 			}
 		}
-		mHairModel = mModel.transform.Find("hand_00").GetComponent<Renderer>();
-		mHairNomal = mHairModel.materials[0];
-		mHairNomal.mainTexture = Resources.Load("Texture/Character/" + modelName + "/" + modelName + "_body00", typeof(Texture)) as Texture;
+		partRenderer = mModel.transform.Find("hand_00").GetComponent<Renderer>();
+		partMaterial = partRenderer.materials[0];
+		partMaterial.mainTexture = Resources.Load("Texture/Character/" + modelName + "/" + modelName + "_body00", typeof(Texture)) as Texture;
 
-		mHairModel = mModel.transform.Find("hand_01").GetComponent<Renderer>();
-		mHairNomal = mHairModel.materials[0];
-		mHairNomal.mainTexture = Resources.Load("Texture/Character/" + modelName + "/" + modelName + "_body00", typeof(Texture)) as Texture;
+		partRenderer = mModel.transform.Find("hand_01").GetComponent<Renderer>();
+		partMaterial = partRenderer.materials[0];
+		partMaterial.mainTexture = Resources.Load("Texture/Character/" + modelName + "/" + modelName + "_body00", typeof(Texture)) as Texture;
 
 		//アニメーションコントローラーの取得
 		mAnimator = GetComponentInChildren<Animator>();
@@ -734,7 +734,7 @@ public class CharacterBase : MonoBehaviour
 	/// エフェクトの表示事象制御
 	/// </summary>
 	/// <param name="vec"></param>
-	void EffectMonitoring(Vector3 vec)
+	void EffectMonitoring(Vector3 moveDelta)
 	{
 		AnimatorStateInfo mAnimatorStateInfo = mAnimator.GetCurrentAnimatorStateInfo(0);
 	
@@ -742,12 +742,12 @@ public class CharacterBase : MonoBehaviour
 		// The sand effect is armed once movement exceeds the move rate. It fires once, when speed
 		// falls below the stop rate while the character is grounded (y ≤ 0.2) and move_direct is
 		// −1.
-		if (vec.magnitude > Singleton<CharacterDataBase>.Instance.animationSettingParameter.MonitoringMoveRate)
+		if (moveDelta.magnitude > Singleton<CharacterDataBase>.Instance.animationSettingParameter.MonitoringMoveRate)
 		{
 			EffectFlag = true;
 		}
 
-		if(EffectFlag&& vec.magnitude < Singleton<CharacterDataBase>.Instance.animationSettingParameter.MonitoringStopRate)
+		if(EffectFlag&& moveDelta.magnitude < Singleton<CharacterDataBase>.Instance.animationSettingParameter.MonitoringStopRate)
 		{
 			if (transform.position.y <= 0.2f&&mAnimator.GetInteger("move_direct") == (int)MoveState.Wait)
 			{
@@ -805,13 +805,13 @@ public class CharacterBase : MonoBehaviour
 	/// </summary>
 	public virtual void MoveDiagonal()
 	{
-		// vec = 2·court − partner, the partner's position mirrored through the court centre. The
+		// mirroredPos = 2·court − partner, the partner's position mirrored through the court centre. The
 		// character heads there to cover the opposite side.
-		Vector3 vec = Singleton<StageManager>.Instance.MyCourt(MyManager.mNowCourt).transform.localPosition
+		Vector3 mirroredPos = Singleton<StageManager>.Instance.MyCourt(MyManager.mNowCourt).transform.localPosition
 						- MyManager.GetOtherCharacter(this).transform.localPosition;
-		vec += Singleton<StageManager>.Instance.MyCourt(MyManager.mNowCourt).transform.localPosition;
+		mirroredPos += Singleton<StageManager>.Instance.MyCourt(MyManager.mNowCourt).transform.localPosition;
 
-		Vector3 MoveDirect = vec - mCharacterTransform.localPosition;
+		Vector3 MoveDirect = mirroredPos - mCharacterTransform.localPosition;
 		// The XZ direction is packed as (x, y) because MoveDirect expects 2D input.
 		MoveDirect.y = MoveDirect.z;
 		MoveDirect.z = 0;
@@ -1052,13 +1052,13 @@ public class CharacterBase : MonoBehaviour
 
 		// mlocalRotation holds last frame's rotation. A change of more than 1° in yaw while nearly
 		// stopped plays a step animation, held for 5 frames by mAnimNameCnt.
-		Vector3 vec = mlocalRotation.eulerAngles - mCharacterTransform.rotation.eulerAngles;
-		if (vec.y < 0.0f)
+		Vector3 rotationDelta = mlocalRotation.eulerAngles - mCharacterTransform.rotation.eulerAngles;
+		if (rotationDelta.y < 0.0f)
 		{
-			vec.y *= -1.0f;
+			rotationDelta.y *= -1.0f;
 		}
 
-		if (vec.y > 1.0f && ((int)NowState & SERVE_STATE) == 0 && mMoveSpeed.sqrMagnitude < Singleton<StageManager>.Instance.StopAnimeSpeedSqr)
+		if (rotationDelta.y > 1.0f && ((int)NowState & SERVE_STATE) == 0 && mMoveSpeed.sqrMagnitude < Singleton<StageManager>.Instance.StopAnimeSpeedSqr)
 		{
 			mAnimNameCnt = 5;
 
@@ -1771,9 +1771,9 @@ public class CharacterBase : MonoBehaviour
 				}
 		}//switch.
 
-		Vector3 js = mMoveSpeed;
-		js.y = 0;
-		WalkAnimation(js);
+		Vector3 horizontalSpeed = mMoveSpeed;
+		horizontalSpeed.y = 0;
+		WalkAnimation(horizontalSpeed);
 
 	}
 
@@ -1785,7 +1785,7 @@ public class CharacterBase : MonoBehaviour
 	{
 		move_speed.y = 0;
 
-		CharacterAnimation.AnimationState js = CharacterAnimation.AnimationState.Num;
+		CharacterAnimation.AnimationState moveAnimation = CharacterAnimation.AnimationState.Num;
 
 		int Motion = (int)CharacterBase.MoveState.Wait;
 		// Below the stop threshold, the move clip holds; Wait is forced only when the animator can
@@ -1801,13 +1801,13 @@ public class CharacterBase : MonoBehaviour
 					//手前
 					if (move_speed.z >= 0)
 					{
-						js = CharacterAnimation.AnimationState.MoveFront;
+						moveAnimation = CharacterAnimation.AnimationState.MoveFront;
 						Motion = (int)CharacterBase.MoveState.Front;
 					}
 					//奥.
 					else
 					{
-						js = CharacterAnimation.AnimationState.MoveBack;
+						moveAnimation = CharacterAnimation.AnimationState.MoveBack;
 						Motion = (int)CharacterBase.MoveState.Back;
 					}
 
@@ -1821,13 +1821,13 @@ public class CharacterBase : MonoBehaviour
 					//右
 					if (move_speed.x >= 0)
 					{
-						js = CharacterAnimation.AnimationState.MoveRight;
+						moveAnimation = CharacterAnimation.AnimationState.MoveRight;
 						Motion = (int)CharacterBase.MoveState.Left;
 					}
 					//左
 					else
 					{
-						js = CharacterAnimation.AnimationState.MoveLeft;
+						moveAnimation = CharacterAnimation.AnimationState.MoveLeft;
 						Motion = (int)CharacterBase.MoveState.Right;
 					}
 				}
@@ -1840,17 +1840,17 @@ public class CharacterBase : MonoBehaviour
 		{
 
 			//待機状態を継続.
-			js = CharacterAnimation.AnimationState.Wait;
+			moveAnimation = CharacterAnimation.AnimationState.Wait;
 			Motion = (int)CharacterBase.MoveState.Wait;
 		}
-		if (js != CharacterAnimation.AnimationState.Num)
+		if (moveAnimation != CharacterAnimation.AnimationState.Num)
 		{
 			//サーブの状態(中間レイヤーを経由することを想定)
 			if (((int)NowState & SERVE_STATE) != 0)
 			{
 				// Serve move clips sit 5 entries after their normal counterparts in
 				// AnimationState.
-				js = js + 5;
+				moveAnimation = moveAnimation + 5;
 			}
 
 			if (NowState != State.AttackWait)
@@ -1866,12 +1866,12 @@ public class CharacterBase : MonoBehaviour
 					{
 						mAnimNameFlg = CharacterAnimation.AnimationState.MoveFront;
 					}
-					mCharacterAnimation.NumChange(js, "move_direct", Motion);
+					mCharacterAnimation.NumChange(moveAnimation, "move_direct", Motion);
 				}
 			}
 		}
 
-		if (js == CharacterAnimation.AnimationState.Wait || js == CharacterAnimation.AnimationState.ServeWait)
+		if (moveAnimation == CharacterAnimation.AnimationState.Wait || moveAnimation == CharacterAnimation.AnimationState.ServeWait)
 		{
 			//サーブの状態(中間レイヤーを経由することを想定)
 			if (mAnimator.GetInteger("move_direct") != (int)CharacterBase.MoveState.Wait)
@@ -2243,11 +2243,11 @@ public class CharacterBase : MonoBehaviour
 		Vector3 fallPlace = Singleton<BallManager>.Instance.FallPoint.position;
 		fallPlace.y = 0;
 		//距離を出して.
-		float a= (fallPlace - character_pos).sqrMagnitude;
+		float distanceSqr= (fallPlace - character_pos).sqrMagnitude;
 		//プレイヤーとの差.
-		if (a < Singleton<StageManager>.Instance.BlockRangeSqr+30.0f)
+		if (distanceSqr < Singleton<StageManager>.Instance.BlockRangeSqr+30.0f)
 		{
-			return a;
+			return distanceSqr;
 		}
 		return 10000;
 		
@@ -2255,19 +2255,19 @@ public class CharacterBase : MonoBehaviour
 
 	public void FaceChange(FACE_STATUS status)
 	{
-		Renderer mHairModel;
-		Material mHairNomal;
+		Renderer partRenderer;
+		Material partMaterial;
 		//顔と体はどちらかになるのでそれの切り替えしかない.
 		int[] faceMode = { 1, 1, 1, 1, 1, 1, 0, 0 };
 
-		mHairModel = mModel.transform.Find("body").GetComponent<Renderer>();
+		partRenderer = mModel.transform.Find("body").GetComponent<Renderer>();
 		for (int i = 0; i < 2; i++)
 		{
-			mHairNomal = mHairModel.materials[i];
+			partMaterial = partRenderer.materials[i];
 			if (i == faceMode[ModelNo % 8])
 			{
 				// The face texture suffix is the two-digit status, for example JOY → "_face02".
-				mHairNomal.mainTexture = Resources.Load("Texture/Character/" + modelNumber + "/" + modelNumber + "_face" + ((int)status).ToString().PadLeft(2,'0'), typeof(Texture)) as Texture;
+				partMaterial.mainTexture = Resources.Load("Texture/Character/" + modelNumber + "/" + modelNumber + "_face" + ((int)status).ToString().PadLeft(2,'0'), typeof(Texture)) as Texture;
 			}
 		}
 	}
