@@ -134,10 +134,10 @@ public class CharacterSingletonBase : MonoBehaviour {
 	/// </summary>
 	public CharacterBase GetOtherCharacter(CharacterBase character)
 	{
-		foreach (CharacterBase son in characterObj)
+		foreach (CharacterBase other in characterObj)
 		{
-			if (character != son)
-				return son;
+			if (character != other)
+				return other;
 		}
 		return null;
 	}
