@@ -191,11 +191,11 @@ public class CharacterInfoExcelData : BaseExcelData
 		}
 		Debug.Log("bbb " + count);
 	}
-	public void SetCharacterInfoArry(CharacterInfo data,  int num)
+	public void SetCharacterInfoArry(CharacterInfo data,  int index)
 	{
-		Debug.Log("AAA "+ num);
-		// Stores the reference, not a copy, so later edits to data show up here. num must be below
+		Debug.Log("AAA "+ index);
+		// Stores the reference, not a copy, so later edits to data show up here. index must be below
 		// the count last passed to CreateCharacterInfoArry.
-		characterInfoArry[num] = data;
+		characterInfoArry[index] = data;
 	}
 }
