@@ -268,7 +268,7 @@ public class CharacterBase : MonoBehaviour
 
 			myData = new CharacterInfoExcelData.CharacterInfo();
 
-			myData.CopyData(mExcelData.EquipLureDataArry[ModelNo]);
+			myData.CopyData(mExcelData.CharacterDataArry[ModelNo]);
 
 		}
 		else
@@ -297,9 +297,9 @@ public class CharacterBase : MonoBehaviour
 			// CPU rows live 16 or 32 entries past the model's own row. Which block is used depends
 			// on whether the table entry for this model equals the current stage number.
 			if(SymbolColorArry[ModelNo]== Singleton<GameManager>.Instance.StageNo)
-			myData.CopyData(mExcelData.EquipLureDataArry[ModelNo + 16]);//サーブトスはするけど打ってこない奴（オープン戦で1つ目）
+			myData.CopyData(mExcelData.CharacterDataArry[ModelNo + 16]);//サーブトスはするけど打ってこない奴（オープン戦で1つ目）
 			else
-			myData.CopyData(mExcelData.EquipLureDataArry[ModelNo + 32]);//トスしないしアタックも打たない奴（オープン戦で2戦目）
+			myData.CopyData(mExcelData.CharacterDataArry[ModelNo + 32]);//トスしないしアタックも打たない奴（オープン戦で2戦目）
 
 		}// CPU.
 

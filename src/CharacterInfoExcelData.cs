@@ -3,12 +3,12 @@ using UnityEngine;
 public class CharacterInfoExcelData : BaseExcelData
 {		
 	/// <summary>
-	/// Filled by CreateCharacterInfoArry and SetCharacterInfoArry, read through EquipLureDataArry.
+	/// Filled by CreateCharacterInfoArry and SetCharacterInfoArry, read through CharacterDataArry.
 	/// </summary>
 	[SerializeField]
 	private CharacterInfo[] characterInfoArry;
 
-	public CharacterInfo[] EquipLureDataArry
+	public CharacterInfo[] CharacterDataArry
 	{
 		get{ return characterInfoArry; }		
 	}
