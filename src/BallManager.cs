@@ -2093,7 +2093,7 @@ public class BallManager : Singleton<BallManager>
 				{
 					// A hit on the Character layer without a CharacterBase counts as a block
 					// without a touch. The player side gets its controller back.
-					if ((int)Singleton<StageManager>.Instance.NowTurn == (int)StageManager.Turn.Player)
+					if (Singleton<StageManager>.Instance.NowTurn == StageManager.Turn.Player)
 					{
 						CharacterSingleton<PlayerManager>.Instance.ChangeServeController(true);
 					}
@@ -2114,7 +2114,7 @@ public class BallManager : Singleton<BallManager>
 				// (squared distance 2) of the fall point.
 				if ( character.NowState != CharacterBase.State.Block || (character.transform.position - Singleton<BallManager>.Instance.FallPoint.position).sqrMagnitude >= 2f)
 				{
-					if ((int)Singleton<StageManager>.Instance.NowTurn == (int)StageManager.Turn.Player)
+					if (Singleton<StageManager>.Instance.NowTurn == StageManager.Turn.Player)
 					{
 						CharacterSingleton<PlayerManager>.Instance.ChangeServeController(true);
 					}
@@ -2163,7 +2163,7 @@ public class BallManager : Singleton<BallManager>
         }
         //通常のキャラクターいない
         isBlockedWarning = true;
-		if ((int)Singleton<StageManager>.Instance.NowTurn == (int)StageManager.Turn.Player)
+		if (Singleton<StageManager>.Instance.NowTurn == StageManager.Turn.Player)
 		{
 			CharacterSingleton<PlayerManager>.Instance.ChangeServeController(true);
 		}
