@@ -95,7 +95,7 @@ public class BallManager : Singleton<BallManager>
 	/// </summary>
 	void Start()
 	{
-		if (Singleton<GameManager>.Instance.TrainingNum == 0)
+		if (Singleton<GameManager>.Instance.TrainingNum == TrainingNumType.TrainingOff)
 		{
 			Vector3 myPos = Singleton<StageManager>.Instance.MyCourt(CharacterSingleton<PlayerManager>.Instance.mNowCourt).transform.localPosition;
 			Vector3 otherPos = Singleton<StageManager>.Instance.MyCourt(CharacterSingleton<EnemyManager>.Instance.mNowCourt).transform.localPosition;
@@ -656,7 +656,7 @@ public class BallManager : Singleton<BallManager>
 
 		Vector3 pos = AddDirect_PlayerServe(direct, now_court);
 		Vector3 shotPos;
-		if (Singleton<GameManager>.Instance.TrainingNum == 0)
+		if (Singleton<GameManager>.Instance.TrainingNum == TrainingNumType.TrainingOff)
 		{
 			shotPos = Singleton<StageManager>.Instance.OtherCourt(now_court).transform.localPosition;
 		}
@@ -1688,7 +1688,7 @@ public class BallManager : Singleton<BallManager>
 				SetSuperSpike(false);
 				SandEffect();
 
-				if ( Singleton<GameManager>.Instance.TrainingNum == 0 )
+				if ( Singleton<GameManager>.Instance.TrainingNum == TrainingNumType.TrainingOff )
 				{
 					GameObject manager = GameObject.Find("GameGUI/MainGUI/GUI");
 					InOutMiss animdisp = manager.GetComponent<InOutMiss>();
@@ -1838,7 +1838,7 @@ public class BallManager : Singleton<BallManager>
 		}
 
 		// In training, the first OutCourt contact only sets the training flag and is not scored.
-		if ( Singleton<GameManager>.Instance.TrainingNum != 0 &&
+		if ( Singleton<GameManager>.Instance.TrainingNum != TrainingNumType.TrainingOff &&
 			!Singleton<GameManager>.Instance.TrainingCollisionOutFlg &&
 			collision.transform.tag == "OutCourt")
 		{
@@ -1880,7 +1880,7 @@ public class BallManager : Singleton<BallManager>
 				SetSuperSpike(false);
 				SandEffect();
 
-				if ( Singleton<GameManager>.Instance.TrainingNum == 0 )
+				if ( Singleton<GameManager>.Instance.TrainingNum == TrainingNumType.TrainingOff )
 				{
 					// A ball that touched the net shows the point animation instead of the In, Out
 					// or Miss label.
