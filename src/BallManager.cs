@@ -1055,15 +1055,13 @@ public class BallManager : Singleton<BallManager>
 			case SubControllerGUI.COLOR_STATE.RED:
 				// RED pitches the direction by a positive angle, while BLUE pitches it by a
 				// negative one.
-				Vector3 tgt = (Quaternion.Euler(Random.Range(1.0f, randomRange), Random.Range(-randomRange, randomRange), Random.Range(-randomRange, randomRange)) * direction);
-				return tgt;
+				return Quaternion.Euler(Random.Range(1.0f, randomRange), Random.Range(-randomRange, randomRange), Random.Range(-randomRange, randomRange)) * direction;
 
 			case SubControllerGUI.COLOR_STATE.BLUE:
 				// BLUE with no input gets a default direction, so the rotation has something to
 				// act on.
 				direction = (direction == Vector3.zero ? new Vector3(0, 3, 5) : direction);
-				Vector3 tgt2 = (Quaternion.Euler(Random.Range(-randomRange, -1.0f), Random.Range(-randomRange, randomRange), Random.Range(-randomRange, randomRange)) * direction);
-				return tgt2;
+				return Quaternion.Euler(Random.Range(-randomRange, -1.0f), Random.Range(-randomRange, randomRange), Random.Range(-randomRange, randomRange)) * direction;
 
 			default:
 				return direction;
@@ -1426,9 +1424,7 @@ public class BallManager : Singleton<BallManager>
 		// Heights are ignored, so this is the squared ground distance.
 		Vector3 fallpos = new Vector3(FallPoint.localPosition.x, 0.0f, FallPoint.localPosition.z);
 
-		float result = (objPos - fallpos).sqrMagnitude;
-
-		return result;
+		return (objPos - fallpos).sqrMagnitude;
 	}
 
 	public void ResetFallPoint(Vector3 set_pos)
