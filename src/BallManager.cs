@@ -1037,13 +1037,13 @@ public class BallManager : Singleton<BallManager>
 	/// </summary>
 	public Vector3 SetBureAction(SubControllerGUI.COLOR_STATE color, Vector3 direction)
 	{
-		float plusParam = CharacterSingleton<PlayerManager>.Instance.GetCharacter(0).MyData._SumParameter + 
+		float playerParam = CharacterSingleton<PlayerManager>.Instance.GetCharacter(0).MyData._SumParameter + 
 			CharacterSingleton<PlayerManager>.Instance.GetCharacter(1).MyData._SumParameter;
 		float enemyParam = CharacterSingleton<EnemyManager>.Instance.GetCharacter(0).MyData._SumParameter +
 			CharacterSingleton<EnemyManager>.Instance.GetCharacter(1).MyData._SumParameter;
 
 		//これで小数点第二位まで数字を切り出し
-		float abilityDif = (float)(Utility.ToRoundDown(enemyParam, 2) - Utility.ToRoundDown(plusParam, 2));
+		float abilityDif = (float)(Utility.ToRoundDown(enemyParam, 2) - Utility.ToRoundDown(playerParam, 2));
 		abilityDif = (abilityDif < 0.0f ? abilityDif * -1.0f : abilityDif);
 
 		// The spread grows 3° per 0.1 of ability gap. For example, a gap of 0.5 gives ±30°.
@@ -1147,32 +1147,32 @@ public class BallManager : Singleton<BallManager>
 			+ System.DateTime.Now.Millisecond);
 
 		//ネット、コートアウトの確率判定
-		float rand = (100f / (m_BallParam.ShakeRateTable[Mathf.Clamp((int)color, 0, 2)].NetClashRate.Max + m_BallParam.ShakeRateTable[Mathf.Clamp((int)color, 0, 2)].ShotShakeRate.Max + m_BallParam.ShakeRateTable[Mathf.Clamp((int)color, 0, 2)].CortOutRate.Max));
+		float bandScale = (100f / (m_BallParam.ShakeRateTable[Mathf.Clamp((int)color, 0, 2)].NetClashRate.Max + m_BallParam.ShakeRateTable[Mathf.Clamp((int)color, 0, 2)].ShotShakeRate.Max + m_BallParam.ShakeRateTable[Mathf.Clamp((int)color, 0, 2)].CortOutRate.Max));
 		// When isNetClashActive is true, the net band is empty and net errors never occur.
-		int NetPoint = (isNetClashActive ? 0 : (int)(Random.Range((int)m_BallParam.ShakeRateTable[Mathf.Clamp((int)color, 0, 2)].NetClashRate.Min, (int)m_BallParam.ShakeRateTable[Mathf.Clamp((int)color, 0, 2)].NetClashRate.Max) * rand));
+		int NetPoint = (isNetClashActive ? 0 : (int)(Random.Range((int)m_BallParam.ShakeRateTable[Mathf.Clamp((int)color, 0, 2)].NetClashRate.Min, (int)m_BallParam.ShakeRateTable[Mathf.Clamp((int)color, 0, 2)].NetClashRate.Max) * bandScale));
 		// The bands are cumulative. Clash includes NetPoint, and Out includes Clash.
-		int Clash = (int)(Random.Range((int)m_BallParam.ShakeRateTable[Mathf.Clamp((int)color, 0, 2)].ShotShakeRate.Min, (int)m_BallParam.ShakeRateTable[Mathf.Clamp((int)color, 0, 2)].ShotShakeRate.Max) * rand) + NetPoint;
-		int Out = (int)(Random.Range((int)m_BallParam.ShakeRateTable[Mathf.Clamp((int)color, 0, 2)].CortOutRate.Min, (int)m_BallParam.ShakeRateTable[Mathf.Clamp((int)color, 0, 2)].CortOutRate.Max) * rand) + Clash;
+		int Clash = (int)(Random.Range((int)m_BallParam.ShakeRateTable[Mathf.Clamp((int)color, 0, 2)].ShotShakeRate.Min, (int)m_BallParam.ShakeRateTable[Mathf.Clamp((int)color, 0, 2)].ShotShakeRate.Max) * bandScale) + NetPoint;
+		int Out = (int)(Random.Range((int)m_BallParam.ShakeRateTable[Mathf.Clamp((int)color, 0, 2)].CortOutRate.Min, (int)m_BallParam.ShakeRateTable[Mathf.Clamp((int)color, 0, 2)].CortOutRate.Max) * bandScale) + Clash;
 
 		Random.InitState(System.DateTime.Now.Hour * 60 * 60 * 1000
 			+ System.DateTime.Now.Minute * 60 * 1000
 			+ System.DateTime.Now.Second * 1000
 			+ System.DateTime.Now.Millisecond);
-		int con = Random.Range(0, 100);
+		int roll = Random.Range(0, 100);
 
 		// The narrowest band is checked first: a roll at or under NetPoint is a net error, one
 		// under Clash a shake, one under Out sends the ball CortOutDistance along its direction.
-		if (NetPoint != 0 && NetPoint >= con && !isNetClashActive)
+		if (NetPoint != 0 && NetPoint >= roll && !isNetClashActive)
 		{
 			// A net error keeps the sideways aim but moves depth to the net line.
 			attackPos.z = m_BallParam.NetClashZPos;
             attackDirect.z = 0;
 		}
-		else if (Clash >= con)
+		else if (Clash >= roll)
 		{
 			attackDirect += Vector3.one * m_BallParam.ShakeRate;
 		}
-		else if (Out >= con)
+		else if (Out >= roll)
 		{
 			attackDirect = attackDirect.normalized * m_BallParam.CortOutDistance;
         }
@@ -1963,9 +1963,9 @@ public class BallManager : Singleton<BallManager>
 	/// </summary>
 	void SandEffect()
 	{
-		GameObject obj = Instantiate(sandEffect);
-		obj.transform.position = this.transform.position;
-		obj.gameObject.SetActive(true);
+		GameObject effect = Instantiate(sandEffect);
+		effect.transform.position = this.transform.position;
+		effect.gameObject.SetActive(true);
 		SoundManager.Instance.PlaySE("SE_Sand");
 	}
 
@@ -2127,10 +2127,10 @@ public class BallManager : Singleton<BallManager>
 
 				isBlockedWarning = true;
 
-				Collider tmpcollider = hit.collider;
+				Collider hitCollider = hit.collider;
 
-				Debug.Log("InBlockCollision:HitBallCommon:" + tmpcollider.transform.tag);
-				character.HitBallCommon(this.gameObject, tmpcollider);
+				Debug.Log("InBlockCollision:HitBallCommon:" + hitCollider.transform.tag);
+				character.HitBallCommon(this.gameObject, hitCollider);
 				LastTouch = character;
 				// The block touch also sets the frame lock, so the same frame cannot score the
 				// ball or register a second touch.
