@@ -1192,9 +1192,9 @@ public class BallManager : Singleton<BallManager>
 		}
 
 		Vector3 pos = Vector3.zero;
-		// distance flips the depth sign so that lower indices point the same way from either
+		// depthSign flips the depth so that lower indices point the same way from either
 		// court.
-		int distance = (now_court == 0) ? 1 : -1;
+		int depthSign = (now_court == 0) ? 1 : -1;
 
 		// Indices form a 3×3 grid. The row is direct / 3: below 3 is one end, 3–5 is the centre,
 		// and above 5 is the other end. The column is direct % 3. Court 1 mirrors the sides.
@@ -1202,11 +1202,11 @@ public class BallManager : Singleton<BallManager>
 		{
 			if (direct < 3)
 			{
-				pos += mFrontDirect * distance * Singleton<StageManager>.Instance.controlBallRange;
+				pos += mFrontDirect * depthSign * Singleton<StageManager>.Instance.controlBallRange;
 			}
 			else if (direct > 5)
 			{
-				pos += mFrontDirect * distance * -Singleton<StageManager>.Instance.controlBallRange;
+				pos += mFrontDirect * depthSign * -Singleton<StageManager>.Instance.controlBallRange;
 			}
 
 			// Column 0 goes to one side, column 2 to the other, and column 1 stays central.
@@ -1223,11 +1223,11 @@ public class BallManager : Singleton<BallManager>
 		{
 			if (direct < 3)
 			{
-				pos += mFrontDirect * distance * Singleton<StageManager>.Instance.controlBallRange;
+				pos += mFrontDirect * depthSign * Singleton<StageManager>.Instance.controlBallRange;
 			}
 			else if (direct > 5)
 			{
-				pos += mFrontDirect * distance * -Singleton<StageManager>.Instance.controlBallRange;
+				pos += mFrontDirect * depthSign * -Singleton<StageManager>.Instance.controlBallRange;
 			}
 
 			if (direct % 3 == 0)
@@ -1255,17 +1255,17 @@ public class BallManager : Singleton<BallManager>
 		}
 
 		Vector3 pos = Vector3.zero;
-		int distance = (now_court == 0) ? 1 : -1;
+		int depthSign = (now_court == 0) ? 1 : -1;
 
 		if ( now_court == 1 )
 		{
 			if (direct < 3)
 			{
-				pos += mFrontDirect * distance * Singleton<StageManager>.Instance.controlBallRange;
+				pos += mFrontDirect * depthSign * Singleton<StageManager>.Instance.controlBallRange;
 			}
 			else if (direct > 5)
 			{
-				pos += mFrontDirect * distance * -Singleton<StageManager>.Instance.controlBallRange;
+				pos += mFrontDirect * depthSign * -Singleton<StageManager>.Instance.controlBallRange;
 			}
 
 			if (direct % 3 == 0)
@@ -1281,11 +1281,11 @@ public class BallManager : Singleton<BallManager>
 		{
 			if (direct < 3)
 			{
-				pos += mFrontDirect * distance * Singleton<StageManager>.Instance.controlBallRange;
+				pos += mFrontDirect * depthSign * Singleton<StageManager>.Instance.controlBallRange;
 			}
 			else if (direct > 5)
 			{
-				pos += mFrontDirect * distance * -Singleton<StageManager>.Instance.controlBallRange;
+				pos += mFrontDirect * depthSign * -Singleton<StageManager>.Instance.controlBallRange;
 			}
 
 			if (direct % 3 == 0)
@@ -1313,16 +1313,16 @@ public class BallManager : Singleton<BallManager>
 		}
 
 		Vector3 pos = Vector3.zero;
-		int distance = (now_court == 0) ? 1 : -1;
+		int depthSign = (now_court == 0) ? 1 : -1;
 
 		// Both branches add the same depth, so only the lateral table varies with direct.
 		if (direct < 16)
 		{
-			pos += mFrontDirect * distance * Singleton<StageManager>.Instance.controlBallRange;
+			pos += mFrontDirect * depthSign * Singleton<StageManager>.Instance.controlBallRange;
 		}
 		else
 		{
-			pos += mFrontDirect * distance * Singleton<StageManager>.Instance.controlBallRange;
+			pos += mFrontDirect * depthSign * Singleton<StageManager>.Instance.controlBallRange;
 		}
 
 		//添え字が４ビットで足りる
@@ -1347,11 +1347,11 @@ public class BallManager : Singleton<BallManager>
 
 		Vector3 pos = Vector3.zero;
 
-		int distance = (now_court == 0) ? 1 : -1;
+		int depthSign = (now_court == 0) ? 1 : -1;
 		// The stick's y becomes the court depth. Sideways reach is 0.7 wider than depth reach.
 		Vector3 direct3 = new Vector3(direct.x, 0.0f, direct.y);
 
-        pos.z = direct3.z * distance * Singleton<StageManager>.Instance.controlBallRange;
+        pos.z = direct3.z * depthSign * Singleton<StageManager>.Instance.controlBallRange;
         pos.x = direct3.x * (Singleton<StageManager>.Instance.controlBallRange + 0.7f);
 
 		return pos;
