@@ -77,8 +77,8 @@ public class EnemyManager : CharacterSingleton<EnemyManager>
         {// サーブボールをロックしている時以外
             if (Singleton<StageManager>.Instance.IsInCourt(Singleton<BallManager>.Instance.FallPoint.position, mNowCourt))
             {
-                int tNum = 0;
-                mChaseCharactor = GetNearCharctor(Singleton<BallManager>.Instance.FallPoint.position, out tNum);
+                int tNearNo = 0;
+                mChaseCharactor = GetNearCharctor(Singleton<BallManager>.Instance.FallPoint.position, out tNearNo);
             }
         }
         else if (mChaseCharactor != null && Singleton<StageManager>.Instance.NowTurn == StageManager.Turn.Enemy && (!Singleton<BallManager>.Instance.ServeWaitFlag))
@@ -406,15 +406,15 @@ public class EnemyManager : CharacterSingleton<EnemyManager>
         // num 0 maps to the last slot and the last slot maps to 0, so with two characters each one
         // gets the other as its partner. A num outside the array makes the uint cast wrap or
         // exceed the length, and slot 0 is returned then.
-        uint tNum = (uint)(characterObj.Length - 1 - num);
+        uint tPartnerNo = (uint)(characterObj.Length - 1 - num);
 
-        if (tNum >= characterObj.Length)
+        if (tPartnerNo >= characterObj.Length)
         {
             return (Enemy)characterObj[0];
         }
         else
         {
-            return (Enemy)characterObj[tNum];
+            return (Enemy)characterObj[tPartnerNo];
         }
     }
 
