@@ -95,7 +95,7 @@ public class BallManager : Singleton<BallManager>
 	/// </summary>
 	void Start()
 	{
-		if (Singleton<GameManager>.Instance.TrainingNum == 0)
+		if (Singleton<GameManager>.Instance.TrainingNum == TrainingNumType.TrainingOff)
 		{
 			Vector3 myPos = Singleton<StageManager>.Instance.MyCourt(CharacterSingleton<PlayerManager>.Instance.mNowCourt).transform.localPosition;
 			Vector3 otherPos = Singleton<StageManager>.Instance.MyCourt(CharacterSingleton<EnemyManager>.Instance.mNowCourt).transform.localPosition;
@@ -656,7 +656,7 @@ public class BallManager : Singleton<BallManager>
 
 		Vector3 pos = AddDirect_PlayerServe(direct, now_court);
 		Vector3 shotPos;
-		if (Singleton<GameManager>.Instance.TrainingNum == 0)
+		if (Singleton<GameManager>.Instance.TrainingNum == TrainingNumType.TrainingOff)
 		{
 			shotPos = Singleton<StageManager>.Instance.OtherCourt(now_court).transform.localPosition;
 		}
@@ -1037,13 +1037,13 @@ public class BallManager : Singleton<BallManager>
 	/// </summary>
 	public Vector3 SetBureAction(SubControllerGUI.COLOR_STATE color, Vector3 direction)
 	{
-		float plusParam = CharacterSingleton<PlayerManager>.Instance.GetCharacter(0).MyData._SumParameter + 
+		float playerParam = CharacterSingleton<PlayerManager>.Instance.GetCharacter(0).MyData._SumParameter + 
 			CharacterSingleton<PlayerManager>.Instance.GetCharacter(1).MyData._SumParameter;
 		float enemyParam = CharacterSingleton<EnemyManager>.Instance.GetCharacter(0).MyData._SumParameter +
 			CharacterSingleton<EnemyManager>.Instance.GetCharacter(1).MyData._SumParameter;
 
 		//これで小数点第二位まで数字を切り出し
-		float abilityDif = (float)(Utility.ToRoundDown(enemyParam, 2) - Utility.ToRoundDown(plusParam, 2));
+		float abilityDif = (float)(Utility.ToRoundDown(enemyParam, 2) - Utility.ToRoundDown(playerParam, 2));
 		abilityDif = (abilityDif < 0.0f ? abilityDif * -1.0f : abilityDif);
 
 		// The spread grows 3° per 0.1 of ability gap. For example, a gap of 0.5 gives ±30°.
@@ -1055,15 +1055,13 @@ public class BallManager : Singleton<BallManager>
 			case SubControllerGUI.COLOR_STATE.RED:
 				// RED pitches the direction by a positive angle, while BLUE pitches it by a
 				// negative one.
-				Vector3 tgt = (Quaternion.Euler(Random.Range(1.0f, randomRange), Random.Range(-randomRange, randomRange), Random.Range(-randomRange, randomRange)) * direction);
-				return tgt;
+				return Quaternion.Euler(Random.Range(1.0f, randomRange), Random.Range(-randomRange, randomRange), Random.Range(-randomRange, randomRange)) * direction;
 
 			case SubControllerGUI.COLOR_STATE.BLUE:
 				// BLUE with no input gets a default direction, so the rotation has something to
 				// act on.
 				direction = (direction == Vector3.zero ? new Vector3(0, 3, 5) : direction);
-				Vector3 tgt2 = (Quaternion.Euler(Random.Range(-randomRange, -1.0f), Random.Range(-randomRange, randomRange), Random.Range(-randomRange, randomRange)) * direction);
-				return tgt2;
+				return Quaternion.Euler(Random.Range(-randomRange, -1.0f), Random.Range(-randomRange, randomRange), Random.Range(-randomRange, randomRange)) * direction;
 
 			default:
 				return direction;
@@ -1149,32 +1147,32 @@ public class BallManager : Singleton<BallManager>
 			+ System.DateTime.Now.Millisecond);
 
 		//ネット、コートアウトの確率判定
-		float rand = (100f / (m_BallParam.ShakeRateTable[Mathf.Clamp((int)color, 0, 2)].NetClashRate.Max + m_BallParam.ShakeRateTable[Mathf.Clamp((int)color, 0, 2)].ShotShakeRate.Max + m_BallParam.ShakeRateTable[Mathf.Clamp((int)color, 0, 2)].CortOutRate.Max));
+		float bandScale = (100f / (m_BallParam.ShakeRateTable[Mathf.Clamp((int)color, 0, 2)].NetClashRate.Max + m_BallParam.ShakeRateTable[Mathf.Clamp((int)color, 0, 2)].ShotShakeRate.Max + m_BallParam.ShakeRateTable[Mathf.Clamp((int)color, 0, 2)].CortOutRate.Max));
 		// When isNetClashActive is true, the net band is empty and net errors never occur.
-		int NetPoint = (isNetClashActive ? 0 : (int)(Random.Range((int)m_BallParam.ShakeRateTable[Mathf.Clamp((int)color, 0, 2)].NetClashRate.Min, (int)m_BallParam.ShakeRateTable[Mathf.Clamp((int)color, 0, 2)].NetClashRate.Max) * rand));
+		int NetPoint = (isNetClashActive ? 0 : (int)(Random.Range((int)m_BallParam.ShakeRateTable[Mathf.Clamp((int)color, 0, 2)].NetClashRate.Min, (int)m_BallParam.ShakeRateTable[Mathf.Clamp((int)color, 0, 2)].NetClashRate.Max) * bandScale));
 		// The bands are cumulative. Clash includes NetPoint, and Out includes Clash.
-		int Clash = (int)(Random.Range((int)m_BallParam.ShakeRateTable[Mathf.Clamp((int)color, 0, 2)].ShotShakeRate.Min, (int)m_BallParam.ShakeRateTable[Mathf.Clamp((int)color, 0, 2)].ShotShakeRate.Max) * rand) + NetPoint;
-		int Out = (int)(Random.Range((int)m_BallParam.ShakeRateTable[Mathf.Clamp((int)color, 0, 2)].CortOutRate.Min, (int)m_BallParam.ShakeRateTable[Mathf.Clamp((int)color, 0, 2)].CortOutRate.Max) * rand) + Clash;
+		int Clash = (int)(Random.Range((int)m_BallParam.ShakeRateTable[Mathf.Clamp((int)color, 0, 2)].ShotShakeRate.Min, (int)m_BallParam.ShakeRateTable[Mathf.Clamp((int)color, 0, 2)].ShotShakeRate.Max) * bandScale) + NetPoint;
+		int Out = (int)(Random.Range((int)m_BallParam.ShakeRateTable[Mathf.Clamp((int)color, 0, 2)].CortOutRate.Min, (int)m_BallParam.ShakeRateTable[Mathf.Clamp((int)color, 0, 2)].CortOutRate.Max) * bandScale) + Clash;
 
 		Random.InitState(System.DateTime.Now.Hour * 60 * 60 * 1000
 			+ System.DateTime.Now.Minute * 60 * 1000
 			+ System.DateTime.Now.Second * 1000
 			+ System.DateTime.Now.Millisecond);
-		int con = Random.Range(0, 100);
+		int roll = Random.Range(0, 100);
 
 		// The narrowest band is checked first: a roll at or under NetPoint is a net error, one
 		// under Clash a shake, one under Out sends the ball CortOutDistance along its direction.
-		if (NetPoint != 0 && NetPoint >= con && !isNetClashActive)
+		if (NetPoint != 0 && NetPoint >= roll && !isNetClashActive)
 		{
 			// A net error keeps the sideways aim but moves depth to the net line.
 			attackPos.z = m_BallParam.NetClashZPos;
             attackDirect.z = 0;
 		}
-		else if (Clash >= con)
+		else if (Clash >= roll)
 		{
 			attackDirect += Vector3.one * m_BallParam.ShakeRate;
 		}
-		else if (Out >= con)
+		else if (Out >= roll)
 		{
 			attackDirect = attackDirect.normalized * m_BallParam.CortOutDistance;
         }
@@ -1194,9 +1192,9 @@ public class BallManager : Singleton<BallManager>
 		}
 
 		Vector3 pos = Vector3.zero;
-		// distance flips the depth sign so that lower indices point the same way from either
+		// depthSign flips the depth so that lower indices point the same way from either
 		// court.
-		int distance = (now_court == 0) ? 1 : -1;
+		int depthSign = (now_court == 0) ? 1 : -1;
 
 		// Indices form a 3×3 grid. The row is direct / 3: below 3 is one end, 3–5 is the centre,
 		// and above 5 is the other end. The column is direct % 3. Court 1 mirrors the sides.
@@ -1204,11 +1202,11 @@ public class BallManager : Singleton<BallManager>
 		{
 			if (direct < 3)
 			{
-				pos += mFrontDirect * distance * Singleton<StageManager>.Instance.controlBallRange;
+				pos += mFrontDirect * depthSign * Singleton<StageManager>.Instance.controlBallRange;
 			}
 			else if (direct > 5)
 			{
-				pos += mFrontDirect * distance * -Singleton<StageManager>.Instance.controlBallRange;
+				pos += mFrontDirect * depthSign * -Singleton<StageManager>.Instance.controlBallRange;
 			}
 
 			// Column 0 goes to one side, column 2 to the other, and column 1 stays central.
@@ -1225,11 +1223,11 @@ public class BallManager : Singleton<BallManager>
 		{
 			if (direct < 3)
 			{
-				pos += mFrontDirect * distance * Singleton<StageManager>.Instance.controlBallRange;
+				pos += mFrontDirect * depthSign * Singleton<StageManager>.Instance.controlBallRange;
 			}
 			else if (direct > 5)
 			{
-				pos += mFrontDirect * distance * -Singleton<StageManager>.Instance.controlBallRange;
+				pos += mFrontDirect * depthSign * -Singleton<StageManager>.Instance.controlBallRange;
 			}
 
 			if (direct % 3 == 0)
@@ -1257,17 +1255,17 @@ public class BallManager : Singleton<BallManager>
 		}
 
 		Vector3 pos = Vector3.zero;
-		int distance = (now_court == 0) ? 1 : -1;
+		int depthSign = (now_court == 0) ? 1 : -1;
 
 		if ( now_court == 1 )
 		{
 			if (direct < 3)
 			{
-				pos += mFrontDirect * distance * Singleton<StageManager>.Instance.controlBallRange;
+				pos += mFrontDirect * depthSign * Singleton<StageManager>.Instance.controlBallRange;
 			}
 			else if (direct > 5)
 			{
-				pos += mFrontDirect * distance * -Singleton<StageManager>.Instance.controlBallRange;
+				pos += mFrontDirect * depthSign * -Singleton<StageManager>.Instance.controlBallRange;
 			}
 
 			if (direct % 3 == 0)
@@ -1283,11 +1281,11 @@ public class BallManager : Singleton<BallManager>
 		{
 			if (direct < 3)
 			{
-				pos += mFrontDirect * distance * Singleton<StageManager>.Instance.controlBallRange;
+				pos += mFrontDirect * depthSign * Singleton<StageManager>.Instance.controlBallRange;
 			}
 			else if (direct > 5)
 			{
-				pos += mFrontDirect * distance * -Singleton<StageManager>.Instance.controlBallRange;
+				pos += mFrontDirect * depthSign * -Singleton<StageManager>.Instance.controlBallRange;
 			}
 
 			if (direct % 3 == 0)
@@ -1315,16 +1313,16 @@ public class BallManager : Singleton<BallManager>
 		}
 
 		Vector3 pos = Vector3.zero;
-		int distance = (now_court == 0) ? 1 : -1;
+		int depthSign = (now_court == 0) ? 1 : -1;
 
 		// Both branches add the same depth, so only the lateral table varies with direct.
 		if (direct < 16)
 		{
-			pos += mFrontDirect * distance * Singleton<StageManager>.Instance.controlBallRange;
+			pos += mFrontDirect * depthSign * Singleton<StageManager>.Instance.controlBallRange;
 		}
 		else
 		{
-			pos += mFrontDirect * distance * Singleton<StageManager>.Instance.controlBallRange;
+			pos += mFrontDirect * depthSign * Singleton<StageManager>.Instance.controlBallRange;
 		}
 
 		//添え字が４ビットで足りる
@@ -1349,11 +1347,11 @@ public class BallManager : Singleton<BallManager>
 
 		Vector3 pos = Vector3.zero;
 
-		int distance = (now_court == 0) ? 1 : -1;
+		int depthSign = (now_court == 0) ? 1 : -1;
 		// The stick's y becomes the court depth. Sideways reach is 0.7 wider than depth reach.
 		Vector3 direct3 = new Vector3(direct.x, 0.0f, direct.y);
 
-        pos.z = direct3.z * distance * Singleton<StageManager>.Instance.controlBallRange;
+        pos.z = direct3.z * depthSign * Singleton<StageManager>.Instance.controlBallRange;
         pos.x = direct3.x * (Singleton<StageManager>.Instance.controlBallRange + 0.7f);
 
 		return pos;
@@ -1426,9 +1424,7 @@ public class BallManager : Singleton<BallManager>
 		// Heights are ignored, so this is the squared ground distance.
 		Vector3 fallpos = new Vector3(FallPoint.localPosition.x, 0.0f, FallPoint.localPosition.z);
 
-		float result = (objPos - fallpos).sqrMagnitude;
-
-		return result;
+		return (objPos - fallpos).sqrMagnitude;
 	}
 
 	public void ResetFallPoint(Vector3 set_pos)
@@ -1688,7 +1684,7 @@ public class BallManager : Singleton<BallManager>
 				SetSuperSpike(false);
 				SandEffect();
 
-				if ( Singleton<GameManager>.Instance.TrainingNum == 0 )
+				if ( Singleton<GameManager>.Instance.TrainingNum == TrainingNumType.TrainingOff )
 				{
 					GameObject manager = GameObject.Find("GameGUI/MainGUI/GUI");
 					InOutMiss animdisp = manager.GetComponent<InOutMiss>();
@@ -1838,7 +1834,7 @@ public class BallManager : Singleton<BallManager>
 		}
 
 		// In training, the first OutCourt contact only sets the training flag and is not scored.
-		if ( Singleton<GameManager>.Instance.TrainingNum != 0 &&
+		if ( Singleton<GameManager>.Instance.TrainingNum != TrainingNumType.TrainingOff &&
 			!Singleton<GameManager>.Instance.TrainingCollisionOutFlg &&
 			collision.transform.tag == "OutCourt")
 		{
@@ -1880,7 +1876,7 @@ public class BallManager : Singleton<BallManager>
 				SetSuperSpike(false);
 				SandEffect();
 
-				if ( Singleton<GameManager>.Instance.TrainingNum == 0 )
+				if ( Singleton<GameManager>.Instance.TrainingNum == TrainingNumType.TrainingOff )
 				{
 					// A ball that touched the net shows the point animation instead of the In, Out
 					// or Miss label.
@@ -1967,9 +1963,9 @@ public class BallManager : Singleton<BallManager>
 	/// </summary>
 	void SandEffect()
 	{
-		GameObject obj = Instantiate(sandEffect);
-		obj.transform.position = this.transform.position;
-		obj.gameObject.SetActive(true);
+		GameObject effect = Instantiate(sandEffect);
+		effect.transform.position = this.transform.position;
+		effect.gameObject.SetActive(true);
 		SoundManager.Instance.PlaySE("SE_Sand");
 	}
 
@@ -2093,7 +2089,7 @@ public class BallManager : Singleton<BallManager>
 				{
 					// A hit on the Character layer without a CharacterBase counts as a block
 					// without a touch. The player side gets its controller back.
-					if ((int)Singleton<StageManager>.Instance.NowTurn == (int)StageManager.Turn.Player)
+					if (Singleton<StageManager>.Instance.NowTurn == StageManager.Turn.Player)
 					{
 						CharacterSingleton<PlayerManager>.Instance.ChangeServeController(true);
 					}
@@ -2114,7 +2110,7 @@ public class BallManager : Singleton<BallManager>
 				// (squared distance 2) of the fall point.
 				if ( character.NowState != CharacterBase.State.Block || (character.transform.position - Singleton<BallManager>.Instance.FallPoint.position).sqrMagnitude >= 2f)
 				{
-					if ((int)Singleton<StageManager>.Instance.NowTurn == (int)StageManager.Turn.Player)
+					if (Singleton<StageManager>.Instance.NowTurn == StageManager.Turn.Player)
 					{
 						CharacterSingleton<PlayerManager>.Instance.ChangeServeController(true);
 					}
@@ -2131,10 +2127,10 @@ public class BallManager : Singleton<BallManager>
 
 				isBlockedWarning = true;
 
-				Collider tmpcollider = hit.collider;
+				Collider hitCollider = hit.collider;
 
-				Debug.Log("InBlockCollision:HitBallCommon:" + tmpcollider.transform.tag);
-				character.HitBallCommon(this.gameObject, tmpcollider);
+				Debug.Log("InBlockCollision:HitBallCommon:" + hitCollider.transform.tag);
+				character.HitBallCommon(this.gameObject, hitCollider);
 				LastTouch = character;
 				// The block touch also sets the frame lock, so the same frame cannot score the
 				// ball or register a second touch.
@@ -2163,7 +2159,7 @@ public class BallManager : Singleton<BallManager>
         }
         //通常のキャラクターいない
         isBlockedWarning = true;
-		if ((int)Singleton<StageManager>.Instance.NowTurn == (int)StageManager.Turn.Player)
+		if (Singleton<StageManager>.Instance.NowTurn == StageManager.Turn.Player)
 		{
 			CharacterSingleton<PlayerManager>.Instance.ChangeServeController(true);
 		}
