@@ -74,7 +74,7 @@ public class PlayerManager : CharacterSingleton<PlayerManager > {
         CoatMoveChange();
 
         // サーブ時は飛んできた場所によって動く
-        if( (int)StageManager.Instance.NowTurn == (int)StageManager.Turn.Player ){
+        if( StageManager.Instance.NowTurn == StageManager.Turn.Player ){
             // Runs only when no one is chasing the ball and it is not a serve landing inside our
             // court; then, once per receive, marked receivers enter Receive and all control flags
             // drop.
@@ -102,7 +102,7 @@ public class PlayerManager : CharacterSingleton<PlayerManager > {
         }
 
         // 追跡対象がいれば追跡行動をとる
-        if( (mChaseCharactor != null) && (int)StageManager.Instance.NowTurn == (int)StageManager.Turn.Player ){
+        if( (mChaseCharactor != null) && StageManager.Instance.NowTurn == StageManager.Turn.Player ){
             mChaseCharactor.ChaseBall();
         }
 
@@ -228,7 +228,7 @@ public class PlayerManager : CharacterSingleton<PlayerManager > {
         
             // 相手コート == BACKコートにInしている場合
             if( ( nowPosBackZ -  court.localScale.z/2f / 2f <= p.transform.position.z ) ) {
-                newP.z = ( (int)StageManager.Instance.NowTurn == (int)StageManager.Turn.Player ) ? nowPosZ : (nowPosZ + m_PlayerParam.OtherTurn_ForwardPosZ); 
+                newP.z = ( StageManager.Instance.NowTurn == StageManager.Turn.Player ) ? nowPosZ : (nowPosZ + m_PlayerParam.OtherTurn_ForwardPosZ); 
             }
         }
 
@@ -352,7 +352,7 @@ public class PlayerManager : CharacterSingleton<PlayerManager > {
 
                         // 自コートがBACK側だった場合
                         if( ( nowPosBackZ -  court.localScale.z/2f / 2f <= p.transform.position.z ) ) {
-                            autoCourtChangePos.z = ( (int)StageManager.Instance.NowTurn == (int)StageManager.Turn.Player ) ? nowPosZ : (nowPosZ + m_PlayerParam.OtherTurn_ForwardPosZ) ; 
+                            autoCourtChangePos.z = ( StageManager.Instance.NowTurn == StageManager.Turn.Player ) ? nowPosZ : (nowPosZ + m_PlayerParam.OtherTurn_ForwardPosZ) ; 
                         }
                     }
 
@@ -456,7 +456,7 @@ public class PlayerManager : CharacterSingleton<PlayerManager > {
                     else if( nowPosBackZ + court.localScale.x/2f / 2f >= p.transform.position.z ) {
                         if( ( nowPosBackZ -  court.localScale.z/2f / 2f <= p.transform.position.z ) ) {
 
-                            autoCourtChangePos.z = ( (int)StageManager.Instance.NowTurn == (int)StageManager.Turn.Player ) ? nowPosZ : (nowPosZ + m_PlayerParam.OtherTurn_ForwardPosZ) ; 
+                            autoCourtChangePos.z = ( StageManager.Instance.NowTurn == StageManager.Turn.Player ) ? nowPosZ : (nowPosZ + m_PlayerParam.OtherTurn_ForwardPosZ) ; 
                         }
                     }
 
