@@ -254,7 +254,7 @@ public class PlayerManager : CharacterSingleton<PlayerManager > {
         float nowPosL   = court.position.x  - court.localScale.x/2f / 2f; // 左コートの位置
         // Stays -1 unless an enemy character is waiting to attack; then it is the index of our
         // player nearer the fall point.
-        int calcTarget = -1;
+        int blockerIndex = -1;
 
         for( int i = 0; i < 2 ; i++ ){
 
@@ -263,15 +263,15 @@ public class PlayerManager : CharacterSingleton<PlayerManager > {
             ) {
 
                 // Squared distances are enough to compare and skip the square root.
-                float otherDis = ( characterObj[ 0 ].transform.position - BallManager.Instance.FallPoint.position ).sqrMagnitude;
-                float farDis = ( characterObj[ 1 ].transform.position - BallManager.Instance.FallPoint.position ).sqrMagnitude;
+                float firstSqrDistance = ( characterObj[ 0 ].transform.position - BallManager.Instance.FallPoint.position ).sqrMagnitude;
+                float secondSqrDistance = ( characterObj[ 1 ].transform.position - BallManager.Instance.FallPoint.position ).sqrMagnitude;
                 
-                if ( otherDis > farDis )
+                if ( firstSqrDistance > secondSqrDistance )
                 {
-                    calcTarget = 1;
+                    blockerIndex = 1;
                 }
                 else {
-                    calcTarget = 0;
+                    blockerIndex = 0;
                 }
             }
 
@@ -279,7 +279,7 @@ public class PlayerManager : CharacterSingleton<PlayerManager > {
 
         // 相手が攻撃待ちの場合、落下点に近いキャラをブロック位置へ移動させる
         for( int i = 0; i < characterObj.Length ; i++ ){
-            if( calcTarget == i ) {
+            if( blockerIndex == i ) {
                 autoCourtChangePos.x = BallManager.Instance.FallPoint.position.x + characterObj[i].BlockOffset;
                 characterObj[i].MovePointPos( autoCourtChangePos );
                 // Returns early so the blocker's target is not overwritten by the placement below
@@ -319,7 +319,7 @@ public class PlayerManager : CharacterSingleton<PlayerManager > {
 
         for( int i = 0; i < characterObj.Length ; i++ ){
 
-            if( calcTarget == i ) {
+            if( blockerIndex == i ) {
                 // Skips the blocker; this is never reached now because the block branch above
                 // returns first.
                 continue;
@@ -513,12 +513,12 @@ public class PlayerManager : CharacterSingleton<PlayerManager > {
         // サーブ中、または、プレイヤーチェンジがない場合は処理しない
         for( int i = 0; i < characterObj.Length ; i++ ){
 
-            Player cet = (Player)characterObj[ i ];
+            Player player = (Player)characterObj[ i ];
 
             // The whole method returns early and keeps the block icon when our chaser made the
             // first touch, or on the enemy's third-touch turn when a player is within 2 units of
             // the landing point on the ground plane; otherwise it hides the icon.
-            if ( BallTouchCount == 1 && ChaseCharactor == ( cet )
+            if ( BallTouchCount == 1 && ChaseCharactor == ( player )
             ) {
                 return;
             }
@@ -532,7 +532,7 @@ public class PlayerManager : CharacterSingleton<PlayerManager > {
                 Vector3 ballPos = BallManager.Instance.FallPoint.position;
                 ballPos.y = 0;
 
-                Vector3 playerPos = cet.transform.position;
+                Vector3 playerPos = player.transform.position;
                 playerPos.y = 0;
 
                 if ( Vector3.Distance( ballPos, playerPos ) < 2 ) {
@@ -741,15 +741,15 @@ public class PlayerManager : CharacterSingleton<PlayerManager > {
     }
 
     // プレイヤー相反するプレイヤーを返す
-    public Player GetAntithesisPlayer( int num ) {
+    public Player GetAntithesisPlayer( int index ) {
 
         // For two players this maps 0 to 1 and 1 to 0; the unsigned cast also catches negative
         // values, which fall back to index 0.
-        int AntNum = characterObj.Length - 1 - num;
-        if(( uint )AntNum >= characterObj.Length ){
+        int otherIndex = characterObj.Length - 1 - index;
+        if(( uint )otherIndex >= characterObj.Length ){
             return ( Player )characterObj[ 0 ];
         }else{
-            return ( Player )characterObj[ AntNum ];
+            return ( Player )characterObj[ otherIndex ];
         }
 
     }
@@ -758,9 +758,7 @@ public class PlayerManager : CharacterSingleton<PlayerManager > {
     public Vector3 GetFarCharacterPos() {
 
         // もし, z方向で判定して、遠かったら
-        Vector3 ret = ( characterObj[ 1 ].transform.position.z > characterObj[ 0 ].transform.position.z ) ? characterObj[ 0 ].transform.position : characterObj[ 1 ].transform.position;
-
-        return ret;
+        return ( characterObj[ 1 ].transform.position.z > characterObj[ 0 ].transform.position.z ) ? characterObj[ 0 ].transform.position : characterObj[ 1 ].transform.position;
     }
 
     // デバッグデータ書いとく
