@@ -537,7 +537,7 @@ public class Player : CharacterBase {
                 Singleton<BallManager>.Instance.AddReceive_PLAYER(ref myData, MyManager, ballHitPoint[1].localPosition , SelectDirect_Swipe(controlDirectionStack), colorStatus, true);
                 MyManager.ChangeChaseCharactor(this);
 
-                Singleton<StageCameraManager>.Instance.PlayerCamera.SetCameraState = (PlayerCamera.CameraState)(5 + (int)myType);
+                Singleton<StageCameraManager>.Instance.PlayerCamera.SetCameraState = (PlayerCamera.CameraState)((int)PlayerCamera.CameraState.RecerveAndToss + (int)myType);
                 //カメラワーク開始
                 Singleton<StageCameraManager>.Instance.CurrentCamera.ChaseFlg = true;
                 mActionFlg = false;
@@ -959,11 +959,11 @@ public class Player : CharacterBase {
         // Sixteen ascending thresholds. The loop stops one short of the end, so the result is 0 to
         // 15. For example, x < -0.8 gives 0, x = 0.05 first passes the 0.1 entry and gives 9, and
         // x ≥ 0.6 gives 15.
-        float[] distance = new float[] { -0.8f, -0.7f, -0.6f, -0.5f, -0.4f, -0.3f, -0.2f, -0.1f, 0.0f, 0.1f, 0.2f, 0.3f, 0.4f, 0.5f, 0.6f, 0.7f };
+        float[] thresholds = new float[] { -0.8f, -0.7f, -0.6f, -0.5f, -0.4f, -0.3f, -0.2f, -0.1f, 0.0f, 0.1f, 0.2f, 0.3f, 0.4f, 0.5f, 0.6f, 0.7f };
 
         int i = 0;
-        for (; i < distance.Length - 1; i++) {
-            if (direction.x < distance[i]) {
+        for (; i < thresholds.Length - 1; i++) {
+            if (direction.x < thresholds[i]) {
                 break;
             }
         }
