@@ -255,7 +255,7 @@ public class PlayerCamera : CameraBase
 	/// Extra world-z push of the look point. It is set to 20 and falls by 25 per second, so a full
 	/// push fades in about 0.8 s.
 	/// </summary>
-	private float cameraModule = 0.0f;
+	private float lookAtPushZ = 0.0f;
 
 	/// <summary>
 	/// Smoothed look point carried across frames; it is also frozen here while the serve camera is
@@ -271,7 +271,7 @@ public class PlayerCamera : CameraBase
 
 	private void Start()
 	{
-		Transform stadiumBall = Singleton<StageManager>.Instance.MyCourt(1).transform;
+		Transform myCourt = Singleton<StageManager>.Instance.MyCourt(1).transform;
 		// One info per CameraState, indexed by the enum value.
 		mCameraInfo = new CameraInfo[(int)CameraState.Num];
 		mCameraInfo[(int)CameraState.Attack] = new PlayerAttackInfo(CharacterSingleton<PlayerManager>.Instance.mainCameraPosition.transform,new Transform[]{Singleton<BallManager>.Instance.transform},Vector3.zero,new Vector3(0,1,0),Vector3.zero);
@@ -396,17 +396,17 @@ public class PlayerCamera : CameraBase
 			{
 				if( mCameraTarget.localPosition.x >= sideLimit )
 				{ 
-					Vector3 q = mCameraTarget.localPosition;
-					q.x = sideLimit;
-					mCameraTarget.localPosition = q;
+					Vector3 localPos = mCameraTarget.localPosition;
+					localPos.x = sideLimit;
+					mCameraTarget.localPosition = localPos;
 					chackTarget = oldCenterPos;
 					isSwitching = true;
 				}
 				else if( mCameraTarget.localPosition.x <= -sideLimit  )
 				{
-					Vector3 q = mCameraTarget.localPosition;
-					q.x = -sideLimit;
-					mCameraTarget.localPosition = q;
+					Vector3 localPos = mCameraTarget.localPosition;
+					localPos.x = -sideLimit;
+					mCameraTarget.localPosition = localPos;
 					chackTarget = oldCenterPos;
 					isSwitching = true;
 				}
@@ -428,11 +428,11 @@ public class PlayerCamera : CameraBase
 			//射撃前カウント
 			if (lookAt.z <= mCameraTarget.position.z)
 			{
-				cameraModule = 20;
+				lookAtPushZ = 20;
 			}
-            lookAt.z += cameraModule;
-			cameraModule -= 25 * Time.deltaTime;
-			cameraModule = Mathf.Clamp(cameraModule,0,20);
+            lookAt.z += lookAtPushZ;
+			lookAtPushZ -= 25 * Time.deltaTime;
+			lookAtPushZ = Mathf.Clamp(lookAtPushZ,0,20);
 			mCameraTarget.LookAt(lookAt);					// カメラの向きをカメラターゲットに代入
 			// Rotation eases toward the new heading at a rate scaled by frame time.
 			mCameraTarget.localRotation = Quaternion.Slerp(oldrotation, mCameraTarget.localRotation, Time.deltaTime * rotationChaseSpeed);
@@ -481,15 +481,15 @@ public class PlayerCamera : CameraBase
 		//サイド走射
 		if(mCameraTarget.localPosition.x >= sideLimit )
 		{
-			Vector3 q = mCameraTarget.localPosition;
-			q.x = sideLimit;
-			mCameraTarget.localPosition = q;
+			Vector3 localPos = mCameraTarget.localPosition;
+			localPos.x = sideLimit;
+			mCameraTarget.localPosition = localPos;
 		}
 		if(mCameraTarget.localPosition.x <= -sideLimit )
 		{
-			Vector3 q = mCameraTarget.localPosition;
-			q.x = -sideLimit;
-			mCameraTarget.localPosition = q;
+			Vector3 localPos = mCameraTarget.localPosition;
+			localPos.x = -sideLimit;
+			mCameraTarget.localPosition = localPos;
 		}
 		Vector3 lookPos			= mCameraInfo[(int)mCameraState].CenterTarget;					// 注視位置
 		Quaternion playerRot	= mCameraTarget.localRotation;		// プレイヤーの方向
