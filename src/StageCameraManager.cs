@@ -37,9 +37,9 @@ public class StageCameraManager : Singleton<StageCameraManager>
 	public bool isCompletePreparation()
 	{
 		bool result = true;
-		foreach (var tmpCamera in mCamera)
+		foreach (var registeredCamera in mCamera)
 		{
-			if (tmpCamera == null)
+			if (registeredCamera == null)
 			{
 				result = false;
 			}
