@@ -169,7 +169,7 @@ public class SubControllerGUI : MonoBehaviour
 
 		// This is the squared length, so it is compared with sqrMaxMoveRadius rather than with the
 		// radius.
-		float lePos = fingerObject.localPosition.sqrMagnitude;
+		float sqrLength = fingerObject.localPosition.sqrMagnitude;
 
 		//既にスワイプ中なら処理を飛ばす（W　Touch Free　対策）
 		if (this.animationFlag)
@@ -181,7 +181,7 @@ public class SubControllerGUI : MonoBehaviour
 		animationPos = fingerObject.localPosition;
 		// Beyond the radius, the knob target keeps its direction and is cut to maxMoveRadius. With
 		// radius 2, a movement of (3, 4) gives (1.2, 1.6).
-		if (lePos > this.sqrMaxMoveRadius)
+		if (sqrLength > this.sqrMaxMoveRadius)
 		{
 			animationPos = fingerObject.gameObject.transform.localPosition.normalized * maxMoveRadius;
 		}
@@ -189,7 +189,7 @@ public class SubControllerGUI : MonoBehaviour
 		this.animationFlag = true;
 		StartCoroutine("SwipeAnimation");
 
-		float parame = lePos / this.maxMoveRadius;
+		float parame = sqrLength / this.maxMoveRadius;
 
 		//制限内に収まった時の移動量の向き
 		this.controllerDirection = fingerObject.transform.localPosition.normalized;
@@ -207,8 +207,8 @@ public class SubControllerGUI : MonoBehaviour
 	int GetTouch(Transform buttonTransform)
 	{
 		//タッチ数
-		int num = 0;
-		int moveFrame = -1;
+		int touchIndex = 0;
+		int trackedIndex = -1;
 
 		//指の数だけ回す
 		foreach (Touch touch in Input.touches)
@@ -218,18 +218,18 @@ public class SubControllerGUI : MonoBehaviour
 			   touch.phase == TouchPhase.Moved ||
 			   touch.phase == TouchPhase.Stationary)
 			{
-				Vector3 touchPos = Common.GetTouchPosition(num);
+				Vector3 touchPos = Common.GetTouchPosition(touchIndex);
 				this.mTouchId = touch.fingerId;
 
 				this.swipeStartPos = this.swipeCamera.ScreenToWorldPoint(touch.position);
 
-				moveFrame = num;
+				trackedIndex = touchIndex;
 				break;
 			}
-			++num;
+			++touchIndex;
 		}
 
-		return moveFrame;
+		return trackedIndex;
 	}
 
 	/// <summary>
@@ -307,9 +307,9 @@ public class SubControllerGUI : MonoBehaviour
 			Vector3 tmpSize = sprite.GetBounds().size;
 			// Shrinks by countSub of the current size each frame, so the size decays geometrically
 			// rather than linearly.
-			Vector3 abc = Vector3.Lerp(tmpSize, Vector3.zero, countSub);
-			tmpSize.x = abc.x;
-			tmpSize.y = abc.y;
+			Vector3 shrunkSize = Vector3.Lerp(tmpSize, Vector3.zero, countSub);
+			tmpSize.x = shrunkSize.x;
+			tmpSize.y = shrunkSize.y;
 
 			//拡縮アニメーション
 			float magnification = tmpSize.x / sprite.GetOriginalSize().x;
@@ -536,11 +536,11 @@ public class SubControllerGUI : MonoBehaviour
 	/// Adds to the gauge, clamped to 0..1. When the super-spike gauge is full, the call only clears
 	/// its max flag and does not add.
 	/// </summary>
-	public void SetGoodMeter(float num)
+	public void SetGoodMeter(float amount)
 	{
 		if (!this.m_SuperSpikeGUI.MaxFlag)
 		{
-			this.goodNum = Mathf.Clamp01(this.goodNum + num);
+			this.goodNum = Mathf.Clamp01(this.goodNum + amount);
 		}
 		else
 		{
