@@ -137,23 +137,23 @@ public class TimingGaugeGUI : MonoBehaviour {
 
 		float tmpGreatGagePos = (100 - m_PlayerParam.GreatWidth.DefaultWidth) * 0.01f * 0.5f; //ゲージの左側の割合
 		Vector3 tmpGreatPos;
-		Vector3 tmpGreatPos2;
+		Vector3 tmpGreatStartPos;
 		tmpGreatPos = Vector3.Lerp(mStartPos,mEndPos,tmpGreatGagePos);
 		m_GreatGage.GageStartSprite.transform.position = tmpGreatPos;
-		tmpGreatPos2 = tmpGreatPos;
+		tmpGreatStartPos = tmpGreatPos;
 		
 		tmpGreatPos = Vector3.Lerp(mStartPos,mEndPos,1 - tmpGreatGagePos);
 		m_GreatGage.GageEndSprite.transform.position = tmpGreatPos;
-		Vector3 tmpGreatPos3 = tmpGreatPos;
+		Vector3 tmpGreatEndPos = tmpGreatPos;
 		// The great sprites get a z one less than the matching good sprites, which puts them
 		// nearer the ball at z -6. The ray from the ball runs toward +z and reports the nearest
 		// hit, so where the zones overlap a ball in the great zone reads as "Great" rather than
 		// "Good".
-		tmpGreatPos2.z = m_GoodGage.GageStartSprite.transform.position.z - 1;
+		tmpGreatStartPos.z = m_GoodGage.GageStartSprite.transform.position.z - 1;
 
-		tmpGreatPos3.z = m_GoodGage.GageEndSprite.transform.position.z - 1;
-		m_GreatGage.GageStartSprite.transform.position = tmpGreatPos2;
-		m_GreatGage.GageEndSprite.transform.position = tmpGreatPos3;
+		tmpGreatEndPos.z = m_GoodGage.GageEndSprite.transform.position.z - 1;
+		m_GreatGage.GageStartSprite.transform.position = tmpGreatStartPos;
+		m_GreatGage.GageEndSprite.transform.position = tmpGreatEndPos;
 
 		tmpColliderSize = m_GreatGage.GageStartSprite.GetComponent<BoxCollider>().size;
 		m_GreatGage.GageStartSprite.GetComponent<BoxCollider>().size = new Vector3(tmpColliderSize.x * tmpMinScale,tmpColliderSize.y * tmpMinScale,tmpColliderSize.z);
@@ -372,19 +372,19 @@ public class TimingGaugeGUI : MonoBehaviour {
 		//------------------グレートゲージ-----------------------
 		float tmpGreatGagePos = (100 - greatWidth) * 0.01f * 0.5f; //ゲージの左側の割合
 		Vector3 tmpGreatPos;
-		Vector3 tmpGreatPos2;
+		Vector3 tmpGreatStartPos;
 		tmpGreatPos = Vector3.Lerp(mStartPos,mEndPos,tmpGreatGagePos);
 		m_GreatGage.GageStartSprite.transform.position = tmpGreatPos;
-		tmpGreatPos2 = tmpGreatPos;
+		tmpGreatStartPos = tmpGreatPos;
 		
 		tmpGreatPos = Vector3.Lerp(mStartPos,mEndPos,1 - tmpGreatGagePos);
 		m_GreatGage.GageEndSprite.transform.position = tmpGreatPos;
-		Vector3 tmpGreatPos3 = tmpGreatPos;
-		tmpGreatPos2.z = m_GoodGage.GageStartSprite.transform.position.z - 1;
+		Vector3 tmpGreatEndPos = tmpGreatPos;
+		tmpGreatStartPos.z = m_GoodGage.GageStartSprite.transform.position.z - 1;
 
-		tmpGreatPos3.z = m_GoodGage.GageEndSprite.transform.position.z - 1;
-		m_GreatGage.GageStartSprite.transform.position = tmpGreatPos2;
-		m_GreatGage.GageEndSprite.transform.position = tmpGreatPos3;
+		tmpGreatEndPos.z = m_GoodGage.GageEndSprite.transform.position.z - 1;
+		m_GreatGage.GageStartSprite.transform.position = tmpGreatStartPos;
+		m_GreatGage.GageEndSprite.transform.position = tmpGreatEndPos;
 
 		//------------MIDDLEゲージ--------------------
 		
