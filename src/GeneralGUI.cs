@@ -74,10 +74,10 @@ public class GeneralGUI : MonoBehaviour
 	public void SetActiveCharacterName(bool active)
 	{
 		// 各スプライト表示処理
-		foreach (tk2dSprite obj in nameSprite)
+		foreach (tk2dSprite sprite in nameSprite)
 		{
 			// 表示位置の設定.
-			obj.gameObject.SetActive(active);
+			sprite.gameObject.SetActive(active);
 		}
 		
 		// ネーム表示状態を保持

@@ -49,13 +49,13 @@ public class InGameGUIManager : Singleton<InGameGUIManager>
 	public void SetStringChangeGUI(string changeGUI)
 	{
 		// 配列文だけ繰り返す.
-		foreach (GUIBase obj in guiArray)
+		foreach (GUIBase gui in guiArray)
 		{
 			// Nullでなかったら.
-			if (obj != null)
+			if (gui != null)
 			{
 				// 切り替える先のゲームオブジェクトを取得する.
-				var next = (GUIBase)obj.gameObject.GetComponent(changeGUI);
+				var next = (GUIBase)gui.gameObject.GetComponent(changeGUI);
 				// ゲームオブジェクトがNullでなかったら.
 				if (next != null)
 				{
@@ -81,13 +81,13 @@ public class InGameGUIManager : Singleton<InGameGUIManager>
 	public void CloseGUI()
 	{
 		// 配列文だけ繰り返す.
-		foreach (GUIBase obj in guiArray)
+		foreach (GUIBase gui in guiArray)
 		{
 			// Nullで無かったら.
-			if (obj != null)
+			if (gui != null)
 			{
 				// GUIを映さない.
-				obj.Close();
+				gui.Close();
 			}
 		}
 	}
