@@ -69,15 +69,15 @@ using UnityEngine;
 			// A fifth registration would run past the four-slot array.
 			flagData[flagNowNum] = flag;
 			flagData[flagNowNum].transform.parent = transform;
-			int returnData = flagNowNum;
+			int registeredIndex = flagNowNum;
 			flagNowNum ++;
-			return returnData;
+			return registeredIndex;
 		}
 
 		//空の間隔を調べるための初期化
-		public void InitializeCandidate(int num)
+		public void InitializeCandidate(int count)
 		{
-			mCandidatePos = new Vector3[num];
+			mCandidatePos = new Vector3[count];
 		}
 
 		//空いてる場所を入れる
@@ -98,14 +98,14 @@ using UnityEngine;
 		}
 
 		//フラグ取りに行く場所を初期化
-		public void InitializeSelectFlagNum(int num)
+		public void InitializeSelectFlagNum(int count)
 		{
-			mSelectFlagNum = new int[num];
+			mSelectFlagNum = new int[count];
 		}
 		//取りに行くフラグ番号を入れる
-		public void SetSelectFlagNum(int index, int num)
+		public void SetSelectFlagNum(int index, int flagNum)
 		{
-			mSelectFlagNum[index] = num;
+			mSelectFlagNum[index] = flagNum;
 		}
 		//取りに行くフラグ番号を取得する。 このインデックス番目の敵はこの番号のフラグを取りに行く
 		public int GetSelectFlagNum(int index)
@@ -118,9 +118,9 @@ using UnityEngine;
 			return mSelectFlagNum.Length;
 		}
 
-		public void InitializeFlagOpenFlg(int num)
+		public void InitializeFlagOpenFlg(int count)
 		{
-			mFlagOpenFlag = new bool[num];
+			mFlagOpenFlag = new bool[count];
 		}
 
 		public void SetFlagOpenFlg(int index, bool open)
@@ -167,12 +167,12 @@ using UnityEngine;
 		}
 
 		//フラグのキャッチフラグ情報を入れる
-		public void SetCatchFlag(int index, bool flag)
+		public void SetCatchFlag(int index, bool caught)
 		{
 			if( index == -1)
 				return;
 			
-			flagData[index].CatchFlag = flag;
+			flagData[index].CatchFlag = caught;
 		}
 		
 		//フラグのキャッチフラグ情報を取得する
