@@ -126,12 +126,12 @@ public class SaveData
         /// The 16 slots match CharaDataNum, and Load reads as many flags as this array holds, so
         /// resizing it changes the file layout.
         /// </summary>
-        [SerializeField] bool[] isPossibleCharacter = new bool[16];  // キャラごとの使用可能かどうかのフラグ
+        [SerializeField] bool[] isPossibleCharacter = new bool[CharaDataNum];  // キャラごとの使用可能かどうかのフラグ
         /// <summary>
-        /// Three rows of 16 characters; Save and Load use the literal bounds 3 and 16 rather than
-        /// the array size.
+        /// Three rows of CharaDataNum characters; Save and Load use the bounds 3 and CharaDataNum
+        /// rather than the array size.
         /// </summary>
-        [SerializeField] int[,] isPowerUpCharacter = new int[3,16];  // キャラ毎のパワーアップの情報
+        [SerializeField] int[,] isPowerUpCharacter = new int[3,CharaDataNum];  // キャラ毎のパワーアップの情報
         [SerializeField] int isMatchNumber;                       // 対戦回数を記録
         [SerializeField] int isWinNumber;                   // 勝利回数を記録
 
@@ -218,7 +218,7 @@ public class SaveData
             
             for(int i = 0; i < 3; i++)
 			{
-            	for(int j = 0; j < 16; j++)
+            	for(int j = 0; j < CharaDataNum; j++)
             	{
                 	writer.Write(isPowerUpCharacter[i,j]);
             	}
@@ -251,7 +251,7 @@ public class SaveData
             }
             for(int i = 0; i < 3; i++)
 			{
-	            for(int j = 0; j < 16; j++)
+	            for(int j = 0; j < CharaDataNum; j++)
 	            {
 	                isPowerUpCharacter[i,j] = reader.ReadInt32();
 	            }
