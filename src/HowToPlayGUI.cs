@@ -20,8 +20,8 @@ public class HowToPlayGUI : StageSelectBase
     /// </summary>
     protected override void OpenProces()
     {
-        GameObject titleSprite = m_HowToPlayWindow.transform.Find("Title").gameObject;
-        tk2dSprite title = titleSprite.GetComponent<tk2dSprite>() as tk2dSprite;
+        GameObject titleObject = m_HowToPlayWindow.transform.Find("Title").gameObject;
+        tk2dSprite title = titleObject.GetComponent<tk2dSprite>();
         title.spriteId = title.GetSpriteIdByName("menu_titile_howtoplay" + Singleton<LanguageManager>.Instance.ReturnLanguageString());
     }
     
@@ -73,26 +73,26 @@ public class HowToPlayGUI : StageSelectBase
 	public void Close()
 	{
 		m_HowToPlayWindow.SetActive(false);
-		bool flag = false;
+		bool handedOver = false;
 		// Destinations are tried in priority order: previous screen, then a SendMessage target,
 		// then the next screen; only the first set one is used.
 		if (m_BeforeGUI)
 		{
 			m_BeforeGUI.SetActive(true);
-			flag = true;
+			handedOver = true;
 		}
 		else if (m_NextProcessingObject && m_NextProcessing != null)
 		{
 			// SendMessage calls the method by name on every component of that object.
 			m_NextProcessingObject.SendMessage(m_NextProcessing);
-			flag = true;
+			handedOver = true;
 		}
 		else if (m_NextGUI)
 		{
 			m_NextGUI.SetActive(true);
-			flag = true;
+			handedOver = true;
 		}
-		if (!flag)
+		if (!handedOver)
 		{
 			Debug.LogError("HowToPlayGUI:正常に終了しませんでした。");
 		}
