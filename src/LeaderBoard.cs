@@ -35,10 +35,10 @@ public class LeaderBoard : StageSelectBase
 	{
 
 		// スクロールバーを一番上に持っていく
-		Vector3 vec = parentObject.GetComponent<RectTransform>().localPosition;
+		Vector3 listPosition = parentObject.GetComponent<RectTransform>().localPosition;
 		// A y of 0 puts the list back at the top of the scroll area on every open.
-		vec.y = 0f;
-		parentObject.GetComponent<RectTransform>().localPosition = vec;
+		listPosition.y = 0f;
+		parentObject.GetComponent<RectTransform>().localPosition = listPosition;
 
 
 		//!< 表示するユーザーの枠を探して配列にたなごころ
@@ -80,12 +80,12 @@ public class LeaderBoard : StageSelectBase
 				rankObject[i].transform.Find("RankNum").GetComponent<UnityEngine.UI.Text>().text = (i+1).ToString();					// ランキング
 				rankObject[i].transform.Find("Name").GetComponent<UnityEngine.UI.Text>().text = Singleton<GameManager>.Instance.UserList[i];		// 名前
 				rankObject[i].transform.Find("Wins").GetComponent<UnityEngine.UI.Text>().text = Singleton<GameManager>.Instance.IsWinNumber.ToString();			// 勝利数
-				float f = 0;
+				float winRate = 0;
 				// Both counts are checked so a zero divisor is never used. For example, 3 wins in
 				// 4 matches shows "75.00".
 				if(Singleton<GameManager>.Instance.IsWinNumber != 0 && Singleton<GameManager>.Instance.IsMatchNumber != 0)
-					f = ((float)Singleton<GameManager>.Instance.IsWinNumber / (float)Singleton<GameManager>.Instance.IsMatchNumber * 100f);				//!< 勝率
-				rankObject[i].transform.Find("WinRate").GetComponent<UnityEngine.UI.Text>().text = f.ToString("f2");					// 勝率
+					winRate = ((float)Singleton<GameManager>.Instance.IsWinNumber / (float)Singleton<GameManager>.Instance.IsMatchNumber * 100f);				//!< 勝率
+				rankObject[i].transform.Find("WinRate").GetComponent<UnityEngine.UI.Text>().text = winRate.ToString("f2");					// 勝率
 			}
 			else
 			{
@@ -103,10 +103,10 @@ public class LeaderBoard : StageSelectBase
 		// A playerRank of -1 is shown as "-".
 		myParentObject.transform.Find("RankNum").GetComponent<UnityEngine.UI.Text>().text = Singleton<GameManager>.Instance.playerRank == -1 ? "-" : Singleton<GameManager>.Instance.playerRank.ToString();		// ランキング
 		myParentObject.transform.Find("Wins").GetComponent<UnityEngine.UI.Text>().text = Singleton<GameManager>.Instance.IsWinNumber.ToString();			// 勝利数
-		float i2 = 0;
+		float myWinRate = 0;
 		if(Singleton<GameManager>.Instance.IsWinNumber != 0 && Singleton<GameManager>.Instance.IsMatchNumber != 0)
-			i2 = ((float)Singleton<GameManager>.Instance.IsWinNumber / (float)Singleton<GameManager>.Instance.IsMatchNumber * 100f);				//!< 勝率
-		myParentObject.transform.Find("WinRate").GetComponent<UnityEngine.UI.Text>().text = i2.ToString("f2");					// 勝率
+			myWinRate = ((float)Singleton<GameManager>.Instance.IsWinNumber / (float)Singleton<GameManager>.Instance.IsMatchNumber * 100f);				//!< 勝率
+		myParentObject.transform.Find("WinRate").GetComponent<UnityEngine.UI.Text>().text = myWinRate.ToString("f2");					// 勝率
 
 		this.gameObject.SetActive(true);
 	}
@@ -114,21 +114,21 @@ public class LeaderBoard : StageSelectBase
 	void PushProfileButton(tk2dButton source)
 	{
 		// 押されたオブジェクトがリストの何番目か調べる
-		int num = 0;
-		// The button's position in the list is its index. If no match is found, num ends up equal
+		int buttonIndex = 0;
+		// The button's position in the list is its index. If no match is found, buttonIndex ends up equal
 		// to Count.
 		for(int i = 0; i < profileButton.Count; i++)
 		{
 			if(profileButton[i] == source)
 				break;
-			num++;
+			buttonIndex++;
 		}
 
 		// SE再生
 		Singleton<SoundManager>.Instance.PlaySE("SE_Decide");
 		this.gameObject.SetActive(false);
 		// The second argument is the last valid index into profileButton.
-		transferObject.GetComponent<UserInfoGUI>().InitShow(num, profileButton.Count - 1);
+		transferObject.GetComponent<UserInfoGUI>().InitShow(buttonIndex, profileButton.Count - 1);
 	}
 
 }
