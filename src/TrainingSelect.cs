@@ -7,16 +7,16 @@ public class TrainingSelect : StageSelectBase {
 
 	protected override void OpenProces()
     {
-		int StageNum;
-		// StageNum shifts the slot read from IsUseCharaNum, so TrainingPlayer selects the second
+		int SlotOffset;
+		// SlotOffset shifts the slot read from IsUseCharaNum, so TrainingPlayer selects the second
 		// chosen character.
 		if(Singleton<GameManager>.Instance.TrainingPlayer)
 		{
-			StageNum = 1;
+			SlotOffset = 1;
 		}
 		else
 		{
-			StageNum = 0;
+			SlotOffset = 0;
 		}
 		//---Player
 		mParametersExcelData = Resources.Load<ParametersInfoExcelData>( "ParametersInfo" );
@@ -24,16 +24,16 @@ public class TrainingSelect : StageSelectBase {
 		tk2dSprite sprite;
 		string CharaNameSufix = "_jp";
 		GameObject[] CharaParameter = new GameObject[3];
-		// The loop runs once. WindowNum is always 0, so the slot is StageNum.
+		// The loop runs once. WindowNum is always 0, so the slot is SlotOffset.
 		for(int WindowNum = 0; WindowNum < 1; WindowNum++)
 		{
-			ParameterCharacter.CopyData( mParametersExcelData.ParmetersDataArry[Singleton<GameManager>.Instance.IsUseCharaNum[WindowNum+StageNum]] );
+			ParameterCharacter.CopyData( mParametersExcelData.ParmetersDataArry[Singleton<GameManager>.Instance.IsUseCharaNum[WindowNum+SlotOffset]] );
 			sprite = (tk2dSprite)windowObject.transform.Find("Chara").gameObject.GetComponent("tk2dSprite");
-			sprite.spriteId = sprite.GetSpriteIdByName("charaimage_"+Singleton<GameManager>.Instance.IsUseCharaNum[WindowNum+StageNum].ToString("D2"));
+			sprite.spriteId = sprite.GetSpriteIdByName("charaimage_"+Singleton<GameManager>.Instance.IsUseCharaNum[WindowNum+SlotOffset].ToString("D2"));
 			sprite = (tk2dSprite)windowObject.transform.Find("Name").gameObject.GetComponent("tk2dSprite");
 			// Training uses the "field_name_ply_" sprites with a fixed "_jp" suffix, not the
 			// team-edit name sprites.
-			sprite.spriteId = sprite.GetSpriteIdByName("field_name_ply_"+Singleton<GameManager>.Instance.IsUseCharaNum[WindowNum+StageNum].ToString("D2")+CharaNameSufix);
+			sprite.spriteId = sprite.GetSpriteIdByName("field_name_ply_"+Singleton<GameManager>.Instance.IsUseCharaNum[WindowNum+SlotOffset].ToString("D2")+CharaNameSufix);
 			CharaParameter[0] = canvasObject.transform.Find("Attack_Num").gameObject;
 			CharaParameter[1] = canvasObject.transform.Find("Speed_Num").gameObject;
 			CharaParameter[2] = canvasObject.transform.Find("Defence_Num").gameObject;
@@ -41,20 +41,20 @@ public class TrainingSelect : StageSelectBase {
 			GameObject MeterObject = windowObject.transform.Find("Attack").transform.Find("Gage").gameObject;
 			MeterObject.transform.Find("Meter0"+0).transform.localScale = new Vector3(MAX_SIZE*((ParameterCharacter._Attack*10)/100), 1, 1);
 			// Same scaling as team edit: (power-up + stat * 10)/100 of MAX_SIZE 43.
-			MeterObject.transform.Find("Meter0"+1).transform.localScale = new Vector3(MAX_SIZE*((Singleton<GameManager>.Instance.IsPowerUpCharacter[0, Singleton<GameManager>.Instance.IsUseCharaNum[WindowNum+StageNum]] + ParameterCharacter._Attack*10)/100), 1, 1);
-			CharaParameter[0].GetComponent<UnityEngine.UI.Text>().text= (Singleton<GameManager>.Instance.IsPowerUpCharacter[0, Singleton<GameManager>.Instance.IsUseCharaNum[WindowNum+StageNum]] + (int)(ParameterCharacter._Attack*10)).ToString(  ) + "/100";
+			MeterObject.transform.Find("Meter0"+1).transform.localScale = new Vector3(MAX_SIZE*((Singleton<GameManager>.Instance.IsPowerUpCharacter[0, Singleton<GameManager>.Instance.IsUseCharaNum[WindowNum+SlotOffset]] + ParameterCharacter._Attack*10)/100), 1, 1);
+			CharaParameter[0].GetComponent<UnityEngine.UI.Text>().text= (Singleton<GameManager>.Instance.IsPowerUpCharacter[0, Singleton<GameManager>.Instance.IsUseCharaNum[WindowNum+SlotOffset]] + (int)(ParameterCharacter._Attack*10)).ToString(  ) + "/100";
 			// Speed Gage
 			MeterObject = windowObject.transform.Find("Speed").transform.Find("Gage").gameObject;
 			MeterObject.transform.Find("Meter0"+0).transform.localScale = new Vector3(MAX_SIZE*((ParameterCharacter._Speed*10)/100), 1, 1);
-			MeterObject.transform.Find("Meter0"+1).transform.localScale = new Vector3(MAX_SIZE*((Singleton<GameManager>.Instance.IsPowerUpCharacter[1, Singleton<GameManager>.Instance.IsUseCharaNum[WindowNum+StageNum]] + ParameterCharacter._Speed*10)/100), 1, 1);
-			CharaParameter[1].GetComponent<UnityEngine.UI.Text>().text= (Singleton<GameManager>.Instance.IsPowerUpCharacter[1, Singleton<GameManager>.Instance.IsUseCharaNum[WindowNum+StageNum]] + (int)(ParameterCharacter._Speed*10)).ToString(  ) + "/100";
+			MeterObject.transform.Find("Meter0"+1).transform.localScale = new Vector3(MAX_SIZE*((Singleton<GameManager>.Instance.IsPowerUpCharacter[1, Singleton<GameManager>.Instance.IsUseCharaNum[WindowNum+SlotOffset]] + ParameterCharacter._Speed*10)/100), 1, 1);
+			CharaParameter[1].GetComponent<UnityEngine.UI.Text>().text= (Singleton<GameManager>.Instance.IsPowerUpCharacter[1, Singleton<GameManager>.Instance.IsUseCharaNum[WindowNum+SlotOffset]] + (int)(ParameterCharacter._Speed*10)).ToString(  ) + "/100";
 			// Defence Gage
 			MeterObject = windowObject.transform.Find("Defence").transform.Find("Gage").gameObject;
 			MeterObject.transform.Find("Meter0"+0).transform.localScale = new Vector3(MAX_SIZE*((ParameterCharacter._Defence*10)/100), 1, 1);
-			MeterObject.transform.Find("Meter0"+1).transform.localScale = new Vector3(MAX_SIZE*((Singleton<GameManager>.Instance.IsPowerUpCharacter[2, Singleton<GameManager>.Instance.IsUseCharaNum[WindowNum+StageNum]] + ParameterCharacter._Defence*10)/100), 1, 1);
-			CharaParameter[2].GetComponent<UnityEngine.UI.Text>().text= (Singleton<GameManager>.Instance.IsPowerUpCharacter[2, Singleton<GameManager>.Instance.IsUseCharaNum[WindowNum+StageNum]] + (int)(ParameterCharacter._Defence*10)).ToString(  ) + "/100";
+			MeterObject.transform.Find("Meter0"+1).transform.localScale = new Vector3(MAX_SIZE*((Singleton<GameManager>.Instance.IsPowerUpCharacter[2, Singleton<GameManager>.Instance.IsUseCharaNum[WindowNum+SlotOffset]] + ParameterCharacter._Defence*10)/100), 1, 1);
+			CharaParameter[2].GetComponent<UnityEngine.UI.Text>().text= (Singleton<GameManager>.Instance.IsPowerUpCharacter[2, Singleton<GameManager>.Instance.IsUseCharaNum[WindowNum+SlotOffset]] + (int)(ParameterCharacter._Defence*10)).ToString(  ) + "/100";
 			// The description text is loaded by character number, not by tournament number.
-			canvasObject.transform.Find("Chara_Text").GetComponent<AutoTextSetter>().LoadText( Singleton<GameManager>.Instance.IsUseCharaNum[WindowNum+StageNum], 2, true);
+			canvasObject.transform.Find("Chara_Text").GetComponent<AutoTextSetter>().LoadText( Singleton<GameManager>.Instance.IsUseCharaNum[WindowNum+SlotOffset], 2, true);
 		}
     }
 	private static ParametersInfoExcelData mParametersExcelData = null;
