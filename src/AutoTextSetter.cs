@@ -16,10 +16,10 @@ public class AutoTextSetter : MonoBehaviour
 		texts[slot].text = Resources.Load<TextAsset>(fileName).text;
 	}
 
-	// 表の id 行目、タブ区切りの kind 列目の文章を texts[0] に入れる。flag が true ならキャラクター、false なら大会の表
-	public void LoadText(int id, int kind, bool flag)
+	// 表の id 行目、タブ区切りの kind 列目の文章を texts[0] に入れる。isCharacter が true ならキャラクター、false なら大会の表
+	public void LoadText(int id, int kind, bool isCharacter)
 	{
-		string[] lines = Resources.Load<TextAsset>(flag ? characterTextFileName : tournamentTextFileName).text.Split('\n');
+		string[] lines = Resources.Load<TextAsset>(isCharacter ? characterTextFileName : tournamentTextFileName).text.Split('\n');
 		texts[0].text = lines[id].TrimEnd('\r').Split('\t')[kind];
 	}
 }
