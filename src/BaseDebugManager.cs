@@ -12,9 +12,9 @@ public class BaseDebugManager : MonoBehaviour
 		Rect rect2 = rect;
 		rect2.x *= scale.x;
 		rect2.y *= scale.y;
-		float div = Singleton<AppInfo>.Instance.ResolutionScaleMin;
-		rect2.width *= div;
-		rect2.height *= div;
+		float minScale = Singleton<AppInfo>.Instance.ResolutionScaleMin;
+		rect2.width *= minScale;
+		rect2.height *= minScale;
 		return GUI.Button(rect2, text);	
 	}
 	
@@ -27,9 +27,9 @@ public class BaseDebugManager : MonoBehaviour
 		Rect rect2 = rect;
 		rect2.x *= scale.x;
 		rect2.y *= scale.y;
-		float div = Singleton<AppInfo>.Instance.ResolutionScaleMin;
-		rect2.width *= div;
-		rect2.height *= div;
+		float minScale = Singleton<AppInfo>.Instance.ResolutionScaleMin;
+		rect2.width *= minScale;
+		rect2.height *= minScale;
 		GUI.Box(rect2, text);	
 	}
 	
@@ -42,9 +42,9 @@ public class BaseDebugManager : MonoBehaviour
 		Rect rect2 = rect;
 		rect2.x *= scale.x;
 		rect2.y *= scale.y;
-		float div = Singleton<AppInfo>.Instance.ResolutionScaleMin;
-		rect2.width *= div;
-		rect2.height *= div;
+		float minScale = Singleton<AppInfo>.Instance.ResolutionScaleMin;
+		rect2.width *= minScale;
+		rect2.height *= minScale;
 		GUI.Label(rect2, text);	
 	}	
 }
