@@ -69,7 +69,7 @@ public class TournamentMatch : StageSelectBase {
 		for(int j = 0; j < 5; j++)
 		{
 			sprite = (tk2dSprite)windowObject.transform.Find("Rank").transform.Find("Icon0"+j).gameObject.GetComponent("tk2dSprite");
-			int GetSpriteNum = 0;
+			int starStyle = 0;
 			// Ranks 6 to 10 use a second star style. The first Rank % 5 stars get style 2 and the
 			// rest get style 1. Rank 7 shows 2 stars in style 2 and 3 in style 1. Rank 10 shows
 			// all five in style 2.
@@ -77,22 +77,22 @@ public class TournamentMatch : StageSelectBase {
 			{
 				if(tournamentData._Rank%5>j||tournamentData._Rank==10)
 				{
-					GetSpriteNum = 2;
+					starStyle = 2;
 				}
 				else
 				{
-					GetSpriteNum = 1;
+					starStyle = 1;
 				}
 			}
 			else if(tournamentData._Rank>j)
 			{
-				GetSpriteNum = 1;
+				starStyle = 1;
 			}
 			else
 			{
-				GetSpriteNum = 0;
+				starStyle = 0;
 			}
-			sprite.spriteId = sprite.GetSpriteIdByName("m_rank_srar0"+GetSpriteNum);
+			sprite.spriteId = sprite.GetSpriteIdByName("m_rank_srar0"+starStyle);
 		}
 		//---Player
 		mParametersExcelData = Resources.Load<ParametersInfoExcelData>( "ParametersInfo" );
