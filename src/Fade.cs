@@ -102,13 +102,13 @@ public class Fade : Singleton<Fade>
 	{
 		
 		// Keeps the renderer's alpha at 0, so only the UI image visibly fades.
-		Color _color = filter.GetComponent<Renderer>().material.color;
-		_color.a = 0;
-		filter.GetComponent<Renderer>().material.color = _color;
+		Color filterColor = filter.GetComponent<Renderer>().material.color;
+		filterColor.a = 0;
+		filter.GetComponent<Renderer>().material.color = filterColor;
 		
-		Color _color02 = filterSecond.color;
-		_color02.a = alpha;
-		filterSecond.color = _color02;
+		Color imageColor = filterSecond.color;
+		imageColor.a = alpha;
+		filterSecond.color = imageColor;
 	}
 	
 	private void CompleteFadeIn()

@@ -28,11 +28,11 @@ public class SetPosition : MonoBehaviour {
     // X位置同期用
     void UpdatePositionX(  ) {
 
-        Vector3 buff = transform.position ;
+        Vector3 position = transform.position ;
         // serveNow cast to int indexes targetTransform, so the array needs an entry for each
         // serveNow value.
-        buff.x = targetTransform[ ( int )point.serveNow ].position.x;
+        position.x = targetTransform[ ( int )point.serveNow ].position.x;
 
-        transform.position = buff;
+        transform.position = position;
     }
 }
