@@ -50,9 +50,9 @@ public class GUIBase : MonoBehaviour
     public virtual void ChangeGUIMySelf()
     {
         // インスタンスを取得する
-        InGameGUIManager obj = Singleton<InGameGUIManager>.Instance;
+        InGameGUIManager guiManager = Singleton<InGameGUIManager>.Instance;
         // 呼び出し先を設定する
-        obj.CnageGUI(this);
+        guiManager.CnageGUI(this);
     }
 
 }

@@ -77,8 +77,8 @@ public class GameStartGUI : GUIBase
 	/// </summary>
 	public void StartGoVanish() {
 		// スプライトのアニメーションを起動する.
-		foreach (SpriteAlphaBouncingAnimation obj in startGoVanish) {
-			obj.StartAnimation();
+		foreach (SpriteAlphaBouncingAnimation vanishAnimation in startGoVanish) {
+			vanishAnimation.StartAnimation();
 		}
 	}
 
@@ -87,8 +87,8 @@ public class GameStartGUI : GUIBase
 	/// </summary>
 	public void EndGoVanish() {
 		// スプライトのアニメーションを起動する.
-		foreach (SpriteAlphaBouncingAnimation obj in endGoVanish) {
-			obj.StartAnimation();
+		foreach (SpriteAlphaBouncingAnimation vanishAnimation in endGoVanish) {
+			vanishAnimation.StartAnimation();
 		}
 	}
 

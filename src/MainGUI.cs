@@ -80,9 +80,9 @@ public class MainGUI : GUIBase
 	// サーブボタンを消す.
 	public void ServeEnd()
 	{
-		foreach (PlayerControllerGUI obj in controller)
+		foreach (PlayerControllerGUI playerController in controller)
 		{
-			obj.HideServeButton();
+			playerController.HideServeButton();
 		}
 	}
 

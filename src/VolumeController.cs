@@ -40,8 +40,8 @@ public class VolumeController : MonoBehaviour {
 		this.gameObject.GetComponent<tk2dButton>().ButtonDownEvent += new tk2dButton.ButtonHandlerDelegate(ButtonDownController);
 		this.gameObject.GetComponent<tk2dButton>().ButtonAutoFireEvent += new tk2dButton.ButtonHandlerDelegate(ButtonAutoFireController);
 
-        GameObject obj = GameObject.Find("GUICamera");
-        tk2dCamera cam = obj.GetComponent<tk2dCamera>();
+        GameObject guiCameraObj = GameObject.Find("GUICamera");
+        tk2dCamera cam = guiCameraObj.GetComponent<tk2dCamera>();
         // Limits and bar length are scaled by target/native width. A 1920 target on a 960 native
         // gives 2, so the slider spans -400 to 400.
         mResolutionScale = cam.TargetResolution.x / cam.NativeResolution.x;
