@@ -24,10 +24,10 @@ public class LineUpSprite : MonoBehaviour
 
 	void Awake()
 	{
-        foreach (var obj in lineUpSprite)
+        foreach (var data in lineUpSprite)
         {
             // Scaled once at Awake; a second Awake on the same data would scale it again.
-            obj.movingDistance.Scale(Singleton<AppInfo>.Instance.ResolutionScale);
+            data.movingDistance.Scale(Singleton<AppInfo>.Instance.ResolutionScale);
         }
 	}
     /// <summary>
@@ -35,9 +35,9 @@ public class LineUpSprite : MonoBehaviour
     /// </summary>
     public void SetAligned()
     {
-        foreach (var obj in lineUpSprite)
+        foreach (var data in lineUpSprite)
         {
-            SetAligned(obj);
+            SetAligned(data);
         }
     }
 
@@ -48,11 +48,11 @@ public class LineUpSprite : MonoBehaviour
     {
         int arrange_num = 0;
 
-        foreach (var obj in aligned_sprite.sprite)
+        foreach (var sprite in aligned_sprite.sprite)
         {
 
             //指定したSpriteがnullだったらcontinue.
-            if (!obj)
+            if (!sprite)
             {
                 // Skipped sprites do not use up a slot, so visible sprites pack together without
                 // gaps.
@@ -60,13 +60,13 @@ public class LineUpSprite : MonoBehaviour
             }
 
             // スプライトが非表示の時もcontinue.
-            if (!obj.gameObject.activeInHierarchy)
+            if (!sprite.gameObject.activeInHierarchy)
             {
                 continue;
             }
 
             // スプライトが非表示の時もcontinue.
-            if (!obj.gameObject.GetComponent<Renderer>().enabled)
+            if (!sprite.gameObject.GetComponent<Renderer>().enabled)
             {
                 continue;
             }
@@ -77,7 +77,7 @@ public class LineUpSprite : MonoBehaviour
             // up from originPoint on that axis.
             if (aligned_sprite.movingDistance.x == 0.0f)
             {
-                local_position.x = obj.transform.localPosition.x;
+                local_position.x = sprite.transform.localPosition.x;
             }
             else 
             {
@@ -87,7 +87,7 @@ public class LineUpSprite : MonoBehaviour
             // Y座標.
             if (aligned_sprite.movingDistance.y == 0.0f)
             {
-                local_position.y = obj.transform.localPosition.y;
+                local_position.y = sprite.transform.localPosition.y;
             }
             else
             {
@@ -97,7 +97,7 @@ public class LineUpSprite : MonoBehaviour
             // Z座標.
             if (aligned_sprite.movingDistance.z == 0.0f)
             {
-                local_position.z = obj.transform.localPosition.z;
+                local_position.z = sprite.transform.localPosition.z;
             }
             else
             {
@@ -105,7 +105,7 @@ public class LineUpSprite : MonoBehaviour
             }
 
             // 座標を移動.
-            obj.gameObject.transform.localPosition
+            sprite.gameObject.transform.localPosition
                 = local_position
                 + (aligned_sprite.movingDistance * arrange_num);
 
