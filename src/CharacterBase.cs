@@ -2530,11 +2530,10 @@ public class CharacterBase : MonoBehaviour
 		}
 	}
 
-	public BoxCollider ReceiveCollision
+	public BoxCollider ReceiveDiveCollision
 	{
 		get
 		{
-			// This returns the dive receive collider, not receiveCollider.
 			return receiveDiveCollider;
 		}
 	}

@@ -24,8 +24,8 @@ public class HitCircleBest : MonoBehaviour {
             transform.position = pos;
             Vector3 size = transform.localScale;
             // Only x and z are sized from the receive collider; y stays as set in the scene.
-            size.x = CharacterSingleton<PlayerManager>.Instance.ChaseCharactor.ReceiveCollision.size.x;
-            size.z = CharacterSingleton<PlayerManager>.Instance.ChaseCharactor.ReceiveCollision.size.z;
+            size.x = CharacterSingleton<PlayerManager>.Instance.ChaseCharactor.ReceiveDiveCollision.size.x;
+            size.z = CharacterSingleton<PlayerManager>.Instance.ChaseCharactor.ReceiveDiveCollision.size.z;
             transform.localScale = size;
         }
         else if (Singleton<GameManager>.Instance.DebugManager.isHitCircle && CharacterSingleton<EnemyManager>.Instance.ChaseCharactor != null
@@ -36,8 +36,8 @@ public class HitCircleBest : MonoBehaviour {
             pos.y = transform.position.y;
             transform.position = pos;
             Vector3 size = transform.localScale;
-            size.x = CharacterSingleton<EnemyManager>.Instance.ChaseCharactor.ReceiveCollision.size.x;
-            size.z = CharacterSingleton<EnemyManager>.Instance.ChaseCharactor.ReceiveCollision.size.z;
+            size.x = CharacterSingleton<EnemyManager>.Instance.ChaseCharactor.ReceiveDiveCollision.size.x;
+            size.z = CharacterSingleton<EnemyManager>.Instance.ChaseCharactor.ReceiveDiveCollision.size.z;
             transform.localScale = size;
         }
         else

@@ -537,7 +537,7 @@ public class Player : CharacterBase {
                 Singleton<BallManager>.Instance.AddReceive_PLAYER(ref myData, MyManager, ballHitPoint[1].localPosition , SelectDirect_Swipe(controlDirectionStack), colorStatus, true);
                 MyManager.ChangeChaseCharactor(this);
 
-                Singleton<StageCameraManager>.Instance.PlayerCamera.SetCameraState = (PlayerCamera.CameraState)((int)PlayerCamera.CameraState.RecerveAndToss + (int)myType);
+                Singleton<StageCameraManager>.Instance.PlayerCamera.SetCameraState = PlayerCamera.CameraState.RecerveAndToss + (int)myType;
                 //カメラワーク開始
                 Singleton<StageCameraManager>.Instance.CurrentCamera.ChaseFlg = true;
                 mActionFlg = false;

@@ -180,8 +180,8 @@ public class MatchTests
 		CharacterBase chaser = Players.ChaseCharactor;
 		Assert.True(circle.GetComponent<MeshRenderer>().enabled);
 		Assert.True(new Vector3(circle.transform.position.x - chaser.transform.position.x, 0f, circle.transform.position.z - chaser.transform.position.z).magnitude < 0.2f);
-		Assert.Equal(chaser.ReceiveCollision.size.x, circle.transform.localScale.x);
-		Assert.Equal(chaser.ReceiveCollision.size.z, circle.transform.localScale.z);
+		Assert.Equal(chaser.ReceiveDiveCollision.size.x, circle.transform.localScale.x);
+		Assert.Equal(chaser.ReceiveDiveCollision.size.z, circle.transform.localScale.z);
 		Support.Run("debug isHitCircle false", "wait 1");
 		Assert.False(circle.GetComponent<MeshRenderer>().enabled);
 		// The debug mode's labels, drawn by the one OnGUI pass of "look".
